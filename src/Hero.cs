@@ -1,0 +1,14 @@
+using LanriRen.Framework;
+
+using CALMENO;
+
+using UnityEngine.UI;
+using UnityEngine;
+
+
+/// <summary>
+/// Adds nothing to Unit; exists as a distinct component type.
+/// </summary>
+public class Hero : Unit
+{
+}
