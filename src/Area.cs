@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using CALMENO;
-using UnityEngine.Serialization;
 public class Area : MonoBehaviour
 {
     public SpriteRenderer srArea;

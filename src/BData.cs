@@ -141,9 +141,9 @@ public class BData : MonoBehaviour
 	
 	/// <summary>
 	/// One entry per BuffKey value: 0 = not dispellable, 1 = dispellable buff, 2 = dispellable
-	/// debuff. Every BuffKey value used in the buff sheet must be below 57, or filling it throws.
+	/// debuff. Every BuffKey value used in the buff sheet must be below eMax, or filling it throws.
 	/// </summary>
-	public static byte[] arrBuffDebuff = new byte[57];
+	public static byte[] arrBuffDebuff = new byte[(int)CALMENO.BuffKey.eMax];
 	public static bool bLoaded = false;
 	
 	/// <summary>

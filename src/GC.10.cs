@@ -4,10 +4,8 @@ using System.Reflection;
 using UnityEngine;
 using UnityEngine.UI;
 using UnityEngine.EventSystems;
-using UnityEngine.Networking;
 using CodeStage.AntiCheat.ObscuredTypes;
 using CALMENO;
-using GuiFxFree;
 using System.Linq;
 
 public partial class GC : MonoBehaviour
@@ -100,7 +98,7 @@ public partial class GC : MonoBehaviour
     /// <param name="eKey"></param>
     /// <param name="nDiff"></param>
     /// <returns></returns>
-    public static bool CheckChallengeBattleClear(ChallengeBattleKey eKey, int nDiff)
+    public static bool CheckChallengeBattleClear(ChallengeBattleKey eKey, int nDiff = 0)
     {
         return GetChallengeBattleClearCnt(eKey, nDiff) > 0;
     }
@@ -131,7 +129,7 @@ public partial class GC : MonoBehaviour
     /// <param name="eKey"></param>
     /// <param name="nDiff"></param>
     /// <returns></returns>
-    public static string GetChallengeReward(ChallengeBattleKey eKey, int nDiff)
+    public static string GetChallengeReward(ChallengeBattleKey eKey, int nDiff = 0)
     {
         // nDiff indexes listReward directly; a difficulty outside the list throws.
         return BData.GetChallengeBattle(eKey).listReward[nDiff];

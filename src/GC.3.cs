@@ -684,8 +684,8 @@ public partial class GC : MonoBehaviour
 		// counts afterwards.
 		pData.nBuyCnt += nCnt;
 
-		GC.SaveManager.PlayerDataSave();
-		GC.BData.RefreshGameData();
+		SaveManager.PlayerDataSave();
+		BData.RefreshGameData();
 		GC.RefreshRebirthStoreFactor();
 
 		if (pageTitle.obj != null)
@@ -756,12 +756,12 @@ public partial class GC : MonoBehaviour
 		}
 
 		if (bSave)
-			GC.SaveManager.PlayerDataSave();
+			SaveManager.PlayerDataSave();
 
 		if (bRefresh)
 		{
-			GC.BData.RefreshGameData();
-			GC.BData.ResetMWUnlockItem();
+			BData.RefreshGameData();
+			BData.ResetMWUnlockItem();
 			GC.RefreshRebirthStoreFactor();
 		}
 		

@@ -1,19 +1,15 @@
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
-using GoogleMobileAds.Api;
 using System;
 
 using UnityEngine.Purchasing;
 
 using UnityEngine.SocialPlatforms;
-using UnityEngine.SocialPlatforms.GameCenter;
 using UnityEngine.Purchasing.Security;
 
 using CodeStage.AntiCheat.ObscuredTypes;
 
-using Common;
-using NCalc;
 
 using System.Xml.Serialization;
 /// <summary>
@@ -173,9 +169,9 @@ public partial class GC : MonoBehaviour
 					{
 						// Empty plots and shrines are skipped, so only built, non-shrine rooms
 						// gain exp.
-						if (pArea[i].eRoomID == CALMENO.RoomKey.eNone || pArea[i].eRoomID == CALMENO.RoomKey.None)
+						if (pArea[i].eRoomID == CALMENO.RoomKey.eNone)
 							continue;
-						if (GC.BData.GetRoom(pArea[i].eRoomID).eRoomType == CALMENO.RoomType.eShrine)
+						if (BData.GetRoom(pArea[i].eRoomID).eRoomType == CALMENO.RoomType.eShrine)
 							continue;
 						GC.AddExpPlayerRoom(pArea[i], nExp);
 						GC.AutoLevelUpRoom(pArea[i]);
@@ -201,7 +197,7 @@ public partial class GC : MonoBehaviour
 					// current level. AutoLevelUpMonster can then raise the dark lord exactly N
 					// levels.
 					long nExp = 0;
-					byte byGrade = GC.BData.GetUnit(GC.current.dataMW.sID).byGrade;
+					byte byGrade = BData.GetUnit(GC.current.dataMW.sID).byGrade;
 					for (int i = 1; i <= GC.GetRelicValue01ToInt(eKey); ++i)
 					{
 						nExp += GC.CalcNeedExpMonster((int)GC.current.dataMW.nLevel + i, byGrade);
@@ -218,7 +214,7 @@ public partial class GC : MonoBehaviour
 					List<long> lShrineUID = new List<long>();
 					for (int i = 0; i < pArea.Count; ++i)
 					{
-						if (GC.BData.GetRoom(pArea[i].eRoomID).eRoomType == CALMENO.RoomType.eShrine)
+						if (BData.GetRoom(pArea[i].eRoomID).eRoomType == CALMENO.RoomType.eShrine)
 						{
 							lShrineUID.Add(pArea[i].uID);
 						}
@@ -294,7 +290,7 @@ public partial class GC : MonoBehaviour
 					{
 						if (pArea[i].eRoomID == CALMENO.RoomKey.eNone)
 							continue;
-						if (GC.BData.GetRoom(pArea[i].eRoomID).eRoomType != CALMENO.RoomType.eShrine)
+						if (BData.GetRoom(pArea[i].eRoomID).eRoomType != CALMENO.RoomType.eShrine)
 							continue;
 						GC.RemovePlayerArea(pArea[i].uID, true);
 					}
@@ -472,11 +468,11 @@ public partial class GC : MonoBehaviour
 			// Each grade above the unit's base grade, plus 1 if upgraded, adds one step of growth.
 			// Only the first equipment slot contributes.
 			ret.fCalcHP = u.fHPBase + u.fHPGrow * (nUpgrade01 + (byGrade - u.byGrade))
-				+ (listEquipment.Count>0 ? GC.BData.GetEquipment(listEquipment[0].sID).nHP : 0);
+				+ (listEquipment.Count>0 ? BData.GetEquipment(listEquipment[0].sID).nHP : 0);
 			ret.fCalcAtk = u.fATKBase + u.fATKGrow * (nUpgrade01 + (byGrade - u.byGrade))
-				+ (listEquipment.Count>0 ? GC.BData.GetEquipment(listEquipment[0].sID).nAttack : 0);
+				+ (listEquipment.Count>0 ? BData.GetEquipment(listEquipment[0].sID).nAttack : 0);
 			ret.fCalcDef = u.fDEFBase + u.fDEFGrow * (nUpgrade01 + (byGrade - u.byGrade))
-				+ (listEquipment.Count > 0 ? GC.BData.GetEquipment(listEquipment[0].sID).nDefence : 0);
+				+ (listEquipment.Count > 0 ? BData.GetEquipment(listEquipment[0].sID).nDefence : 0);
 			CALMENO.BattleAreaData batch = GetBattleAreaData(uAreaID);
 			// The dark lord with no area assigned uses the dark lord room's wave bonuses.
 			if (isMW == true && batch == null)
@@ -524,47 +520,47 @@ public partial class GC : MonoBehaviour
 
 				if (dictLevelUp.TryGetValue(CALMENO.LevelUpKey.eLVHP1, out lv))
 				{
-					ret.fCalcHP += GC.BData.GetLevelUp(CALMENO.LevelUpKey.eLVHP1).fValue * lv;
+					ret.fCalcHP += BData.GetLevelUp(CALMENO.LevelUpKey.eLVHP1).fValue * lv;
 				}
 				if (dictLevelUp.TryGetValue(CALMENO.LevelUpKey.eLVHP2, out lv))
 				{
-					ret.fCalcHP += GC.BData.GetLevelUp(CALMENO.LevelUpKey.eLVHP2).fValue * lv;
+					ret.fCalcHP += BData.GetLevelUp(CALMENO.LevelUpKey.eLVHP2).fValue * lv;
 				}
 				if (dictLevelUp.TryGetValue(CALMENO.LevelUpKey.eLVHP3, out lv))
 				{
-					ret.fCalcHP += GC.BData.GetLevelUp(CALMENO.LevelUpKey.eLVHP3).fValue * lv;
+					ret.fCalcHP += BData.GetLevelUp(CALMENO.LevelUpKey.eLVHP3).fValue * lv;
 				}
 				if (dictLevelUp.TryGetValue(CALMENO.LevelUpKey.eLVATK1, out lv))
 				{
-					ret.fCalcAtk += GC.BData.GetLevelUp(CALMENO.LevelUpKey.eLVATK1).fValue * lv;
+					ret.fCalcAtk += BData.GetLevelUp(CALMENO.LevelUpKey.eLVATK1).fValue * lv;
 				}
 				if (dictLevelUp.TryGetValue(CALMENO.LevelUpKey.eLVATK2, out lv))
 				{
-					ret.fCalcAtk += GC.BData.GetLevelUp(CALMENO.LevelUpKey.eLVATK2).fValue * lv;
+					ret.fCalcAtk += BData.GetLevelUp(CALMENO.LevelUpKey.eLVATK2).fValue * lv;
 				}
 				if (dictLevelUp.TryGetValue(CALMENO.LevelUpKey.eLVATK3, out lv))
 				{
-					ret.fCalcAtk += GC.BData.GetLevelUp(CALMENO.LevelUpKey.eLVATK3).fValue * lv;
+					ret.fCalcAtk += BData.GetLevelUp(CALMENO.LevelUpKey.eLVATK3).fValue * lv;
 				}
 				if (dictLevelUp.TryGetValue(CALMENO.LevelUpKey.eLVATK4, out lv))
 				{
-					ret.fCalcAtk += GC.BData.GetLevelUp(CALMENO.LevelUpKey.eLVATK4).fValue * lv;
+					ret.fCalcAtk += BData.GetLevelUp(CALMENO.LevelUpKey.eLVATK4).fValue * lv;
 				}
 				if (dictLevelUp.TryGetValue(CALMENO.LevelUpKey.eLVDEF1, out lv))
 				{
-					ret.fCalcDef += GC.BData.GetLevelUp(CALMENO.LevelUpKey.eLVDEF1).fValue * lv;
+					ret.fCalcDef += BData.GetLevelUp(CALMENO.LevelUpKey.eLVDEF1).fValue * lv;
 				}
 				if (dictLevelUp.TryGetValue(CALMENO.LevelUpKey.eLVDEF2, out lv))
 				{
-					ret.fCalcDef += GC.BData.GetLevelUp(CALMENO.LevelUpKey.eLVDEF2).fValue * lv;
+					ret.fCalcDef += BData.GetLevelUp(CALMENO.LevelUpKey.eLVDEF2).fValue * lv;
 				}
 				if (dictLevelUp.TryGetValue(CALMENO.LevelUpKey.eLVDEF3, out lv))
 				{
-					ret.fCalcDef += GC.BData.GetLevelUp(CALMENO.LevelUpKey.eLVDEF3).fValue * lv;
+					ret.fCalcDef += BData.GetLevelUp(CALMENO.LevelUpKey.eLVDEF3).fValue * lv;
 				}
 				if (dictLevelUp.TryGetValue(CALMENO.LevelUpKey.eLVDEF4, out lv))
 				{
-					ret.fCalcDef += GC.BData.GetLevelUp(CALMENO.LevelUpKey.eLVDEF4).fValue * lv;
+					ret.fCalcDef += BData.GetLevelUp(CALMENO.LevelUpKey.eLVDEF4).fValue * lv;
 				}
 				ret.fCalcHP += GC.fUnitBonusHP;
 				ret.fCalcHP *= GC.fUnitBonusHPRate;
@@ -659,7 +655,7 @@ public partial class GC : MonoBehaviour
 		return ret;
 	}
 
-	public static CALMENO.BattleStat GetBaseStat(CALMENO.PlayerMonsterData data, bool bUpg, int nUpg = 0, bool isMW = false)
+	public static CALMENO.BattleStat GetBaseStat(CALMENO.PlayerMonsterData data, bool bUpg = false, int nUpg = 0, bool isMW = false)
 	{
 		return CalcBaseStat(data.sID, (data.bUpgrade || bUpg), data.nUpgrade+nUpg, false, 
 			data == current.dataMW || isMW, (int)data.nLevel, data.byGrade, data.listSkill, 

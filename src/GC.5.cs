@@ -5,7 +5,6 @@ using UnityEngine.UI;
 using System;
 
 using CALMENO;
-using GIFT;
 
 using Random = UnityEngine.Random;
 
@@ -22,7 +21,7 @@ public partial class GC : MonoBehaviour
 
 		string strDesc = string.Empty;
 
-		if (data.eType != Define.SkillType.eDefault)
+		if (data.eType != SkillType.eNone)
 		{
 			strDesc += "(" + BData.GetStrings("UI0340") + ")\n";
 		}

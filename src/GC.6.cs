@@ -3,7 +3,6 @@ using CodeStage.AntiCheat.ObscuredTypes;
 using System.Collections.Generic;
 using CALMENO;
 using System.Linq;
-using CodeStage.AntiCheat.Storage;
 using Object = UnityEngine.Object;
 using UnityEngine;
 
@@ -335,7 +334,7 @@ public partial class GC : MonoBehaviour
 
         return nStatus;
     }
-    public static void SetLog(LogKey eKey, int nVal)
+    public static void SetLog(LogKey eKey, int nVal = 0)
     {
         // Writes over an existing value or adds the key the first time.
         if (current.dictLog.ContainsKey(eKey))

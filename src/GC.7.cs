@@ -268,7 +268,7 @@ public partial class GC : MonoBehaviour
         // The level-up runs after the upgrade flag is set and before the room is added to the
         // dungeon set.
         GC.AutoLevelUpRoom(newPlayerRoom);
-        GC.pageDefence.obj.ShowCombineRooms(listPlayerData, newPlayerRoom);
+        pageDefence.obj.ShowCombineRooms(listPlayerData, newPlayerRoom);
         GC.listDungeonSetData.Add(newPlayerRoom);
         // Materials are removed only after the combine display has received them.
         for (int i = 0; i < listPlayerData.Count; i++)
@@ -278,9 +278,9 @@ public partial class GC : MonoBehaviour
         // Making a special room fails this quest for the current game.
         GC.SetQuestFail(QuestType.eNoSpecialModiRoomSurvival);
         GC.AddLog(LogKey.eSpecialModiRoomOneGame, 1);
-        GC.pageDefence.obj.btnDungeonSet.gameObject.SetActive(false);
-        GC.pageDefence.obj.RefreshDungeon(false);
-        GC.pageDefence.obj.WaitAndSettingUIUnder(0.0f, 0.5f, 2.5f, 1.0f, false, UIActionType.eDungeonSet);
+        pageDefence.obj.btnDungeonSet.gameObject.SetActive(false);
+        pageDefence.obj.RefreshDungeon(false);
+        pageDefence.obj.WaitAndSettingUIUnder(0.0f, 0.5f, 2.5f, 1.0f, false, UIActionType.eDungeonSet);
     }
     public static void MakeSpecialModiMonster(short sMain, List<PlayerMonsterData> listPlayetData)
     {
@@ -340,13 +340,13 @@ public partial class GC : MonoBehaviour
         // The new monster is created and shown next to the materials before the materials are
         // deleted.
         GC.CreateNewPlayerMonster(newPlayerMonsterData, false);
-        GC.pageDefence.obj.ShowCombineMonsters(listPlayetData, newPlayerMonsterData);
+        pageDefence.obj.ShowCombineMonsters(listPlayetData, newPlayerMonsterData);
         for (int i = 0; i < listPlayetData.Count; i++)
         {
             GC.RemovePlayerMonster(listPlayetData[i].uID, false);
         }
-        GC.pageDefence.obj.RefreshDungeon(false);
-        GC.pageDefence.obj.WaitAndSettingUIUnder(0.0f, 0.5f, 2.5f, 1.0f, false, UIActionType.eMonsterSet);
+        pageDefence.obj.RefreshDungeon(false);
+        pageDefence.obj.WaitAndSettingUIUnder(0.0f, 0.5f, 2.5f, 1.0f, false, UIActionType.eMonsterSet);
         GC.AddLog(LogKey.eSpecialModiMonOneGame, 1);
     }
     public static void RefreshHeroUpgrade()

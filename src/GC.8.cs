@@ -1,20 +1,8 @@
-using GameAnalyticsSDK;
-using GameAnalyticsSDK.Setup;
 using System.Collections.Generic;
-using Stat;
-using WaitForUI;
 using System;
 using UnityEngine;
 using CodeStage.AntiCheat.ObscuredTypes;
-using GUIAnimator;
-using AnimationOrTween;
 using System.Security.Cryptography.X509Certificates;
-#if UNITY_ANDROID || UNITY_STANDALONE
-using Google.Play.Review;
-#endif
-#if UNITY_EDITOR
-using UnityEditor;
-#endif
 
 public partial class GC 
 {

@@ -6,7 +6,6 @@ using GooglePlayGames.BasicApi;
 using UnityEngine;
 using GooglePlayGames.BasicApi.SavedGame;
 using UnityEngine.SocialPlatforms;
-using UnityEngine.SocialPlatforms.GameCenter;
 using System.Linq;
 using UnityEngine.Purchasing;
 using UnityEngine.UI;

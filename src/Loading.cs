@@ -2,7 +2,6 @@ using System.Collections;
 
 using UnityEngine.UI;
 using UnityEngine;
-using EasyPopup;
 
 
 /// <summary>

@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using System.Collections;
 using System.Linq;
 
-using LanriRen.Framework;
 
 using CALMENO;
 

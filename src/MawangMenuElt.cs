@@ -1,4 +1,3 @@
-using LanriRen.Framework;
 
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;

@@ -5,7 +5,6 @@ using UnityEngine;
 using UnityEngine.UI;
 using CALMENO;
 using CodeStage.AntiCheat.ObscuredTypes;
-using GUIAnimator;
 
 public partial class pageDefence : UIMgr
 {

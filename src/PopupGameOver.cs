@@ -278,7 +278,7 @@ public class PopupGameOver : UIPage
             if(step >= list[n].listMax.Count) continue;
             if(GC.CheckQuest(list[n]) >= 1) GC.CompleteQuest(list[n]);
         }
-        CALMENO.SaveManager.PlayerDataSave();
+        SaveManager.PlayerDataSave();
         GPGSMgr.single.CloudSave();
 		#endregion
 
@@ -291,8 +291,8 @@ public class PopupGameOver : UIPage
         base.Awake();
         single = this;
 
-        txtBtn.text = CALMENO.BData.GetStrings("UI0161");
-        textBack.text = CALMENO.BData.GetStrings("UI0203");
+        txtBtn.text = BData.GetStrings("UI0161");
+        textBack.text = BData.GetStrings("UI0203");
         goBack.SetActive(false);
 
         stateMgr = new StateManager();
@@ -511,7 +511,7 @@ public class PopupGameOver : UIPage
         GC.current.listUnlockRoomForEvent.Clear();
         GC.current.listUnlockUnitForEvent.Clear();
 
-        CALMENO.SaveManager.PlayerDataSave();
+        SaveManager.PlayerDataSave();
         GPGSMgr.single.CloudSave();
         UIMgr.ChangeScene("1_Title", 1.0f, 0.5f, Color.black);
         UIMgr.PlaySoundOneShot("se_111_rebirth");
@@ -611,8 +611,8 @@ public class PopupGameOver : UIPage
         if(bCongra)
         {
             popupCongratulation congratulation = UIMgr.AddPage("PopupCongratulation") as popupCongratulation;
-            congratulation.InitPopup(CALMENO.BData.GetStrings("UI0211").Replace("[V1]", CALMENO.BData.GetMawang(GC.current.eMawang).strName),
-              CALMENO.BData.GetStrings("UI0212"), listUnlockStr);
+            congratulation.InitPopup(BData.GetStrings("UI0211").Replace("[V1]", BData.GetMawang(GC.current.eMawang).strName),
+              BData.GetStrings("UI0212"), listUnlockStr);
         }
     }
 }

@@ -47,7 +47,7 @@ public class PopupHeroUpgarde : UIPage
     {
         base.Awake();
 
-        textTitle.text = CALMENO.BData.GetStrings("UI0305");
+        textTitle.text = BData.GetStrings("UI0305");
     }
     protected override void Start()
     {

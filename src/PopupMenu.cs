@@ -32,20 +32,20 @@ public class PopupMenu : UIPage
     {
         base.Awake();
 
-        itemMonster.Init(CALMENO.BData.GetStrings("UI0112"));
-        itemBattleInfo.Init(CALMENO.BData.GetStrings("ui_battleinfo"));
-        itemPrisoner.Init(CALMENO.BData.GetStrings("ui_have_prisoner"));
-        itemTortureTool.Init(CALMENO.BData.GetStrings("ui_torturetool"));
-        itemRecipe.Init(CALMENO.BData.GetStrings("UI0294"));
-        itemDifficult.Init(CALMENO.BData.GetStrings("UI0347"));
-        itemQuest.Init(CALMENO.BData.GetStrings("UI0047"));
-        itemRelic.Init(CALMENO.BData.GetStrings("UI0200"));
-        itemOption.Init(CALMENO.BData.GetStrings("UI0119"));
+        itemMonster.Init(BData.GetStrings("UI0112"));
+        itemBattleInfo.Init(BData.GetStrings("ui_battleinfo"));
+        itemPrisoner.Init(BData.GetStrings("ui_have_prisoner"));
+        itemTortureTool.Init(BData.GetStrings("ui_torturetool"));
+        itemRecipe.Init(BData.GetStrings("UI0294"));
+        itemDifficult.Init(BData.GetStrings("UI0347"));
+        itemQuest.Init(BData.GetStrings("UI0047"));
+        itemRelic.Init(BData.GetStrings("UI0200"));
+        itemOption.Init(BData.GetStrings("UI0119"));
 
-        itemGiveUp.Init(CALMENO.BData.GetStrings("UI0142"));
-        itemGotoTitle.Init(CALMENO.BData.GetStrings("UI0135"));
-        itemExit.Init(CALMENO.BData.GetStrings("UI0120"));
-        itemBook.Init(CALMENO.BData.GetStrings("ui_book"));
+        itemGiveUp.Init(BData.GetStrings("UI0142"));
+        itemGotoTitle.Init(BData.GetStrings("UI0135"));
+        itemExit.Init(BData.GetStrings("UI0120"));
+        itemBook.Init(BData.GetStrings("ui_book"));
 
         itemExit.gameObject.SetActive(true);
         // The background height is fixed at 600 to fit the full item list, including the exit
@@ -157,17 +157,17 @@ public class PopupMenu : UIPage
     /// </summary>
     public void GotoMain()
     {
-        UIMgr.GetMsg().SetYesNo("GoToMain", CALMENO.BData.GetStrings("UI0136"));
+        UIMgr.GetMsg().SetYesNo("GoToMain", BData.GetStrings("UI0136"));
     }
 
     public void OnQuit()
     {
-        UIMgr.GetMsg().SetYesNo("Quit", CALMENO.BData.GetStrings("UI0131"));
+        UIMgr.GetMsg().SetYesNo("Quit", BData.GetStrings("UI0131"));
     }
 
     public void OnRetire()
     {
-        UIMgr.GetMsg().SetYesNo("Retire", CALMENO.BData.GetStrings("UI0143"));
+        UIMgr.GetMsg().SetYesNo("Retire", BData.GetStrings("UI0143"));
     }
 
     public void ShowRelic()

@@ -7,10 +7,10 @@ public class Room : MonoBehaviour
     public CALMENO.RoomType eType = CALMENO.RoomType.eNone;
 
     /// <summary>
-    /// Indexed by (int)CC.BuffKey, so every buff key used on a room must be below 57. InitRoom
+    /// Indexed by (int)CC.BuffKey, so every buff key used on a room must be below BuffKey.eMax. InitRoom
     /// zeroes the whole array.
     /// </summary>
-    protected long[] arrRoomBuff = new long[57];
+    protected long[] arrRoomBuff = new long[(int)CALMENO.BuffKey.eMax];
 
     public float fValue1 { get { return (float)bData.fValue1; } }
     public float fValue2 { get { return (float)bData.fValue2; } }
@@ -192,7 +192,7 @@ public class Room : MonoBehaviour
 
         this.transform.localPosition = UnityEngine.Vector3.zero;
 
-        CALMENO.RoomData roomData = this.BData.GetRoom(this.eRoom);
+        CALMENO.RoomData roomData = BData.GetRoom(this.eRoom);
         this.nBatchHero = roomData.nBatchHero;
         this.nBatchMonster = roomData.nBatchMonster;
         this.eType = roomData.eRoomType;
@@ -272,7 +272,7 @@ public class Room : MonoBehaviour
             pageDefence.obj.bEnterWorldTreeSeed = true;
         }
 
-        CALMENO.RoomData data = this.BData.GetRoom(this.eRoom);
+        CALMENO.RoomData data = BData.GetRoom(this.eRoom);
         CALMENO.SkillData skillData;
         List<Unit> arrTarget = new List<Unit>();
         switch (this.eType)
@@ -1251,7 +1251,7 @@ public class Room : MonoBehaviour
         nAdjacentBattle = nAdjacentTrap = nAdjacentFunction = 0;
         for(int i = 0; i < arrAdjacentRoom.Count; i++)
         {
-            switch(this.BData.GetRoom(arrAdjacentRoom[i]).eRoomType)
+            switch(BData.GetRoom(arrAdjacentRoom[i]).eRoomType)
             {
                 case CALMENO.RoomType.eFight: nAdjacentBattle++; break;
                 case CALMENO.RoomType.eTrap: nAdjacentTrap++; break;

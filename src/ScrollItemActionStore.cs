@@ -1,5 +1,4 @@
 using CALMENO;
-using SimpleJSON;
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;

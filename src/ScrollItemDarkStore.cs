@@ -59,19 +59,19 @@ public class ScrollItemDarkStore : MonoBehaviour
 		// selection state stays unchanged.
 		if (cmd == CardCmd.eMonConsciousness && !bCanBeEquip)
 		{
-			UIMgr.SetMsg(BData.GetStrings("ui_cant_make_to_equip"), bOK: true);
+			UIMgr.SetMsg(BData.GetStrings("ui_cant_make_to_equip"), bConfirm: true);
 			return;
 		}
 		isClick = !isClick;
 		itemCard.isClick = isClick;
 		if (isClick)
 		{
-			pageDefence.obj.SelectDarkDealerItem(this, bUnSelect: false);
+			pageDefence.obj.SelectDarkDealerItem(this, bNull: false);
 			GC.SetTooltip(itemCard.strTooltip, itemCard.rtTransform, pageDefence.obj.rtTopBoard);
 		}
 		else
 		{
-			pageDefence.obj.SelectDarkDealerItem(this, bUnSelect: true);
+			pageDefence.obj.SelectDarkDealerItem(this, bNull: true);
 		}
 	}
 

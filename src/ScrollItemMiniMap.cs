@@ -116,6 +116,6 @@ public class ScrollItemMiniMap : MonoBehaviour
 		{
 			GC.tooltipScroll.gameObject.SetActive(value: false);
 		}
-		GC.SetSimpleTooltip(list, list2, rt, pageDefence.obj.rtTopBoard, false, null, 350f, bUpdateY: false, bAni: true);
+		GC.SetSimpleTooltip(list, list2, rt, pageDefence.obj.rtTopBoard, false, null, 350f);
 	}
 }

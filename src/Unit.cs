@@ -3,7 +3,6 @@ using System.Collections;
 using System.Collections.Generic;
 using CALMENO;
 using CodeStage.AntiCheat.ObscuredTypes;
-using Easing;
 using UnityEngine;
 using UnityEngine.EventSystems;
 
@@ -229,7 +228,7 @@ public class Unit : MonoBehaviour
 	private Vector3 vStartWayPos = Vector3.zero;
 	private Vector3 vNextWayPos = Vector3.zero;
 	public List<BuffKey> listUnitBuff = new List<BuffKey>();
-	protected long[] arrUnitBuff = new long[57];
+	protected long[] arrUnitBuff = new long[(int)BuffKey.eMax];
 	public Dictionary<SkillKey, int> dictSkillCharge = new Dictionary<SkillKey, int>();
 	public List<BuffKey> listImmune = new List<BuffKey>();
 	public Dictionary<SkillKey, int> dictSkillCooldown = new Dictionary<SkillKey, int>();

@@ -5,10 +5,7 @@ using CALMENO;
 using CodeStage.AntiCheat.ObscuredTypes;
 using System.Linq;
 using System;
-using GApi.ForGui;
 using UnityEngine.UI;
-using UnityEngine.UI.Extensions;
-using NO06;
 
 public partial class pageDefence : UIMgr
 {
@@ -237,7 +234,7 @@ public partial class pageDefence : UIMgr
         // Exactly three upgrade cards are shown, so listRandomHeroUpgrade must hold at least three
         // entries or the indexing throws.
         for (int i = 0; i < 3; i++)
-            nextHeroUpgradeItem.InitHeroUpgradeCard(listHero[i], rtTopBoard);
+            nextHeroUpgradeItem.InitHeroUpgradeCard(listHero[i], rtTopBoard, null);
 
         goHeroUpgradeConfirm.SetActive(false);
     }
@@ -292,7 +289,7 @@ public partial class pageDefence : UIMgr
         GC.eBattleType = eKey;
         GC.eDungeonUIType = UIActionType.eBattle;
         if (bSceneChange)
-            StartCoroutine(WaitAndChangeScene(0, "2_Defence", fFadeIn, fFadeOut));
+            StartCoroutine(WaitAndChangeScene(0, "2_Defence", fFadeOut, fFadeIn, Color.black));
         else
             SettingUI(GC.eDungeonUIType);
     }
@@ -670,7 +667,7 @@ public partial class pageDefence : UIMgr
             {
                 txtEventDesc.text = BData.GetStrings("UI0128");
             }
-            GetActionEventItem().InitDist("", _data[i].arrCmd, _data[i].arrSubDist);
+            GetActionEventItem().InitDist("", _data[i].arrCmd, _data[i].arrSubDist, null, null);
         }
     }
 

@@ -2,7 +2,6 @@ using System.Collections;
 using System.Collections.Generic;
 using CALMENO;
 using CodeStage.AntiCheat.ObscuredTypes;
-using GUIAnimator;
 using UnityEngine;
 using UnityEngine.UI;
 

@@ -5,7 +5,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using CALMENO;
-using BM;
 
 public partial class pageDefence : UIMgr
 {

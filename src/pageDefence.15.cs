@@ -4,8 +4,6 @@ using UnityEngine;
 using UnityEngine.UI;
 using System;
 using CALMENO;
-using Spine.Unity;
-using Spine;
 using UnityEngine.EventSystems;
 
 public partial class pageDefence : UIMgr

@@ -2,7 +2,6 @@ using CALMENO;
 using System;
 using System.Collections.Generic;
 using UnityEngine;
-using UnityEngine.Assertions;
 using UnityEngine.UI;
 
 public partial class pageDefence : UIMgr

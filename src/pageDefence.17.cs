@@ -6,10 +6,7 @@ using System.Collections.Generic;
 using UnityEngine.UI;
 using UnityEngine.Purchasing;
 
-using Stores;
-using CC.Save;
 
-using AnimationOrTween;
 public partial class pageDefence : UIMgr
 {
     public void GetFreeSelectItem()

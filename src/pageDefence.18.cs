@@ -1,25 +1,9 @@
 using CALMENO;
-using CC.Data.Item;
-using CC.Data.Monster;
-using CC.Defence;
-using CC.Event;
-using CC.Global;
-using CC.Message;
-using CC.Util.CardSkin;
-using CC.Util.Culture;
-using CC.Util.File;
-using CC.Util.Link;
-using CC.Util.ObjPool;
-using CC.Util.Scene;
-using CC.Util.Tutorial;
-using ED;
-using MoreMountains.NiceVibrations;
 using System;
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
-using CC.Util.Donation;
 
 public partial class pageDefence : UIMgr {
     #region ShowCard

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using UnityEngine.EventSystems;
-using UI;
 using CALMENO;
 using CodeStage.AntiCheat.ObscuredTypes;
 

@@ -298,7 +298,7 @@ public partial class pageDefence : UIMgr
 
     #region ShowText
     /// <summary>
-    /// The text is shown only when damage text is turned on and the dungeon is in battle. yLevel 60
+    /// The text is shown only when damage text is turned on and the dungeon is in battle. A rise of 60
     /// lifts it above damage numbers. An empty string shows nothing.
     /// </summary>
     public void ShowUnitStateText(string _text, Vector3 _pos)
@@ -306,7 +306,7 @@ public partial class pageDefence : UIMgr
     if (!GC.option.bShowDmageText) return;
         if (GC.eDungeonUIType != CALMENO.UIActionType.eBattle) return;
         if(_text.Length > 0)
-            nextBattleText.SetUnitText(_text, _pos, Color.white, yLevel:60);
+            nextBattleText.SetUnitText(_text, _pos, Color.white, 0, 60);
     }
 
     /// <summary>
@@ -315,7 +315,7 @@ public partial class pageDefence : UIMgr
     public void ShowUnitActionText(string _text, Vector3 _pos)
     {
         if (_text.Length > 0)
-            nextBattleText.SetUnitText(_text, _pos, Color.white);
+            nextBattleText.SetUnitText(_text, _pos, Color.white, 0, 50);
     }
 
     /// <summary>

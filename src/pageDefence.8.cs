@@ -1,5 +1,4 @@
 using CALMENO;
-using Spine;
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
@@ -137,17 +136,6 @@ public partial class pageDefence : UIMgr
         return false;
 
     }
-
-    [HideInInspector]
-    public PowerKey eLastClickPower;
-    [HideInInspector]
-    public Dictionary<long, Room> dictRoom;
-    [HideInInspector]
-    public int nSelectBatchMonsterPos = 0;
-    List<string> listAfterEventCmd;
-    EventKey eNextEventKey = EventKey.eNone;
-
-    bool bDarkDealerEnd = false;
 
     public void AllUIViewOff()
     {

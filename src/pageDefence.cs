@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using CALMENO;
 using CodeStage.AntiCheat.ObscuredTypes;
-using Stores;
 using UnityEngine;
 using UnityEngine.UI;
 

@@ -1,5 +1,3 @@
-using Functions;
-using GameData;
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;

@@ -80,7 +80,9 @@ namespace CALMENO
         
 
         /// <summary> 장비 상점 </summary>
-        eEquipmentDealer = 22
+        eEquipmentDealer = 22,
+
+        eNull = 23
     }
 
     /// <summary> 태스크에서 쓰이는 타입 값 정의</summary>

@@ -108,6 +108,7 @@ namespace CALMENO {
         eNone = -1,
         eNormal = 0,
         eChallenge = 1,
+        eRaid = 2,
     }
     /// <summary>
     /// Encyclopedia sections. eNone is -1, so the real sections run 0 to 7 (eMonster 0 through
@@ -188,6 +189,8 @@ namespace CALMENO {
         eStiff,                // 경직
         eSwift,                // 날렵함
         eOverweight,                // 과체중
+        eSacrifice,
+        eRegenSacrifice,
         /// <summary>
         /// Sentinel only, not a real buff. Any new key must go above this line so the count stays
         /// correct.

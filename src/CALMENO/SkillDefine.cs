@@ -24,7 +24,7 @@ namespace CALMENO
     public enum TargetFindType
     {
         /// <summary>
-        /// eNone is -1, then eSelf 0 through eDungeonTrap 17, counted by position.
+        /// eNone is -1, then eSelf 0 through eTopHpEnemies 19, counted by position.
         /// </summary>
         eNone = -1, // 기본
         eSelf, // 자신
@@ -48,7 +48,9 @@ namespace CALMENO
         eNearEnemies, // 함정 범위 기준 인접 3칸의 용사들
         eNearAllies, // 인접 3칸의 유닛들
         eNearTrap, // 함정 범위 기준 인접 3칸의 함정들
-        eDungeonTrap // 던전 내부의 함정들
+        eDungeonTrap, // 던전 내부의 함정들
+        eTopHpNear,
+        eTopHpEnemies
     }
 
     // 스킬 키 값 정의

@@ -1,0 +1,24 @@
+// Sheet asset for BData: one Param per row of the design table.
+using UnityEngine;
+using System.Collections.Generic;
+
+public class DataGoddess : ScriptableObject
+{
+	public List<Sheet> sheets = new List<Sheet>();
+
+	[System.Serializable]
+	public class Sheet
+	{
+		public string name;
+		public List<Param> list = new List<Param>();
+	}
+
+	[System.Serializable]
+	public class Param
+	{
+		public string Type;
+		public bool Repeat;
+		public float Value01;
+		public float Value02;
+	}
+}

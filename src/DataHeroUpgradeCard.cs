@@ -1,0 +1,32 @@
+// Sheet asset for BData: one Param per row of the design table.
+using UnityEngine;
+using System.Collections.Generic;
+
+public class DataHeroUpgradeCard : ScriptableObject
+{
+	public List<Sheet> sheets = new List<Sheet>();
+
+	[System.Serializable]
+	public class Sheet
+	{
+		public string name;
+		public List<Param> list = new List<Param>();
+	}
+
+	[System.Serializable]
+	public class Param
+	{
+		public string Key;
+		public float Value;
+		public int Bonus;
+		public string Buff;
+		public string Icon;
+		public string User;
+		public string Invoke;
+		public int Step;
+		public string Sprite;
+		public bool Active;
+		public string Cmd;
+		public string String;
+	}
+}

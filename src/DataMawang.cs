@@ -1,0 +1,28 @@
+// Sheet asset for BData: one Param per row of the design table.
+using UnityEngine;
+using System.Collections.Generic;
+
+public class DataMawang : ScriptableObject
+{
+	public List<Sheet> sheets = new List<Sheet>();
+
+	[System.Serializable]
+	public class Sheet
+	{
+		public string name;
+		public List<Param> list = new List<Param>();
+	}
+
+	[System.Serializable]
+	public class Param
+	{
+		public string Idx;
+		public string DefSkin;
+		public string AvbSkin;
+		public string PreviewSkin;
+		public int MonID;
+		public string Power;
+		public string SaleSkin;
+		public string NoneSaleSkin;
+	}
+}

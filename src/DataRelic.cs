@@ -1,0 +1,32 @@
+// Sheet asset for BData: one Param per row of the design table.
+using UnityEngine;
+using System.Collections.Generic;
+
+public class DataRelic : ScriptableObject
+{
+	public List<Sheet> sheets = new List<Sheet>();
+
+	[System.Serializable]
+	public class Sheet
+	{
+		public string name;
+		public List<Param> list = new List<Param>();
+	}
+
+	[System.Serializable]
+	public class Param
+	{
+		public string Key;
+		public float Value01;
+		public float V1LV;
+		public float Value02;
+		public float V2LV;
+		public string Special;
+		public int Grade;
+		public bool Repeat;
+		public bool Lock;
+		public bool ShowDic;
+		public bool Loop;
+		public bool Event;
+	}
+}

@@ -1,0 +1,44 @@
+// Sheet asset for BData: one Param per row of the design table.
+using UnityEngine;
+using System.Collections.Generic;
+
+public class DataUnit : ScriptableObject
+{
+	public List<Sheet> sheets = new List<Sheet>();
+
+	[System.Serializable]
+	public class Sheet
+	{
+		public string name;
+		public List<Param> list = new List<Param>();
+	}
+
+	[System.Serializable]
+	public class Param
+	{
+		public int Idx;
+		public bool Lock;
+		public bool ShowDic;
+		public bool Event;
+		public bool Inherit;
+		public bool BeEquip;
+		public bool Hero;
+		public int MinDifficult;
+		public string UnitType;
+		public string Type;
+		public string Race;
+		public int Grade;
+		public int ShowGrade;
+		public int Mental;
+		public float HPBase;
+		public float HPGrow;
+		public float AtkBase;
+		public float AtkGrow;
+		public float DefBase;
+		public float DefGrow;
+		public string Controller;
+		public string Sprite;
+		public string StartSkill;
+		public string Recipe;
+	}
+}

@@ -1,0 +1,69 @@
+using UnityEngine;
+using UnityEngine.UI;
+using System.Collections.Generic;
+using CALMENO;
+
+/// <summary>
+/// The difficulty rules in force at one level: those of the same type at or below it, the rule
+/// GC.CheckDifficult applies.
+/// </summary>
+public class PopupDifficult : UIPage {
+
+	public Text			txtTitle;
+	public List<Text>	listDesc;
+	public GameObject	goHeroUpgrade;
+
+	/// <summary>
+	/// First inactive line, or a clone of listDesc[0] under the same parent.
+	/// </summary>
+	Text nextDesc {
+		get {
+			for ( int i = 0 ; i < listDesc.Count ; ++i )	{
+				if ( listDesc[i].gameObject.activeSelf == false )
+					return listDesc[i];
+			}
+			GameObject	goNew	= GameObject.Instantiate( listDesc[0].gameObject ) as GameObject;
+			goNew.transform.SetParent( listDesc[0].transform.parent, false );
+			goNew.transform.localScale	= Vector3.one;
+			Text	txt	= goNew.GetComponent< Text >();
+			listDesc.Add( txt );
+			return txt;
+		}
+	}
+
+	protected override void Update() {
+		base.Update();
+
+		if(Input.GetKeyDown(KeyCode.Escape) && UIMgr.focused == this) {
+			OnClose();
+		}
+	}
+
+	/// <summary>bHeroUpgrade shows the button to the heroes' upgrades.</summary>
+	public void Init(int nDifficult, bool bHeroUpgrade) {
+		txtTitle.text	= GC.GetDifficultName( nDifficult );
+		goHeroUpgrade.SetActive( bHeroUpgrade );
+		for ( int i = 0 ; i < listDesc.Count ; ++i )
+			listDesc[i].gameObject.SetActive( false );
+
+		DifficultType	eType	= BData.GetDifficultData( nDifficult ).eType;
+		List<int>	listLevel	= new List<int>( BData.dictDifficult.Keys );
+		listLevel.Sort();
+		for ( int i = 0 ; i < listLevel.Count ; ++i ) {
+			DifficultData	data	= BData.GetDifficultData( listLevel[i] );
+			if ( data.eType != eType || data.nLevel > nDifficult )
+				continue;
+			Text	txt	= nextDesc;
+			txt.text	= data.strDesc;
+			txt.gameObject.SetActive( true );
+		}
+	}
+
+	public void OnClickHeroUpgrade() {
+		UIMgr.AddPage( "PopupHeroUpgrade" );
+	}
+
+	public void OnClose() {
+		UIMgr.RemoveTop();
+	}
+}

@@ -1,0 +1,133 @@
+using System;
+using System.IO;
+using System.Reflection;
+using System.Runtime.Serialization.Formatters.Binary;
+using UnityEngine;
+using CALMENO;
+
+/// <summary>
+/// Device save of GC.current and GC.option, and the same save as bytes for the cloud. The title
+/// page loads both files when it opens.
+/// </summary>
+public static class SaveManager
+{
+    /// <summary>
+    /// The save read from the cloud, shown by PopupCloudData; null until a cloud load succeeds.
+    /// </summary>
+    public static SaveData cloudData = null;
+
+    static string strPlayerDataPath { get { return Path.Combine(Application.persistentDataPath, "PlayerData.sav"); } }
+    static string strOptionDataPath { get { return Path.Combine(Application.persistentDataPath, "OptionData.sav"); } }
+
+    public static void PlayerDataSave()
+    {
+        File.WriteAllBytes(strPlayerDataPath, GetSaveData());
+    }
+
+    public static void OptionDataSave()
+    {
+        File.WriteAllBytes(strOptionDataPath, ToBytes(GC.option));
+    }
+
+    /// <summary>
+    /// Without a save file a new SaveData is used. Either way the prefs are brought in line with
+    /// the loaded save.
+    /// </summary>
+    public static void PlayerDataLoad()
+    {
+        GC.current = File.Exists(strPlayerDataPath) ? (SaveData)FromBytes(File.ReadAllBytes(strPlayerDataPath)) : new SaveData();
+        CheckCurrentSaveData();
+    }
+
+    public static void OptionDataLoad()
+    {
+        GC.option = File.Exists(strOptionDataPath) ? (SaveOption)FromBytes(File.ReadAllBytes(strOptionDataPath)) : new SaveOption();
+        FillMissing(GC.option, new SaveOption());
+    }
+
+    public static byte[] GetSaveData()
+    {
+        return ToBytes(GC.current);
+    }
+
+    /// <summary>
+    /// Bytes that do not read back as a SaveData take the cloud load-failed path.
+    /// </summary>
+    public static void GetLoadData(byte[] data)
+    {
+        try
+        {
+            cloudData = (SaveData)FromBytes(data);
+        }
+        catch (Exception)
+        {
+            cloudData = null;
+            GPGSMgr.single.OnCloudLoadFailed();
+            return;
+        }
+
+        if (PopupCloudData.obj != null)
+            PopupCloudData.obj.SetState(PopupCloudData.State.eCloudLoadReady);
+    }
+
+    /// <summary>
+    /// Gives fields an older save lacks their initial values, then writes the save's values back
+    /// into the prefs that GC.Get*, nGold, uSoul and nDay read.
+    /// </summary>
+    public static void CheckCurrentSaveData()
+    {
+        FillMissing(GC.current, new SaveData());
+
+        // A key the save lacks was never set in it, so its pref must read 0 as well.
+        foreach (ValueKey eKey in Enum.GetValues(typeof(ValueKey)))
+        {
+            int nValue = GC.current.dictIntValues.ContainsKey(eKey) ? (int)GC.current.dictIntValues[eKey] : 0;
+            if (GC.GetInt(eKey) != nValue)
+                GC.SetInt(eKey, nValue);
+
+            long uValue = GC.current.dictLongValues.ContainsKey(eKey) ? (long)GC.current.dictLongValues[eKey] : 0L;
+            if (GC.GetLong(eKey) != uValue)
+                GC.SetLong(eKey, uValue);
+
+            float fValue = GC.current.dictFloatValues.ContainsKey(eKey) ? (float)GC.current.dictFloatValues[eKey] : 0f;
+            if (GC.GetFloat(eKey) != fValue)
+                GC.SetFloat(eKey, fValue);
+        }
+
+        long uGold = GC.current.dictLongValues.ContainsKey(ValueKey.eGold) ? (long)GC.current.dictLongValues[ValueKey.eGold] : 0L;
+        long uSoul = GC.current.dictLongValues.ContainsKey(ValueKey.eSoul) ? (long)GC.current.dictLongValues[ValueKey.eSoul] : 0L;
+
+        // The day goes first: its setter may pay book gold, which the gold below overwrites.
+        GC.nDay = (int)GC.current.nDay;
+        // The reference is set first so the restored gold is not logged as earned again.
+        GC.nRefGold = uGold;
+        GC.nGold = uGold;
+        GC.uSoul = uSoul;
+    }
+
+    static void FillMissing(object data, object dataNew)
+    {
+        foreach (FieldInfo field in data.GetType().GetFields())
+        {
+            if (field.GetValue(data) == null)
+                field.SetValue(data, field.GetValue(dataNew));
+        }
+    }
+
+    static byte[] ToBytes(object data)
+    {
+        using (MemoryStream ms = new MemoryStream())
+        {
+            new BinaryFormatter().Serialize(ms, data);
+            return ms.ToArray();
+        }
+    }
+
+    static object FromBytes(byte[] data)
+    {
+        using (MemoryStream ms = new MemoryStream(data))
+        {
+            return new BinaryFormatter().Deserialize(ms);
+        }
+    }
+}

@@ -1,0 +1,36 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+/// <summary>
+/// Base of every page and popup. UIMgr.Register reads the Canvas, GraphicRaycaster and CanvasScaler
+/// of each page, so every page carries all three.
+/// </summary>
+[RequireComponent(typeof(Canvas))]
+[RequireComponent(typeof(GraphicRaycaster))]
+[RequireComponent(typeof(CanvasScaler))]
+public class UIPage : MonoBehaviour
+{
+	public bool registered = false;
+	protected Canvas canvas;
+
+	protected virtual void Awake()
+	{
+		canvas = GetComponent<Canvas>();
+	}
+
+	protected virtual void Start()
+	{
+		// A page not opened through UIMgr.AddPage (and not a base page) joins the stack here.
+		if (!registered)
+			UIMgr.Register(this);
+	}
+
+	protected virtual void Update()
+	{
+	}
+
+	/// <summary>Called when the page becomes the top page again.</summary>
+	public virtual void Focused()
+	{
+	}
+}
