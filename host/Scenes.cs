@@ -98,12 +98,15 @@ public static class Scenes
 				list.Add(new T { name = s });
 	}
 
-	/// <summary>The recipe book's rows stand in its prefab, one for each recipe: the result and one slot for each material it takes.</summary>
-	static void Recipes(PopupRecipe popup)
+	/// <summary>
+	/// The recipe rows stand in the recipe book's prefab and in the defence page's modification lists, one for each recipe:
+	/// the result and one slot for each material it takes.
+	/// </summary>
+	static void Recipes(List<ScrollItemMonsterSpecialModi> listMonster, Component monsterPanel, List<ScrollItemRoomSpecialModi> listRoom, Component roomPanel)
 	{
 		foreach (UnitData data in BData.listSpecialModiMonster)
 		{
-			ScrollItemMonsterSpecialModi row = Item(popup.listMonsterRecipeItem, popup, "listMonsterRecipeItem");
+			ScrollItemMonsterSpecialModi row = Item(listMonster, monsterPanel, "listMonsterRecipeItem");
 			row.itemMain.sUnitID = data.sID;
 			foreach (KeyValuePair<short, int> kv in data.dictRecipe)
 				for (int i = 0; i < kv.Value; i++)
@@ -111,7 +114,7 @@ public static class Scenes
 		}
 		foreach (RoomData data in BData.listSpeialModiRoom)
 		{
-			ScrollItemRoomSpecialModi row = Item(popup.listRoomRecipeItem, popup, "listRoomRecipeItem");
+			ScrollItemRoomSpecialModi row = Item(listRoom, roomPanel, "listRoomRecipeItem");
 			row.itemMain.strRoomKey = data.eRoomKey.ToString();
 			foreach (KeyValuePair<RoomKey, int> kv in data.dictRecipe)
 				for (int i = 0; i < kv.Value; i++)
@@ -135,7 +138,7 @@ public static class Scenes
 	{
 		GameObject go = Engine.CreatePrefab(strName);
 		if (go.AddComponent(type) is PopupRecipe popup)
-			Recipes(popup);
+			Recipes(popup.listMonsterRecipeItem, popup, popup.listRoomRecipeItem, popup);
 		Templates(go, 0);
 		return go;
 	}
@@ -148,7 +151,8 @@ public static class Scenes
 		{
 			GameObject go = new GameObject(type.Name);
 			go.SetActive(false);
-			go.AddComponent(type);
+			if (go.AddComponent(type) is pageDefence page)
+				Recipes(page.listSpecialMonsterModiList, page.goUIMonsterSpecialModiList.transform, page.listSpecialModiList, page.goUIRoomSpecialModiList.transform);
 			Templates(go, 0);
 			go.SetActive(true);
 		}
@@ -177,7 +181,7 @@ public static class Scenes
 				int nSlots = Slots(strKey);
 				for (int i = nSlots < 0 ? 1 : nSlots; i > 0; i--)
 				{
-					GameObject goItem = Child(c.transform, f.Name, nSlots > 0);
+					GameObject goItem = Child(Panel(c, strKey), f.Name, nSlots > 0);
 					list.Add(goItem.AddComponent(t));
 					Templates(goItem, nDepth + 1);
 				}
@@ -185,9 +189,31 @@ public static class Scenes
 		}
 	}
 
+	/// <summary>The panel a list's rows stand in, where that panel is shown and hidden apart from its page.</summary>
+	static Transform Panel(Component c, string strKey)
+	{
+		switch (strKey)
+		{
+			case "PopupRebirthStore.listDetailCards": return ((PopupRebirthStore)c).goPackDetail.transform;
+			case "PopupRebirthStore.listSelectCard": return ((PopupRebirthStore)c).goUnlockCardSelect.transform;
+			case "PopupRebirthStore.listConfirmCard": return ((PopupRebirthStore)c).goBuyConfirmPanel.transform;
+			case "pageDefence.listSkillCngItem": return ((pageDefence)c).goUIUnitSkillChange.transform;
+			default: return c.transform;
+		}
+	}
+
 	/// <summary>What the objects hold beyond what their fields name.</summary>
 	static void Hold(Component c)
 	{
+		FieldInfo fRect = c.GetType().GetField("rtTransform");
+		if (fRect != null && fRect.GetValue(c) is RectTransform rt && rt != c.transform && c.transform is RectTransform)
+		{
+			// A card's rtTransform is its own (ActionCard, ScrollItemCard, ScrollItemPlayerMonster, ScrollItemHeroUpgrade).
+			Drop(rt);
+			fRect.SetValue(c, c.transform);
+		}
+		if (c is ScrollItemCard && c.gameObject.name == "listShowCard" && c.GetComponent<CanvasGroup>() == null)
+			c.gameObject.AddComponent<CanvasGroup>();	// a shown card fades through its group (CombineAnimation)
 		if (c is Toggle && c.transform.Find("On") == null)
 		{
 			// A switch shows its state through its children "On" and "pointer" (pageOption).
@@ -196,6 +222,13 @@ public static class Scenes
 		}
 		else if (c is ScrollItemCard card && card.imgMonEquipment != null && card.imgMonEquipment.GetComponent<Button>() == null)
 			card.imgMonEquipment.gameObject.AddComponent<Button>();	// the equipment icon is its button
+		else if (c is PopupDic dic)
+			dic.itemDetail.transform.SetParent(dic.goDetail.transform, false);	// the detail card stands in its panel
+		else if (c is PopupCloudData cloud)
+			cloud.textPreload.transform.SetParent(cloud.btnPreload.transform, false);	// the button's label
+		else if (c is pageDefence page)
+			foreach (Transform tr in new[] { page.trYT, page.trYM, page.trYB })
+				tr.position = new Vector3(365f, 0f, 0f);	// heroes come from the right: the spawn markers stand past the entrance (x 274.7)
 		else if (c is BattleText && c.GetComponent<MeshRenderer>() == null)
 			c.gameObject.AddComponent<MeshRenderer>();	// the damage number draws through its own renderer
 		else if (c is Unit unit)
@@ -238,6 +271,7 @@ public static class Scenes
 			case "PopupRebirthStore.listCategoryImg": case "PopupRebirthStore.listDetailCateImg": return 3;
 			case "ScrollItemCard.listGradeStar": case "DicItem.listGradeStar": return 6;
 			case "pageDefence.listEventItem": return 1;
+			case "pageDefence.listSkillCngItem": return 6;
 			case "pageDefence.listAllUnit": case "pageDefence.listAllMonster": case "pageDefence.listAllHero": case "pageDefence.listDeadMonster":
 			case "pageDefence.listPortal": case "pageDefence.listSeleCngItem": case "pageDefence.listSeleRemoveItem":
 			case "Room.listMonster": case "Room.listHero": return 0;

@@ -57,14 +57,9 @@ public class Session
 
 	static string Call(string[] arrWord)
 	{
-		string[] arrType = arrWord[1].Split('#');
-		int nIndex = arrType.Length > 1 ? int.Parse(arrType[1]) : 0;
-		List<Component> listFound = Objects().Where(go => go.activeInHierarchy)
-			.SelectMany(go => go.GetComponents<Component>())
-			.Where(c => IsType(c.GetType(), arrType[0])).ToList();
-		if (nIndex >= listFound.Count)
+		Component target = Find(arrWord[1]);
+		if (target == null)
 			return "no active " + arrWord[1];
-		Component target = listFound[nIndex];
 		string[] arrArg = arrWord.Skip(3).ToArray();
 		MethodInfo[] arrMethod = target.GetType().GetMethods(BindingFlags.Public | BindingFlags.Instance | BindingFlags.Static)
 			.Where(m => m.Name == arrWord[2]).OrderBy(m => m.GetParameters().Length != arrArg.Length).ToArray();
@@ -79,6 +74,15 @@ public class Session
 			return m.ReturnType == typeof(void) ? "" : (ret == null ? "null" : ret.ToString());
 		}
 		return "no " + arrWord[2] + " on " + arrWord[1] + " takes " + string.Join(" ", arrArg);
+	}
+
+	/// <summary>The Nth (from 0) active component of a type, written "TYPE[#N]"; null if there is none.</summary>
+	static Component Find(string strRef)
+	{
+		string[] arrType = strRef.Split('#');
+		int nIndex = arrType.Length > 1 ? int.Parse(arrType[1]) : 0;
+		return Objects().Where(go => go.activeInHierarchy).SelectMany(go => go.GetComponents<Component>())
+			.Where(c => IsType(c.GetType(), arrType[0])).Skip(nIndex).FirstOrDefault();
 	}
 
 	static bool IsType(Type t, string strName)
@@ -105,6 +109,7 @@ public class Session
 				if (t == typeof(string)) arrValue[i] = s;
 				else if (t.IsEnum) arrValue[i] = Enum.Parse(t, s.Substring(s.LastIndexOf('.') + 1), true);
 				else if (t == typeof(bool)) arrValue[i] = bool.Parse(s);
+				else if (typeof(Component).IsAssignableFrom(t)) { arrValue[i] = Find(s); if (!t.IsInstanceOfType(arrValue[i])) return null; }
 				else arrValue[i] = System.Convert.ChangeType(s, t, CultureInfo.InvariantCulture);
 			}
 			catch (Exception) { return null; }

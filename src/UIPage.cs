@@ -33,4 +33,10 @@ public class UIPage : MonoBehaviour
 	public virtual void Focused()
 	{
 	}
+
+	/// <summary>The close button of a page with no class of its own (PopupBattleInfo, PopupDungeonInfo).</summary>
+	public void OnClickClose()
+	{
+		UIMgr.RemovePopup(this);
+	}
 }

@@ -108,6 +108,14 @@ public class pageTitle : UIMgr
     }
 
     /// <summary>
+    /// Back on top after a popup (attendance, cloud, store): shows what it changed.
+    /// </summary>
+    public override void Focused()
+    {
+        InitState();
+    }
+
+    /// <summary>
     /// Refreshes everything the title shows; runs after store purchases and unlocks.
     /// </summary>
     public void InitState()
@@ -283,7 +291,8 @@ public class pageTitle : UIMgr
 
     public void OnNewGame()
     {
-        GC.SetStartData(BattleMode.eNormal, eSeleMawang, nSeleLv, eStartSkin);
+        // A normal run is eNone, the mode OnClickDifficultMenu shows the difficulty for.
+        GC.SetStartData(BattleMode.eNone, eSeleMawang, nSeleLv, eStartSkin);
         StartRun();
     }
 

@@ -1,6 +1,8 @@
 // Drives the program as a player would: a fresh Session (the first scene) on an empty save folder.
 using System;
 using System.IO;
+using System.Reflection;
+using System.Reflection.Emit;
 using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
@@ -13,7 +15,28 @@ public class Play
 	{
 		string strPath = Path.Combine(Path.GetTempPath(), "game-test-" + Guid.NewGuid().ToString("N"));
 		Environment.SetEnvironmentVariable("PERSISTENT_DATA_PATH", strPath);
+		FreshStatics();
 		session = new Session();
+	}
+
+	/// <summary>The game's static state as a new process has it: cleared, then each type's initialiser run again.</summary>
+	static void FreshStatics()
+	{
+		foreach (Type t in typeof(GC).Assembly.GetTypes())
+		{
+			if (t.ContainsGenericParameters)
+				continue;
+			foreach (FieldInfo f in t.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+				if (!f.IsLiteral && !f.IsInitOnly)
+					f.SetValue(null, f.FieldType.IsValueType ? Activator.CreateInstance(f.FieldType) : null);
+			if (t.TypeInitializer == null)
+				continue;
+			DynamicMethod dm = new DynamicMethod("Init" + t.Name, null, Type.EmptyTypes, typeof(Play).Module, true);
+			ILGenerator il = dm.GetILGenerator();
+			il.Emit(OpCodes.Call, t.TypeInitializer);
+			il.Emit(OpCodes.Ret);
+			((Action)dm.CreateDelegate(typeof(Action)))();
+		}
 	}
 
 	public string Run(params string[] arrLine)

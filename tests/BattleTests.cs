@@ -1,0 +1,220 @@
+using System;
+using System.Linq;
+using CALMENO;
+using UnityEngine;
+using Xunit;
+
+/// <summary>The opening, the day's card, the battle and what follows it (issue 13, jobs 13-19).</summary>
+public class BattleTests
+{
+	/// <summary>
+	/// A new run on its start options. The run's random key, which SetStartData draws unseeded, is fixed here so
+	/// the options offered and the battles fought repeat.
+	/// </summary>
+	static Play NewRun()
+	{
+		Play play = new Play().ToTitle();
+		play.Run("call pageTitle OnNewGameMenu", "call pageTitle OnBattleConfirm", "call PopupBattleConfirm StartGame");
+		GC.SetInt(ValueKey.eRandomKey, 2);
+		play.Run("wait 4");
+		Assert.Equal(UIActionType.eStartOption, GC.eDungeonUIType);
+		return play;
+	}
+
+	/// <summary>The start option whose text is that command's.</summary>
+	static EventDistItem Option(EventCmd eCmd, string strValue)
+	{
+		return pageDefence.obj.listEventItem.First(i => i.gameObject.activeInHierarchy && i.txtDesc.text.Contains(GC.ConvertEventMsgAndColor(eCmd, strValue)));
+	}
+
+	/// <summary>The opening's gold taken: the run stands on its action tree, day 0.</summary>
+	static Play ToTree()
+	{
+		Play play = NewRun();
+		Option(EventCmd.eGainGold, "150").OnSelect();
+		play.Run("wait 5");
+		Assert.Equal(UIActionType.eActionCardTree, GC.eDungeonUIType);
+		return play;
+	}
+
+	static ActionCard NextCard(TaskKey eKey)
+	{
+		return pageDefence.obj.actionTreeCanvas.listActionCardD1.First(c => c.gameObject.activeSelf && c.dataAction.eKey == eKey);
+	}
+
+	/// <summary>Picks a general battle from the tree; runs until the battle has been won or lost.</summary>
+	static void Battle(Play play)
+	{
+		NextCard(TaskKey.eGeneralBattle).OnClick();
+		ToBattle(play);
+		for (int i = 0; i < 60 && GC.eDungeonUIType == UIActionType.eBattle && !pageDefence.obj.MWUnit.isDead; i++)
+			play.Run("wait 1");
+		play.Run("wait 2");
+	}
+
+	/// <summary>Frames until the scene reloaded for the battle shows its battle panel.</summary>
+	static void ToBattle(Play play)
+	{
+		for (int i = 0; i < 150 && !(GC.eDungeonUIType == UIActionType.eBattle && pageDefence.obj.goUIBattle.activeSelf && pageDefence.obj.MWUnit != null); i++)
+			play.Run("wait 0");
+	}
+
+	static ScrollItemBattleReward Reward(Func<ScrollItemBattleReward, bool> fit)
+	{
+		return pageDefence.obj.listBattleRewardItem[0].transform.parent.GetComponentsInChildren<ScrollItemBattleReward>().First(r => r.gameObject.activeSelf && fit(r));
+	}
+
+	static ScrollItemCard[] SelectorCards()
+	{
+		return pageDefence.obj.glgCardSelect.GetComponentsInChildren<ScrollItemCard>().Where(c => c.gameObject.activeSelf).ToArray();
+	}
+
+	[Fact]
+	public void StartOptionGivesItsEffectThenTheSceneReloadsOnTheActionTree()
+	{
+		Play play = NewRun();
+		pageDefence page = pageDefence.obj;
+		long nGold = GC.nGold;
+		Assert.Equal(3, page.listEventItem.Count(i => i.gameObject.activeInHierarchy));
+		Option(EventCmd.eGainGold, "150").OnSelect();
+		play.Run("wait 1");
+		Assert.Equal(nGold + 150, GC.nGold);
+		play.Run("wait 4");
+		Assert.Equal(UIActionType.eActionCardTree, GC.eDungeonUIType);
+		Assert.NotSame(page, pageDefence.obj);
+		Assert.Contains(pageDefence.obj.actionTreeCanvas.listActionCardD1, c => c.gameObject.activeSelf);
+	}
+
+	[Fact]
+	public void ActionCardPassesADayThatTheSaveKeeps()
+	{
+		Play play = ToTree();
+		Assert.Equal(0, GC.nDay);
+		play.Run("call ActionCard OnClick", "wait 4");
+		Assert.Equal(1, GC.nDay);
+		Assert.Equal("D+1", pageDefence.obj.textDay.text);
+
+		// A restart on the same save folder finds the run on day 1.
+		Session session = new Session();
+		foreach (string strLine in new[] { "wait 3", "tap", "wait 3" })
+			session.Run(strLine);
+		Assert.True(GC.current.bActive);
+		Assert.Equal(1, GC.nDay);
+	}
+
+	[Fact]
+	public void WonBattleEndsInTheBattleResult()
+	{
+		Play play = ToTree();
+		Battle(play);
+		Assert.Equal(UIActionType.eBattleResult, GC.eDungeonUIType);
+		Assert.True(GC.current.fMWHP > 0);
+		Assert.DoesNotContain(pageDefence.obj.listAllHero, h => !h.isDead);
+		Assert.Contains(ItemType.eBattleReward, GC.listBattleReward);
+	}
+
+	[Fact]
+	public void LordWornDownFallsInTheNextBattleAndTheRunIsOver()
+	{
+		Play play = ToTree();
+		Battle(play);
+		play.Run("call pageDefence NextDay", "call PopupMsg OnYes", "wait 4");
+		Assert.Equal(UIActionType.eActionCardTree, GC.eDungeonUIType);
+		Battle(play);
+		Assert.True(GC.current.fMWHP <= 0);
+		Assert.IsType<PopupGameOver>(UIMgr.listPage.Last());
+	}
+
+	[Fact]
+	public void PowerNeedsItsManaThenSpendsItOnTheHeroItHits()
+	{
+		Play play = ToTree();
+		NextCard(TaskKey.eGeneralBattle).OnClick();
+		ToBattle(play);
+		pageDefence page = pageDefence.obj;
+		PowerElt power = page.listPower[0];
+		int nCost = GC.GetPowerCost(power.eID);
+		Assert.True(GC.fMana < nCost);
+		float fMana = GC.fMana;
+		power.OnClick();
+		Assert.Equal(fMana, GC.fMana);
+
+		// The power goes to the hero nearest the lord, one already in the dungeon.
+		Unit hero = null;
+		for (int i = 0; i < 300 && hero == null; i++)
+		{
+			play.Run("wait 0");
+			if (GC.fMana >= nCost && page.listAllHero.Any(h => !h.isDead && h.nowArea != null))
+				hero = page.listAllHero.Where(h => !h.isDead).OrderBy(h => h.transform.position.x).First();
+		}
+		Assert.NotNull(hero.nowArea);
+		fMana = GC.fMana;
+		float fHP = hero.fCurrentHP;
+		power.OnClick();
+		Assert.Equal(fMana - nCost, GC.fMana);
+		Assert.True(hero.fCurrentHP < fHP);
+	}
+
+	[Fact]
+	public void BattleSpeedCyclesAndIsStoredAndAutoPowerStaysOffWithoutItsUnlock()
+	{
+		Play play = ToTree();
+		NextCard(TaskKey.eGeneralBattle).OnClick();
+		ToBattle(play);
+		Assert.Equal(1f, Time.timeScale);
+		foreach (float fSpeed in new[] { 2f, 0f, 0.5f, 1f })
+		{
+			play.Run("call pageDefence ChageAttach");
+			Assert.Equal(fSpeed, Time.timeScale);
+			Assert.Equal(fSpeed, PlayerPrefs.GetFloat("BattleSpeed"));
+		}
+
+		play.Run("call pageDefence toggledAutoAtk");
+		Assert.False(GC.option.isAutoMWAtk);
+		Assert.False(pageDefence.obj.bMWAutoAtk);
+		Assert.False(pageDefence.obj.goAutoAtkElt.activeSelf);
+	}
+
+	[Fact]
+	public void GoldRewardIsCollectedAndNextDayAsksBeforeGivingUpTheRest()
+	{
+		Play play = ToTree();
+		Battle(play);
+		ScrollItemBattleReward gold = Reward(r => r.txtReward.gameObject.activeSelf);
+		long nGold = GC.nGold;
+		gold.OnSelect();
+		Assert.Equal(nGold + int.Parse(new string(gold.txtReward.text.TakeWhile(char.IsDigit).ToArray())), GC.nGold);
+		Assert.Equal(new[] { ItemType.eBattleReward }, GC.listBattleReward);
+
+		play.Run("call pageDefence NextDay");
+		Assert.IsType<PopupMsg>(UIMgr.listPage.Last());
+		play.Run("call PopupMsg OnNo");
+		Assert.Equal(UIActionType.eBattleResult, GC.eDungeonUIType);
+		Assert.Single(GC.listBattleReward);
+
+		play.Run("call pageDefence NextDay", "call PopupMsg OnYes", "wait 4");
+		Assert.Empty(GC.listBattleReward);
+		Assert.Equal(UIActionType.eActionCardTree, GC.eDungeonUIType);
+	}
+
+	[Fact]
+	public void BattleRewardSelectorEggHatchesTheChosenMonster()
+	{
+		Play play = ToTree();
+		Battle(play);
+		Reward(r => !r.txtReward.gameObject.activeSelf).OnSelect();
+		play.Run("wait 1");
+		Assert.Equal(UIActionType.eCardSelector, GC.eDungeonUIType);
+		Assert.Equal(3, SelectorCards().Length);
+
+		SelectorCards().First(c => c.eCardCmd == CardCmd.eEgg).OnClick();
+		play.Run("call pageDefence OnSelectCard", "wait 1");
+		ScrollItemCard card = SelectorCards().First();
+		Assert.Equal(CardCmd.eCulture, card.eCardCmd);
+		int nMonster = GC.GetPlayerMonsterList().Count;
+		card.OnClick();
+		play.Run("call pageDefence OnSelectCard", "wait 1");
+		Assert.Equal(nMonster + 1, GC.GetPlayerMonsterList().Count);
+		Assert.Contains(GC.GetPlayerMonsterList(), m => m.uID == card.dataPlayerMonster.uID);
+	}
+}

@@ -1,0 +1,228 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using CALMENO;
+using UnityEngine;
+using UnityEngine.Purchasing;
+using UnityEngine.SocialPlatforms;
+using Xunit;
+
+/// <summary>The title's own jobs: rebirth store, in-app packs, skins, attendance, cloud, sign-in, encyclopedia.</summary>
+public class StoreTests
+{
+	[Fact]
+	public void AttendanceChecksInOnceEvery22HoursFor10MaseogEach()
+	{
+		Play play = new Play().ToTitle();
+		Assert.True(pageTitle.obj.imgAttendBell.gameObject.activeSelf);
+
+		play.Run("call pageTitle OnAttend", "wait 1", "call PopupAttend OnClose");
+		Assert.Single(GC.current.listAttend);
+		Assert.Equal(10, GC.uMaseog);
+		Assert.Equal("10", pageTitle.obj.textMaseog.text);
+		Assert.False(pageTitle.obj.imgAttendBell.gameObject.activeSelf);
+
+		// Within 22 hours a second check-in is refused.
+		play.Run("call pageTitle OnAttend", "wait 2", "call PopupAttend OnClose");
+		Assert.Single(GC.current.listAttend);
+
+		// The stamp as yesterday's check-in would have left it.
+		GC.current.listAttend[0] = DateTime.UtcNow.AddHours(-23).ToString("yyyyMMddHHmmss");
+		play.Run("call pageTitle OnAttend", "wait 2", "call PopupAttend OnClose");
+		Assert.Equal(2, GC.current.listAttend.Count);
+		Assert.Equal(20, GC.uMaseog);
+	}
+
+	[Fact]
+	public void MaseogPackUnlocksThePickedCardAndItsCostIsChecked()
+	{
+		Play play = new Play().ToTitle();
+		play.Run("call pageTitle OnAttend", "wait 1", "call PopupAttend OnClose", "call pageTitle OnRebirthStore");
+
+		// The pack's detail button shows what it may hold.
+		PopupRebirthStore.single.ShowPackDetail(PopupRebirthStore.single.listItem[0]);
+		Assert.Contains(PopupRebirthStore.single.listDetailCards, c => c.gameObject.activeSelf);
+		play.Run("call PopupRebirthStore OnDetailClose");
+		Assert.False(PopupRebirthStore.single.goPackDetail.activeSelf);
+
+		play.Run("call ScrollItemMaseogStore#0 OnClick", "call PopupRebirthStore ItemBuy");
+		Assert.True(PopupRebirthStore.single.goUnlockCardSelect.activeSelf);
+		ScrollItemRebirthStore card = PopupRebirthStore.single.listSelectCard[0];
+		ValueKey eCard = card.data.eKey;
+		play.Run("call ScrollItemRebirthStore#0 OnClick", "call PopupRebirthStore SaveUnlockCard");
+
+		Assert.Equal(1, GC.GetRebirthStoreTotalBuyCnt(eCard));
+		Assert.Equal(0, GC.uMaseog);
+		Assert.Contains(GC.GetRebirthStoreName(eCard), ((PopupMsg)UIMgr.focused).txtMsg.text);
+
+		// With the maseog spent the same pack can't be bought again.
+		play.Run("call PopupMsg OnConfirm", "call ScrollItemMaseogStore#0 OnClick");
+		Assert.False(PopupRebirthStore.single.btnBuy.interactable);
+		play.Run("call PopupRebirthStore ItemBuy");
+		Assert.False(PopupRebirthStore.single.goUnlockCardSelect.activeSelf);
+		Assert.Equal(1, GC.GetRebirthStoreTotalBuyCnt(eCard));
+
+		// Closing after a purchase uploads the save.
+		play.Run("call PopupRebirthStore OnClose");
+		Assert.True(File.Exists(Path.Combine(Application.persistentDataPath, "cloud", "DungeonMakerCloud")));
+	}
+
+	[Fact]
+	public void ForbiddenPackPurchaseEndsUnpaidAndGrantsNothing()
+	{
+		Play play = new Play().ToTitle();
+		play.Run("call pageTitle OnRebirthStore");
+		PopupRebirthStore.single.SelectCategoryForbidden(PopupRebirthStore.single.listCategoryImg[1]);
+		play.Run("call PopupMsg OnConfirm", "call ScrollItemMaseogStore#0 OnClick", "call PopupRebirthStore ItemBuy");
+		Assert.True(PopupRebirthStore.single.goBuyConfirmPanel.activeSelf);
+
+		string strLog = Logged(() => play.Run("call PopupRebirthStore RealBuy", "wait 1"));
+		Assert.Contains("OnPurchaseFailed", strLog);
+		NothingGranted();
+
+		// Even a paid purchase reaches only the receipt check, which refuses it.
+		UnityPurchasing.MarkPaidForTest("originalmawangpackage");
+		strLog = Logged(() => play.Run("call PopupRebirthStore ItemBuy", "call PopupRebirthStore RealBuy", "wait 1"));
+		Assert.Contains("Invalid receipt", strLog);
+		NothingGranted();
+	}
+
+	static void NothingGranted()
+	{
+		Assert.False(GC.CheckShopPurchase(ShopID.eOriMawangPack));
+		Assert.All(BData.GetRebirthStorePackData(ValueKey.eOriMawangPack).listDetail, e => Assert.Equal(0, GC.GetRebirthStoreTotalBuyCnt(e)));
+		Assert.IsType<PopupRebirthStore>(UIMgr.focused);
+	}
+
+	[Fact]
+	public void SkinIsBoughtOnlyWithEnoughMaseog()
+	{
+		Play play = new Play().ToTitle();
+		play.Run("call pageTitle OnNewGameMenu", "call pageTitle SelectSkin eLilithKor", "call pageTitle BuySkin");
+		Assert.DoesNotContain(UnitSkinKey.eLilithKor, GC.current.listUnlockUnitSkin);
+		int nLocked = pageTitle.obj.listSkin.Count(s => s.gameObject.activeSelf && s.imgLock.gameObject.activeSelf);
+
+		// Three check-ins on earlier days, as they would have left the save: 30 maseog, the skin's price.
+		for (int i = 3; i > 0; i--)
+			GC.current.listAttend.Add(DateTime.UtcNow.AddDays(-i).ToString("yyyyMMddHHmmss"));
+		Assert.Equal(BData.GetSkinPrice(UnitSkinKey.eLilithKor), GC.uMaseog);
+		play.Run("call pageTitle BuySkin");
+
+		Assert.Contains(UnitSkinKey.eLilithKor, GC.current.listUnlockUnitSkin);
+		Assert.Equal(0, GC.uMaseog);
+		Assert.Equal(nLocked - 1, pageTitle.obj.listSkin.Count(s => s.gameObject.activeSelf && s.imgLock.gameObject.activeSelf));
+		Assert.False(pageTitle.obj.btnSkinBuy.interactable);
+	}
+
+	[Fact]
+	public void CloudSaveThenCloudLoadBringsTheRunBack()
+	{
+		Play play = new Play().ToTitle();
+		play.Run("call pageTitle OnNewGameMenu", "call pageTitle OnBattleConfirm", "call PopupBattleConfirm StartGame", "wait 4");
+		long nGold = GC.nGold;
+		play.Run("call pageDefence OnClickOptionMenu", "call PopupMenu GotoMain", "call PopupMsg OnYes", "wait 3");
+		Assert.True(GC.current.bActive);
+
+		// Nothing in the cloud yet: the load fails and only saving is offered.
+		play.Run("call pageTitle OnCloudData", "wait 1", "call PopupMsg OnConfirm");
+		Assert.Equal(PopupCloudData.State.eCloudLoadFailed, PopupCloudData.obj.eState);
+		play.Run("call PopupCloudData CloudSave", "wait 1", "call PopupMsg OnConfirm", "call PopupCloudData OnClose");
+
+		// A new device: the local save is gone, the cloud is kept.
+		foreach (string strFile in Directory.GetFiles(Application.persistentDataPath))
+			File.Delete(strFile);
+		Session session = new Session();
+		foreach (string strLine in new[] { "wait 3", "tap", "wait 3" })
+			session.Run(strLine);
+		Assert.False(GC.current.bActive);
+
+		foreach (string strLine in new[] { "call pageTitle OnCloudData", "wait 1", "call PopupCloudData CloudLoad", "wait 4" })
+			session.Run(strLine);
+		Assert.Equal("1_Title", Engine.sceneName);
+		Assert.True(GC.current.bActive);
+		Assert.Equal(nGold, GC.nGold);
+		Assert.True(pageTitle.obj.goContinue.activeSelf);
+	}
+
+	[Fact]
+	public void SignInReportsQuestAchievementsAndOpensTheBoards()
+	{
+		Play play = new Play().ToTitle();
+		Assert.True(GPGSMgr.isLogin);
+		Assert.Equal(GPGSMgr.strUserID, (string)GC.current.strAccountID);
+
+		play.Run("call GPGSMgr LogoutGPGS");
+		Assert.False(GPGSMgr.isLogin);
+		Assert.Contains("not logged in", Logged(() => play.Run("call GPGSMgr ShowAchievement")));
+
+		// A quest step an earlier life claimed is reported once signed in again.
+		GC.current.dictQuest[QuestType.eSurvivalDays] = 1;
+		Recorder rec = new Recorder(Social.Active);
+		Social.Active = rec;
+		play.Run("call GPGSMgr LoginGPGS", "wait 1");
+		Assert.True(GPGSMgr.isLogin);
+		Assert.Contains("CgkI_Pfo_4IYEAIQCg", rec.listAchievement);
+
+		string strLog = Logged(() => play.Run("call GPGSMgr ShowAchievement", "call GPGSMgr ShowLeaderboard"));
+		Assert.DoesNotContain("Cannot show", strLog);
+	}
+
+	[Fact]
+	public void EncyclopediaShowsMetEntriesAndKeepsOthersShut()
+	{
+		Play play = new Play().ToTitle();
+		// A run meets its first monsters.
+		play.Run("call pageTitle OnNewGameMenu", "call pageTitle OnBattleConfirm", "call PopupBattleConfirm StartGame", "wait 4",
+			"call pageDefence OnClickOptionMenu", "call PopupMenu GotoMain", "call PopupMsg OnYes", "wait 3");
+		play.Run("call pageTitle OnDic", "wait 1");
+
+		List<DicItem> listRow = PopupDic.obj.listItem.Where(i => i.gameObject.activeSelf).ToList();
+		Assert.All(listRow, i => Assert.True(i.unitData.isMonster));
+		DicItem met = listRow.First(i => i.isUnock && i.isShown);
+		Assert.Contains(met.unitData.sID, GC.current.listLogUnit);
+		foreach (DicItem shut in new[] { listRow.First(i => !i.isUnock), listRow.First(i => !i.isShown) })
+		{
+			shut.OnClick();
+			Assert.False(PopupDic.obj.goDetail.activeSelf);
+		}
+		met.OnClick();
+		Assert.True(PopupDic.obj.goDetail.activeSelf);
+		Assert.Equal(met.unitData.strName, PopupDic.obj.itemDetail.txtName.text);
+
+		foreach (DicKinds eKind in new[] { DicKinds.eHero, DicKinds.eRelic, DicKinds.eRoom, DicKinds.eEquipment })
+		{
+			play.Run("call PopupDic SelectKind " + (int)eKind);
+			Assert.False(PopupDic.obj.goDetail.activeSelf);
+			Assert.Contains(PopupDic.obj.listItem, i => i.gameObject.activeSelf && i.DicKind == eKind);
+		}
+		play.Run("call PopupDic OnClose");
+		Assert.IsType<pageTitle>(UIMgr.focused);
+	}
+
+	/// <summary>What the engine and the game log while the action runs.</summary>
+	static string Logged(Action action)
+	{
+		TextWriter old = Console.Error;
+		StringWriter sw = new StringWriter();
+		Console.SetError(sw);
+		try { action(); }
+		finally { Console.SetError(old); }
+		return sw.ToString();
+	}
+
+	/// <summary>Passes the game's reports on to the sign-in stand-in and keeps the achievement ids.</summary>
+	class Recorder : ISocialPlatform
+	{
+		readonly ISocialPlatform inner;
+		public readonly List<string> listAchievement = new List<string>();
+		public Recorder(ISocialPlatform inner) { this.inner = inner; }
+		public ILocalUser localUser { get { return inner.localUser; } }
+		public void ReportProgress(string achievementID, double progress, Action<bool> callback)
+		{
+			listAchievement.Add(achievementID);
+			inner.ReportProgress(achievementID, progress, callback);
+		}
+		public void ReportScore(long score, string board, Action<bool> callback) { inner.ReportScore(score, board, callback); }
+	}
+}
