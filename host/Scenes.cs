@@ -30,9 +30,6 @@ public static class Scenes
 
 	public static void Register()
 	{
-		// ResourceMgr's static tables outlive its object; in a new engine run they start empty, as in a new process.
-		foreach (FieldInfo f in typeof(ResourceMgr).GetFields(BindingFlags.NonPublic | BindingFlags.Static))
-			((IDictionary)f.GetValue(null)).Clear();
 		Engine.RegisterScene(strFirst, BuildStart);
 		Engine.RegisterScene("1_Title", () => Scene(typeof(pageTitle)));
 		Engine.RegisterScene("2_Defence", () => Scene(typeof(pageDefence), typeof(Shutter)));

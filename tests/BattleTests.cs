@@ -95,9 +95,7 @@ public class BattleTests
 		Assert.Equal("D+1", pageDefence.obj.textDay.text);
 
 		// A restart on the same save folder finds the run on day 1.
-		Session session = new Session();
-		foreach (string strLine in new[] { "wait 3", "tap", "wait 3" })
-			session.Run(strLine);
+		play.Restart().ToTitle();
 		Assert.True(GC.current.bActive);
 		Assert.Equal(1, GC.nDay);
 	}

@@ -9,14 +9,22 @@ using Xunit;
 
 public class Play
 {
-	public readonly Session session;
+	public Session session;
+	readonly string strPath;
 
 	public Play()
 	{
-		string strPath = Path.Combine(Path.GetTempPath(), "game-test-" + Guid.NewGuid().ToString("N"));
+		strPath = Path.Combine(Path.GetTempPath(), "game-test-" + Guid.NewGuid().ToString("N"));
+		Restart();
+	}
+
+	/// <summary>The program quits and starts again on the same save folder.</summary>
+	public Play Restart()
+	{
 		Environment.SetEnvironmentVariable("PERSISTENT_DATA_PATH", strPath);
 		FreshStatics();
 		session = new Session();
+		return this;
 	}
 
 	/// <summary>The game's static state as a new process has it: cleared, then each type's initialiser run again.</summary>

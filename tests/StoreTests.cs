@@ -132,13 +132,10 @@ public class StoreTests
 		// A new device: the local save is gone, the cloud is kept.
 		foreach (string strFile in Directory.GetFiles(Application.persistentDataPath))
 			File.Delete(strFile);
-		Session session = new Session();
-		foreach (string strLine in new[] { "wait 3", "tap", "wait 3" })
-			session.Run(strLine);
+		play.Restart().ToTitle();
 		Assert.False(GC.current.bActive);
 
-		foreach (string strLine in new[] { "call pageTitle OnCloudData", "wait 1", "call PopupCloudData CloudLoad", "wait 4" })
-			session.Run(strLine);
+		play.Run("call pageTitle OnCloudData", "wait 1", "call PopupCloudData CloudLoad", "wait 4");
 		Assert.Equal("1_Title", Engine.sceneName);
 		Assert.True(GC.current.bActive);
 		Assert.Equal(nGold, GC.nGold);

@@ -131,20 +131,16 @@ public class TitleTests
 		long nGold = GC.nGold;
 		var listRoom = GC.current.dictAreaBlueprint.Values.Select(a => (a.nGridX, a.nGridY, a.eRoomID)).ToList();
 
-		// The program quits; a new one starts on the same save folder with its statics new.
-		GC.current = new SaveData();
-		GC.option = new SaveOption();
-		Session session = new Session();
-		foreach (string s in new[] { "wait 3", "tap", "wait 3" })
-			session.Run(s);
+		// The program quits; a new one starts on the same save folder.
+		play.Restart().ToTitle();
 		Assert.True(GC.option.bGentleman);
 		Assert.True(pageTitle.obj.goContinue.activeSelf);
 		Assert.Contains("D+1", pageTitle.obj.textContinue.text);
 
-		session.Run("call pageTitle OnNewGameMenu");
+		play.Run("call pageTitle OnNewGameMenu");
 		Assert.False(pageTitle.obj.goNewGameMenu.activeSelf);
-		session.Run("call pageTitle OnContinue");
-		session.Run("wait 4");
+		play.Run("call pageTitle OnContinue");
+		play.Run("wait 4");
 		Assert.Equal("2_Defence", Engine.sceneName);
 		Assert.Equal(1, GC.nDay);
 		Assert.Equal(nGold, GC.nGold);
