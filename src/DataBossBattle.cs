@@ -1,18 +1,7 @@
 // Sheet asset for BData: one Param per row of the design table.
-using UnityEngine;
-using System.Collections.Generic;
 
-public class DataBossBattle : ScriptableObject
+public class DataBossBattle : DataSheet<DataBossBattle.Param>
 {
-	public List<Sheet> sheets = new List<Sheet>();
-
-	[System.Serializable]
-	public class Sheet
-	{
-		public string name;
-		public List<Param> list = new List<Param>();
-	}
-
 	[System.Serializable]
 	public class Param
 	{
