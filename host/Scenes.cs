@@ -226,8 +226,12 @@ public static class Scenes
 		else if (c is pageDefence page)
 			foreach (Transform tr in new[] { page.trYT, page.trYM, page.trYB })
 				tr.position = new Vector3(365f, 0f, 0f);	// heroes come from the right: the spawn markers stand past the entrance (x 274.7)
-		else if (c is BattleText && c.GetComponent<MeshRenderer>() == null)
-			c.gameObject.AddComponent<MeshRenderer>();	// the damage number draws through its own renderer
+		else if (c is BattleText text && c.GetComponent<TextMesh>() == null)
+		{
+			// The damage number is the text on the object itself, drawn by the renderer its TextMesh brings.
+			Drop(text.damageTxt);
+			text.damageTxt = c.gameObject.AddComponent<TextMesh>();
+		}
 		else if (c is Unit unit)
 		{
 			// The area a unit stands in is set when it is placed, not in the prefab.

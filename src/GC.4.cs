@@ -530,6 +530,10 @@ public partial class GC : MonoBehaviour
 				{
 					ret.fCalcHP += BData.GetLevelUp(CALMENO.LevelUpKey.eLVHP3).fValue * lv;
 				}
+				if (dictLevelUp.TryGetValue(CALMENO.LevelUpKey.eLVHP4, out lv))
+				{
+					ret.fCalcHP += BData.GetLevelUp(CALMENO.LevelUpKey.eLVHP4).fValue * lv;
+				}
 				if (dictLevelUp.TryGetValue(CALMENO.LevelUpKey.eLVATK1, out lv))
 				{
 					ret.fCalcAtk += BData.GetLevelUp(CALMENO.LevelUpKey.eLVATK1).fValue * lv;

@@ -25,8 +25,7 @@ public static class ParticleMgr
 
 	static ParticleElt GetElt(string strName)
 	{
-		// Data sheets write "None" for no effect.
-		if (string.IsNullOrEmpty(strName) || strName == "None")
+		if (string.IsNullOrEmpty(strName))
 			return null;
 
 		if (!dictPool.ContainsKey(strName))

@@ -20,24 +20,6 @@ public class PopupBook : UIPage {
 	bool	bRead = false;
 	BookKey	eSelectKey = BookKey.eNone;
 
-	/// <summary>
-	/// First inactive row, or a clone of listBook[0] under the same parent.
-	/// </summary>
-	ScrollItemBook nextBook {
-		get {
-			for ( int i = 0 ; i < listBook.Count ; ++i )	{
-				if ( listBook[i].gameObject.activeSelf == false )
-					return listBook[i];
-			}
-			GameObject	goNew	= GameObject.Instantiate( listBook[0].gameObject ) as GameObject;
-			goNew.transform.SetParent( listBook[0].transform.parent, false );
-			goNew.transform.localScale	= Vector3.one;
-			ScrollItemBook	item	= goNew.GetComponent< ScrollItemBook >();
-			listBook.Add( item );
-			return item;
-		}
-	}
-
 	protected override void Awake() {
 		base.Awake();
 		single = this;
@@ -54,10 +36,9 @@ public class PopupBook : UIPage {
 	public void Init(bool bRead) {
 		this.bRead = bRead;
 		goDetail.SetActive( false );
-		for ( int i = 0 ; i < listBook.Count ; ++i )
-			listBook[i].gameObject.SetActive( false );
+		HideItems( listBook );
 		foreach ( BookKey eKey in GC.current.dictBook.Keys )
-			nextBook.Init( eKey );
+			NextItem( listBook ).Init( eKey );
 	}
 
 	public void OpenDetail(BookKey eKey) {

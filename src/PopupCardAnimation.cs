@@ -15,46 +15,27 @@ public class PopupCardAnimation : UIPage {
 	public Image				imgGoods;
 	public Text					txtGoods;
 
-	/// <summary>
-	/// First inactive card, or a clone of listCard[0] under the same parent.
-	/// </summary>
-	ScrollItemCard nextCard {
-		get {
-			for ( int i = 0 ; i < listCard.Count ; ++i )	{
-				if ( listCard[i].gameObject.activeSelf == false )
-					return listCard[i];
-			}
-			GameObject	goNew	= GameObject.Instantiate( listCard[0].gameObject ) as GameObject;
-			goNew.transform.SetParent( listCard[0].transform.parent, false );
-			goNew.transform.localScale	= Vector3.one;
-			ScrollItemCard	card	= goNew.GetComponent< ScrollItemCard >();
-			listCard.Add( card );
-			return card;
-		}
-	}
-
 	protected override void Awake() {
 		base.Awake();
-		for ( int i = 0 ; i < listCard.Count ; ++i )
-			listCard[i].gameObject.SetActive( false );
+		HideItems( listCard );
 		goGoods.SetActive( false );
 	}
 
 	public void StartRemoveCardAni(List<PlayerMonsterData> list) {
 		for ( int i = 0 ; i < list.Count ; ++i )
-			nextCard.InitUnitCard( CardCmd.eUnitDetail, list[i] );
+			NextItem( listCard ).InitUnitCard( CardCmd.eUnitDetail, list[i] );
 		StartCoroutine( RemoveCardAni() );
 	}
 
 	public void StartRemoveCardAni(List<PlayerPrisonerData> list) {
 		for ( int i = 0 ; i < list.Count ; ++i )
-			nextCard.InitPrisonerCard( CardCmd.ePlayerPrisonerView, list[i].sID );
+			NextItem( listCard ).InitPrisonerCard( CardCmd.ePlayerPrisonerView, list[i].sID );
 		StartCoroutine( RemoveCardAni() );
 	}
 
 	public void StartRemoveEquipmentCardAni(List<PlayerEquipmentData> list) {
 		for ( int i = 0 ; i < list.Count ; ++i )
-			nextCard.InitEquipmentCard( CardCmd.eEquipmentDetail, list[i] );
+			NextItem( listCard ).InitEquipmentCard( CardCmd.eEquipmentDetail, list[i] );
 		StartCoroutine( RemoveCardAni() );
 	}
 
@@ -75,8 +56,7 @@ public class PopupCardAnimation : UIPage {
 				listCard[i].transform.localScale	= Vector3.one * ( 1f - fTimer );
 			yield return null;
 		}
-		for ( int i = 0 ; i < listCard.Count ; ++i )
-			listCard[i].gameObject.SetActive( false );
+		HideItems( listCard );
 	}
 
 	IEnumerator GetGoodsAni(ItemType eType, int nValue, float fDelay) {

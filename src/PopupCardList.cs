@@ -11,28 +11,9 @@ public class PopupCardList : UIPage {
 	public Text					txtTitle;
 	public List<ScrollItemCard>	listCard;
 
-	/// <summary>
-	/// First inactive card, or a clone of listCard[0] under the same parent.
-	/// </summary>
-	ScrollItemCard nextCard {
-		get {
-			for ( int i = 0 ; i < listCard.Count ; ++i )	{
-				if ( listCard[i].gameObject.activeSelf == false )
-					return listCard[i];
-			}
-			GameObject	goNew	= GameObject.Instantiate( listCard[0].gameObject ) as GameObject;
-			goNew.transform.SetParent( listCard[0].transform.parent, false );
-			goNew.transform.localScale	= Vector3.one;
-			ScrollItemCard	card	= goNew.GetComponent< ScrollItemCard >();
-			listCard.Add( card );
-			return card;
-		}
-	}
-
 	protected override void Awake() {
 		base.Awake();
-		for ( int i = 0 ; i < listCard.Count ; ++i )
-			listCard[i].gameObject.SetActive( false );
+		HideItems( listCard );
 	}
 
 	protected override void Update() {
@@ -47,15 +28,15 @@ public class PopupCardList : UIPage {
 	public void Init(List<PlayerMonsterData> list, bool bIncludeMW) {
 		txtTitle.text	= BData.GetStrings( "UI0112" );
 		if ( bIncludeMW )
-			nextCard.InitUnitCard( CardCmd.ePlayerMonView, GC.current.dataMW );
+			NextItem( listCard ).InitUnitCard( CardCmd.ePlayerMonView, GC.current.dataMW );
 		for ( int i = 0 ; i < list.Count ; ++i )
-			nextCard.InitUnitCard( CardCmd.ePlayerMonView, list[i] );
+			NextItem( listCard ).InitUnitCard( CardCmd.ePlayerMonView, list[i] );
 	}
 
 	public void Init(List<PlayerPrisonerData> list) {
 		txtTitle.text	= BData.GetStrings( "ui_have_prisoner" );
 		for ( int i = 0 ; i < list.Count ; ++i )
-			nextCard.InitPrisonerCard( CardCmd.ePlayerPrisonerView, list[i].sID, list[i].uID, 1f, list[i].isTorture );
+			NextItem( listCard ).InitPrisonerCard( CardCmd.ePlayerPrisonerView, list[i].sID, list[i].uID, 1f, list[i].isTorture );
 	}
 
 	public void OnClose() {

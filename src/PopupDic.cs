@@ -17,24 +17,6 @@ public class PopupDic : UIPage {
 	public GameObject		goDetail;
 	public ScrollItemCard	itemDetail;
 
-	/// <summary>
-	/// First inactive row, or a clone of listItem[0] under the same parent.
-	/// </summary>
-	DicItem nextItem {
-		get {
-			for ( int i = 0 ; i < listItem.Count ; ++i )	{
-				if ( listItem[i].gameObject.activeSelf == false )
-					return listItem[i];
-			}
-			GameObject	goNew	= GameObject.Instantiate( listItem[0].gameObject ) as GameObject;
-			goNew.transform.SetParent( listItem[0].transform.parent, false );
-			goNew.transform.localScale	= Vector3.one;
-			DicItem	item	= goNew.GetComponent< DicItem >();
-			listItem.Add( item );
-			return item;
-		}
-	}
-
 	protected override void Awake() {
 		base.Awake();
 		obj = this;
@@ -53,38 +35,32 @@ public class PopupDic : UIPage {
 		}
 	}
 
-	void OnDestroy() {
-		if ( obj == this )
-			obj = null;
-	}
-
 	/// <summary>Tab buttons pass a DicKinds value: monster, hero, relic, room or equipment.</summary>
 	public void SelectKind(int nKind) {
 		DicKinds	eKind	= (DicKinds)nKind;
 		goDetail.SetActive( false );
-		for ( int i = 0 ; i < listItem.Count ; ++i )
-			listItem[i].gameObject.SetActive( false );
+		HideItems( listItem );
 
 		switch ( eKind ) {
 			case DicKinds.eMonster:
 				foreach ( UnitData data in BData.dictUnit.Values )
-					if ( data.bShowDic && data.isMonster ) nextItem.InitMonster( eKind, data );
+					if ( data.bShowDic && data.isMonster ) NextItem( listItem ).InitMonster( eKind, data );
 				break;
 			case DicKinds.eHero:
 				foreach ( UnitData data in BData.dictUnit.Values )
-					if ( data.bShowDic && data.isHero ) nextItem.InitHero( eKind, data );
+					if ( data.bShowDic && data.isHero ) NextItem( listItem ).InitHero( eKind, data );
 				break;
 			case DicKinds.eRelic:
 				foreach ( RelicData data in BData.dictRelic.Values )
-					if ( data.bShowDic ) nextItem.InitRelic( eKind, data );
+					if ( data.bShowDic ) NextItem( listItem ).InitRelic( eKind, data );
 				break;
 			case DicKinds.eRoom:
 				foreach ( RoomData data in BData.dictRoomKind.Values )
-					if ( data.bShowDic ) nextItem.InitRoom( eKind, data );
+					if ( data.bShowDic ) NextItem( listItem ).InitRoom( eKind, data );
 				break;
 			case DicKinds.eEquipment:
 				foreach ( EquipmentData data in BData.dictEquipment.Values )
-					if ( data.bShowDic ) nextItem.InitEquipment( eKind, data );
+					if ( data.bShowDic ) NextItem( listItem ).InitEquipment( eKind, data );
 				break;
 		}
 		UIMgr.PlaySoundOneShot( "DropScroll02" );

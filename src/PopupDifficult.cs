@@ -13,24 +13,6 @@ public class PopupDifficult : UIPage {
 	public List<Text>	listDesc;
 	public GameObject	goHeroUpgrade;
 
-	/// <summary>
-	/// First inactive line, or a clone of listDesc[0] under the same parent.
-	/// </summary>
-	Text nextDesc {
-		get {
-			for ( int i = 0 ; i < listDesc.Count ; ++i )	{
-				if ( listDesc[i].gameObject.activeSelf == false )
-					return listDesc[i];
-			}
-			GameObject	goNew	= GameObject.Instantiate( listDesc[0].gameObject ) as GameObject;
-			goNew.transform.SetParent( listDesc[0].transform.parent, false );
-			goNew.transform.localScale	= Vector3.one;
-			Text	txt	= goNew.GetComponent< Text >();
-			listDesc.Add( txt );
-			return txt;
-		}
-	}
-
 	protected override void Update() {
 		base.Update();
 
@@ -43,8 +25,7 @@ public class PopupDifficult : UIPage {
 	public void Init(int nDifficult, bool bHeroUpgrade) {
 		txtTitle.text	= GC.GetDifficultName( nDifficult );
 		goHeroUpgrade.SetActive( bHeroUpgrade );
-		for ( int i = 0 ; i < listDesc.Count ; ++i )
-			listDesc[i].gameObject.SetActive( false );
+		HideItems( listDesc );
 
 		DifficultType	eType	= BData.GetDifficultData( nDifficult ).eType;
 		List<int>	listLevel	= new List<int>( BData.dictDifficult.Keys );
@@ -53,7 +34,7 @@ public class PopupDifficult : UIPage {
 			DifficultData	data	= BData.GetDifficultData( listLevel[i] );
 			if ( data.eType != eType || data.nLevel > nDifficult )
 				continue;
-			Text	txt	= nextDesc;
+			Text	txt	= NextItem( listDesc );
 			txt.text	= data.strDesc;
 			txt.gameObject.SetActive( true );
 		}

@@ -4,7 +4,7 @@ using CALMENO;
 
 /// <summary>
 /// Message and yes/no dialog. Yes (or OK with a command) removes the dialog and then runs the
-/// command it was given; No and close only remove it.
+/// command it was given; No (and the close button) only removes it.
 /// </summary>
 public class PopupMsg : UIPage
 {
@@ -38,12 +38,9 @@ public class PopupMsg : UIPage
 
 	public void SetYesNo(string strCmd, string strMsg, bool bCanClose = false)
 	{
-		this.strCmd = strCmd;
-		txtMsg.text = strMsg;
+		SetMsg(strMsg, false, bCanClose, strCmd);
 		goYes.SetActive(true);
 		goNo.SetActive(true);
-		goConfirm.SetActive(false);
-		goClose.SetActive(bCanClose);
 	}
 
 	public void OnYes()
@@ -60,11 +57,6 @@ public class PopupMsg : UIPage
 	public void OnNo()
 	{
 		UIMgr.RemovePopup(this);
-	}
-
-	public void OnClose()
-	{
-		OnNo();
 	}
 
 	/// <summary>

@@ -13,24 +13,6 @@ public class PopupQuest : UIPage {
 	public Text						txtTitle;
 	public List<ScrollItemQuest>	listQuest;
 
-	/// <summary>
-	/// First inactive row, or a clone of listQuest[0] under the same parent.
-	/// </summary>
-	ScrollItemQuest nextQuest {
-		get {
-			for ( int i = 0 ; i < listQuest.Count ; ++i )	{
-				if ( listQuest[i].gameObject.activeSelf == false )
-					return listQuest[i];
-			}
-			GameObject	goNew	= GameObject.Instantiate( listQuest[0].gameObject ) as GameObject;
-			goNew.transform.SetParent( listQuest[0].transform.parent, false );
-			goNew.transform.localScale	= Vector3.one;
-			ScrollItemQuest	item	= goNew.GetComponent< ScrollItemQuest >();
-			listQuest.Add( item );
-			return item;
-		}
-	}
-
 	protected override void Awake() {
 		base.Awake();
 		single = this;
@@ -51,10 +33,9 @@ public class PopupQuest : UIPage {
 	}
 
 	public void RefreshQuestList() {
-		for ( int i = 0 ; i < listQuest.Count ; ++i )
-			listQuest[i].gameObject.SetActive( false );
+		HideItems( listQuest );
 		foreach ( QuestData data in BData.dictQuest.Values )
-			nextQuest.InitItem( data );
+			NextItem( listQuest ).InitItem( data );
 	}
 
 	public void OnClose() {

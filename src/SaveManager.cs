@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Linq;
 using System.Reflection;
 using System.Runtime.Serialization.Formatters.Binary;
 using UnityEngine;
@@ -78,21 +79,15 @@ public static class SaveManager
     {
         FillMissing(GC.current, new SaveData());
 
-        // A key the save lacks was never set in it, so its pref must read 0 as well.
-        foreach (ValueKey eKey in Enum.GetValues(typeof(ValueKey)))
-        {
-            int nValue = GC.current.dictIntValues.ContainsKey(eKey) ? (int)GC.current.dictIntValues[eKey] : 0;
-            if (GC.GetInt(eKey) != nValue)
-                GC.SetInt(eKey, nValue);
-
-            long uValue = GC.current.dictLongValues.ContainsKey(eKey) ? (long)GC.current.dictLongValues[eKey] : 0L;
-            if (GC.GetLong(eKey) != uValue)
-                GC.SetLong(eKey, uValue);
-
-            float fValue = GC.current.dictFloatValues.ContainsKey(eKey) ? (float)GC.current.dictFloatValues[eKey] : 0f;
-            if (GC.GetFloat(eKey) != fValue)
-                GC.SetFloat(eKey, fValue);
-        }
+        foreach (var pair in GC.current.dictIntValues.ToList())
+            if (GC.GetInt(pair.Key) != pair.Value)
+                GC.SetInt(pair.Key, pair.Value);
+        foreach (var pair in GC.current.dictLongValues.ToList())
+            if (GC.GetLong(pair.Key) != pair.Value)
+                GC.SetLong(pair.Key, pair.Value);
+        foreach (var pair in GC.current.dictFloatValues.ToList())
+            if (GC.GetFloat(pair.Key) != pair.Value)
+                GC.SetFloat(pair.Key, pair.Value);
 
         long uGold = GC.current.dictLongValues.ContainsKey(ValueKey.eGold) ? (long)GC.current.dictLongValues[ValueKey.eGold] : 0L;
         long uSoul = GC.current.dictLongValues.ContainsKey(ValueKey.eSoul) ? (long)GC.current.dictLongValues[ValueKey.eSoul] : 0L;

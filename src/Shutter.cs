@@ -19,11 +19,6 @@ public class Shutter : MonoBehaviour {
 		imgShutter.gameObject.SetActive(false);
 	}
 
-	void OnDestroy() {
-		if (single == this)
-			single = null;
-	}
-
 	public void Fade(string strCmd, float fDelay, float fFadeIn, float fFadeOut) {
 		StartCoroutine(CoFade(strCmd, fDelay, fFadeIn, fFadeOut));
 	}

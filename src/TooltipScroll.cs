@@ -16,25 +16,6 @@ public class TooltipScroll : MonoBehaviour
 	[HideInInspector]
 	public bool ableToDisappear = true;
 
-	/// <summary>
-	/// First inactive row, or a clone of listItem[0] under the same parent.
-	/// </summary>
-	TooltipItem nextItem
-	{
-		get {
-			for (int i = 0; i < listItem.Count; ++i) {
-				if (listItem[i].gameObject.activeSelf == false)
-					return listItem[i];
-			}
-			GameObject goNew = GameObject.Instantiate(listItem[0].gameObject) as GameObject;
-			goNew.transform.SetParent(listItem[0].transform.parent, false);
-			goNew.transform.localScale = Vector3.one;
-			TooltipItem item = goNew.GetComponent<TooltipItem>();
-			listItem.Add(item);
-			return item;
-		}
-	}
-
 	void Update()
 	{
 		// The next touch anywhere closes a tooltip that may disappear.
@@ -44,13 +25,12 @@ public class TooltipScroll : MonoBehaviour
 
 	public void InitTooltip(string str, RectTransform trParent, RectTransform rtTopParent, bool bRev, RectTransform rtPopup, float height)
 	{
-		for (int i = 0; i < listItem.Count; ++i)
-			listItem[i].gameObject.SetActive(false);
+		UIPage.HideItems(listItem);
 
 		string strRest = str;
 		if (str.StartsWith("RelicKey")) {
 			RelicKey eRelic = (RelicKey)Enum.Parse(typeof(RelicKey), str.Substring("RelicKey".Length));
-			nextItem.InitTooltipItem(BData.GetRelic(eRelic).strName, GC.GetRelicDesc(eRelic));
+			UIPage.NextItem(listItem).InitTooltipItem(BData.GetRelic(eRelic).strName, GC.GetRelicDesc(eRelic));
 			strRest = string.Empty;
 		}
 		else if (str.StartsWith("PlayerEquipment'")) {
@@ -60,7 +40,7 @@ public class TooltipScroll : MonoBehaviour
 			if (data != null) {
 				for (int i = 0; i < data.listNewEquipment.Count; ++i) {
 					EquipmentData equip = BData.GetEquipment(data.listNewEquipment[i].sID);
-					nextItem.InitTooltipItem(equip.strName, BData.GetStrings("UI0096") + " +" + equip.nHP.ToString("N0") + "\n" + BData.GetStrings("UI0094") + " +" + equip.nAttack.ToString("N0") + "\n" + BData.GetStrings("UI0095") + " +" + equip.nDefence.ToString("N0"));
+					UIPage.NextItem(listItem).InitTooltipItem(equip.strName, BData.GetStrings("UI0096") + " +" + equip.nHP.ToString("N0") + "\n" + BData.GetStrings("UI0094") + " +" + equip.nAttack.ToString("N0") + "\n" + BData.GetStrings("UI0095") + " +" + equip.nDefence.ToString("N0"));
 					for (int j = 0; j < data.listNewEquipment[i].listSkill.Count; ++j)
 						strRest += "SkillKey" + data.listNewEquipment[i].listSkill[j] + ",";
 				}
@@ -71,13 +51,13 @@ public class TooltipScroll : MonoBehaviour
 			RoomKey eRoom;
 			strRest = string.Empty;
 			if (strTag.StartsWith("Room") && Enum.TryParse(strTag.Substring("Room".Length), out eRoom)) {
-				nextItem.InitTooltipItem(BData.GetRoom(eRoom).strName, GC.GetRoomDesc(eRoom));
+				UIPage.NextItem(listItem).InitTooltipItem(BData.GetRoom(eRoom).strName, GC.GetRoomDesc(eRoom));
 			}
 			else {
 				// Buff tags may or may not carry their own brackets.
 				foreach (BuffData buff in BData.dictBuff.Values) {
 					if (buff.strReplace.Trim('[', ']') == strTag.Trim('[', ']')) {
-						nextItem.InitTooltipItem(buff.strName, GC.GetBuffDesc(buff.eID));
+						UIPage.NextItem(listItem).InitTooltipItem(buff.strName, GC.GetBuffDesc(buff.eID));
 						break;
 					}
 				}
@@ -88,7 +68,7 @@ public class TooltipScroll : MonoBehaviour
 			if (arr.Length >= 3) {
 				// The first line of the level text is the title and the stat lines its description.
 				int nLine = arr[1].IndexOf('\n');
-				nextItem.InitTooltipItem(nLine < 0 ? arr[1] : arr[1].Substring(0, nLine), nLine < 0 ? string.Empty : arr[1].Substring(nLine + 1));
+				UIPage.NextItem(listItem).InitTooltipItem(nLine < 0 ? arr[1] : arr[1].Substring(0, nLine), nLine < 0 ? string.Empty : arr[1].Substring(nLine + 1));
 				strRest = arr[2];
 			}
 		}
@@ -99,11 +79,11 @@ public class TooltipScroll : MonoBehaviour
 				if (arrSkill[i].Length == 0)
 					continue;
 				SkillKey eSkill = (SkillKey)Enum.Parse(typeof(SkillKey), arrSkill[i].Substring("SkillKey".Length));
-				nextItem.InitTooltipItem(BData.GetSkill(eSkill).strName, GC.GetSkillDesc(eSkill));
+				UIPage.NextItem(listItem).InitTooltipItem(BData.GetSkill(eSkill).strName, GC.GetSkillDesc(eSkill));
 			}
 		}
 		else if (strRest.Length > 0) {
-			nextItem.InitTooltipItem(string.Empty, strRest);
+			UIPage.NextItem(listItem).InitTooltipItem(string.Empty, strRest);
 		}
 
 		SetPosition(trParent, rtTopParent, bRev, rtPopup, height, false);
@@ -112,7 +92,7 @@ public class TooltipScroll : MonoBehaviour
 	/// <summary>Adds one row; callers hide the old rows first.</summary>
 	public void InitSimpleTootip(string title, string desc, RectTransform trParent, RectTransform rtTopParent, bool bRev, RectTransform rtPopup, float height, bool bCenterBottom, bool bBottom)
 	{
-		nextItem.InitTooltipItem(title, desc);
+		UIPage.NextItem(listItem).InitTooltipItem(title, desc);
 		SetPosition(trParent, rtTopParent, bRev, rtPopup, height, bCenterBottom || bBottom);
 	}
 

@@ -28,8 +28,6 @@ public class TopRelicElt : MonoBehaviour {
 		this.eKey = eKey;
 		RelicData data = BData.GetRelic(eKey);
 		imgRelic.sprite = data.sprite;
-		// A used-up relic (count 0 or less) is greyed out.
-		imgRelic.color = nCount > 0 ? Color.white : Color.gray;
 		txtName.text = data.strName;
 		txtCount.text = nCount > 1 ? "x" + nCount.ToString("N0") : string.Empty;
 		isClick = bClick;

@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -38,5 +39,27 @@ public class UIPage : MonoBehaviour
 	public void OnClickClose()
 	{
 		UIMgr.RemovePopup(this);
+	}
+
+	public static void HideItems<T>(List<T> list) where T : Component
+	{
+		for (int i = 0; i < list.Count; i++)
+			list[i].gameObject.SetActive(false);
+	}
+
+	/// <summary>The first hidden row of a list, else a clone of list[0] under the same parent.</summary>
+	public static T NextItem<T>(List<T> list) where T : Component
+	{
+		for (int i = 0; i < list.Count; i++)
+		{
+			if (!list[i].gameObject.activeSelf)
+				return list[i];
+		}
+
+		GameObject goItem = Instantiate(list[0].gameObject);
+		goItem.transform.SetParent(list[0].transform.parent, false);
+		T item = goItem.GetComponent<T>();
+		list.Add(item);
+		return item;
 	}
 }

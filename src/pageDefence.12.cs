@@ -289,7 +289,7 @@ public partial class pageDefence : UIMgr
         GC.eBattleType = eKey;
         GC.eDungeonUIType = UIActionType.eBattle;
         if (bSceneChange)
-            StartCoroutine(WaitAndChangeScene(0, "2_Defence", fFadeOut, fFadeIn, Color.black));
+            StartCoroutine(WaitAndChangeScene(0, "2_Defence", fFadeIn, fFadeOut, Color.black));
         else
             SettingUI(GC.eDungeonUIType);
     }

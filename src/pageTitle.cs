@@ -73,14 +73,6 @@ public class pageTitle : UIMgr
         strVersion = typeof(pageTitle).Assembly.GetName().Version.ToString();
         textVersion.text = strVersion;
 
-        HideItems(listMawang);
-        HideItems(listSkin);
-        HideItems(listLvPick);
-        HideItems(listPower);
-        HideItems(listWorld);
-        HideItems(listEditMon);
-        HideItems(listEditRoom);
-        HideItems(listEditBan);
         goNewGameMenu.SetActive(false);
         goEdit.SetActive(false);
 
@@ -99,12 +91,6 @@ public class pageTitle : UIMgr
         nSeleLv = Mathf.Min(GC.nDifficult, GC.nClearDiff);
 
         InitState();
-    }
-
-    void OnDestroy()
-    {
-        if (obj == this)
-            obj = null;
     }
 
     /// <summary>
@@ -156,16 +142,9 @@ public class pageTitle : UIMgr
         textMWName.text = md.strName;
         textMWDesc.text = md.strDesc;
 
-        List<UnitSkinKey> listKey = new List<UnitSkinKey>();
-        listKey.Add(md.eDefSkinKey);
         for (int i = 0; i < md.listSkin.Count; i++)
         {
-            if (!listKey.Contains(md.listSkin[i]))
-                listKey.Add(md.listSkin[i]);
-        }
-        for (int i = 0; i < listKey.Count; i++)
-        {
-            NextItem(listSkin).InitItem(eSeleMawang, !isOwnSkin(listKey[i]), listKey[i]);
+            NextItem(listSkin).InitItem(eSeleMawang, !isOwnSkin(md.listSkin[i]), md.listSkin[i]);
         }
 
         textSkinName.text = BData.GetUnitSkinData(eSeleSkin).strName;
@@ -226,7 +205,6 @@ public class pageTitle : UIMgr
         if (GC.current.bActive || eSeleMawang == MawangKey.eNone)
             return;
         goNewGameMenu.SetActive(true);
-        RefreshMW();
     }
 
     public void OnCloseNewGameMenu()
@@ -246,7 +224,7 @@ public class pageTitle : UIMgr
 
     public void SelectSkin(UnitSkinKey eKey)
     {
-        if (eKey != BData.GetMawang(eSeleMawang).eDefSkinKey && !BData.GetMawang(eSeleMawang).listSkin.Contains(eKey))
+        if (!BData.GetMawang(eSeleMawang).listSkin.Contains(eKey))
             return;
         eSeleSkin = eKey;
         RefreshMW();
@@ -535,29 +513,5 @@ public class pageTitle : UIMgr
         {
             GPGSMgr.single.CheckAchievement(listQuest[i], GC.current.dictQuest[listQuest[i]]);
         }
-    }
-
-    void HideItems<T>(List<T> list) where T : Component
-    {
-        for (int i = 0; i < list.Count; i++)
-            list[i].gameObject.SetActive(false);
-    }
-
-    /// <summary>
-    /// The first hidden row, else a clone of list[0] under the same parent.
-    /// </summary>
-    T NextItem<T>(List<T> list) where T : Component
-    {
-        for (int i = 0; i < list.Count; i++)
-        {
-            if (!list[i].gameObject.activeSelf)
-                return list[i];
-        }
-
-        GameObject goItem = Instantiate(list[0].gameObject);
-        goItem.transform.SetParent(list[0].transform.parent, false);
-        T item = goItem.GetComponent<T>();
-        list.Add(item);
-        return item;
     }
 }

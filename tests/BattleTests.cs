@@ -7,54 +7,19 @@ using Xunit;
 /// <summary>The opening, the day's card, the battle and what follows it (issue 13, jobs 13-19).</summary>
 public class BattleTests
 {
-	/// <summary>
-	/// A new run on its start options. The run's random key, which SetStartData draws unseeded, is fixed here so
-	/// the options offered and the battles fought repeat.
-	/// </summary>
-	static Play NewRun()
-	{
-		Play play = new Play().ToTitle();
-		play.Run("call pageTitle OnNewGameMenu", "call pageTitle OnBattleConfirm", "call PopupBattleConfirm StartGame");
-		GC.SetInt(ValueKey.eRandomKey, 2);
-		play.Run("wait 4");
-		Assert.Equal(UIActionType.eStartOption, GC.eDungeonUIType);
-		return play;
-	}
-
-	/// <summary>The start option whose text is that command's.</summary>
-	static EventDistItem Option(EventCmd eCmd, string strValue)
-	{
-		return pageDefence.obj.listEventItem.First(i => i.gameObject.activeInHierarchy && i.txtDesc.text.Contains(GC.ConvertEventMsgAndColor(eCmd, strValue)));
-	}
-
-	/// <summary>The opening's gold taken: the run stands on its action tree, day 0.</summary>
-	static Play ToTree()
-	{
-		Play play = NewRun();
-		Option(EventCmd.eGainGold, "150").OnSelect();
-		play.Run("wait 5");
-		Assert.Equal(UIActionType.eActionCardTree, GC.eDungeonUIType);
-		return play;
-	}
-
-	static ActionCard NextCard(TaskKey eKey)
-	{
-		return pageDefence.obj.actionTreeCanvas.listActionCardD1.First(c => c.gameObject.activeSelf && c.dataAction.eKey == eKey);
-	}
-
 	/// <summary>Picks a general battle from the tree; runs until the battle has been won or lost.</summary>
 	static void Battle(Play play)
 	{
-		NextCard(TaskKey.eGeneralBattle).OnClick();
 		ToBattle(play);
 		for (int i = 0; i < 60 && GC.eDungeonUIType == UIActionType.eBattle && !pageDefence.obj.MWUnit.isDead; i++)
 			play.Run("wait 1");
 		play.Run("wait 2");
 	}
 
-	/// <summary>Frames until the scene reloaded for the battle shows its battle panel.</summary>
+	/// <summary>A general battle picked from the tree; frames until the scene reloaded for it shows its battle panel.</summary>
 	static void ToBattle(Play play)
 	{
+		play.Tap<ActionCard>(c => c.nActionCardIdxY == GC.nNowTaskTreeY + 1 && c.dataAction.eKey == TaskKey.eGeneralBattle, "OnClick");
 		for (int i = 0; i < 150 && !(GC.eDungeonUIType == UIActionType.eBattle && pageDefence.obj.goUIBattle.activeSelf && pageDefence.obj.MWUnit != null); i++)
 			play.Run("wait 0");
 	}
@@ -72,12 +37,11 @@ public class BattleTests
 	[Fact]
 	public void StartOptionGivesItsEffectThenTheSceneReloadsOnTheActionTree()
 	{
-		Play play = NewRun();
+		Play play = new Play().ToTitle().NewRun();
 		pageDefence page = pageDefence.obj;
 		long nGold = GC.nGold;
 		Assert.Equal(3, page.listEventItem.Count(i => i.gameObject.activeInHierarchy));
-		Option(EventCmd.eGainGold, "150").OnSelect();
-		play.Run("wait 1");
+		play.Option(EventCmd.eGainGold, "150").Run("wait 1");
 		Assert.Equal(nGold + 150, GC.nGold);
 		play.Run("wait 4");
 		Assert.Equal(UIActionType.eActionCardTree, GC.eDungeonUIType);
@@ -88,7 +52,7 @@ public class BattleTests
 	[Fact]
 	public void ActionCardPassesADayThatTheSaveKeeps()
 	{
-		Play play = ToTree();
+		Play play = new Play().ToTitle().ToTree();
 		Assert.Equal(0, GC.nDay);
 		play.Run("call ActionCard OnClick", "wait 4");
 		Assert.Equal(1, GC.nDay);
@@ -101,21 +65,15 @@ public class BattleTests
 	}
 
 	[Fact]
-	public void WonBattleEndsInTheBattleResult()
+	public void BattleIsWonThenTheLordWornDownFallsInTheNextAndTheRunIsOver()
 	{
-		Play play = ToTree();
+		Play play = new Play().ToTitle().ToTree();
 		Battle(play);
 		Assert.Equal(UIActionType.eBattleResult, GC.eDungeonUIType);
 		Assert.True(GC.current.fMWHP > 0);
 		Assert.DoesNotContain(pageDefence.obj.listAllHero, h => !h.isDead);
 		Assert.Contains(ItemType.eBattleReward, GC.listBattleReward);
-	}
 
-	[Fact]
-	public void LordWornDownFallsInTheNextBattleAndTheRunIsOver()
-	{
-		Play play = ToTree();
-		Battle(play);
 		play.Run("call pageDefence NextDay", "call PopupMsg OnYes", "wait 4");
 		Assert.Equal(UIActionType.eActionCardTree, GC.eDungeonUIType);
 		Battle(play);
@@ -126,8 +84,7 @@ public class BattleTests
 	[Fact]
 	public void PowerNeedsItsManaThenSpendsItOnTheHeroItHits()
 	{
-		Play play = ToTree();
-		NextCard(TaskKey.eGeneralBattle).OnClick();
+		Play play = new Play().ToTitle().ToTree();
 		ToBattle(play);
 		pageDefence page = pageDefence.obj;
 		PowerElt power = page.listPower[0];
@@ -156,8 +113,7 @@ public class BattleTests
 	[Fact]
 	public void BattleSpeedCyclesAndIsStoredAndAutoPowerStaysOffWithoutItsUnlock()
 	{
-		Play play = ToTree();
-		NextCard(TaskKey.eGeneralBattle).OnClick();
+		Play play = new Play().ToTitle().ToTree();
 		ToBattle(play);
 		Assert.Equal(1f, Time.timeScale);
 		foreach (float fSpeed in new[] { 2f, 0f, 0.5f, 1f })
@@ -176,7 +132,7 @@ public class BattleTests
 	[Fact]
 	public void GoldRewardIsCollectedAndNextDayAsksBeforeGivingUpTheRest()
 	{
-		Play play = ToTree();
+		Play play = new Play().ToTitle().ToTree();
 		Battle(play);
 		ScrollItemBattleReward gold = Reward(r => r.txtReward.gameObject.activeSelf);
 		long nGold = GC.nGold;
@@ -198,7 +154,8 @@ public class BattleTests
 	[Fact]
 	public void BattleRewardSelectorEggHatchesTheChosenMonster()
 	{
-		Play play = ToTree();
+		// Key 1001: the first battle's reward offers an egg.
+		Play play = new Play().ToTitle().ToTree(1001);
 		Battle(play);
 		Reward(r => !r.txtReward.gameObject.activeSelf).OnSelect();
 		play.Run("wait 1");

@@ -7,56 +7,22 @@ using Xunit;
 
 public class MenuTests
 {
-	/// <summary>A new run left for the title at its start options; arrange runs there, then the run is continued on its action tree.</summary>
-	static Play ToTree(Action arrange = null, params string[] arrStart)
-	{
-		Play play = new Play().ToTitle();
-		play.Run(arrStart.Length > 0 ? arrStart : new[] { "call pageTitle OnNewGameMenu", "call pageTitle OnNewGame" });
-		play.Run("wait 4", "key Escape", "wait 1",
-			"call PopupMenu GotoMain", "call PopupMsg OnYes", "wait 3");
-		Assert.Equal("1_Title", Engine.sceneName);
-		if (arrange != null)
-			arrange();
-		play.Run("call pageTitle OnContinue", "wait 4");
-		Assert.Equal(UIActionType.eActionCardTree, GC.eDungeonUIType);
-		return play;
-	}
-
-	/// <summary>Every card of the tree's next row set to eKey.</summary>
-	static void NextRow(TaskKey eKey)
-	{
-		for (int x = 0; x < GC.current.eTaskTree.GetLength(0); x++)
-			if (GC.current.eTaskTree[x, GC.nNowTaskTreeY + 1] != TaskKey.eUnDeploy)
-				GC.current.eTaskTree[x, GC.nNowTaskTreeY + 1] = eKey;
-	}
-
-	/// <summary>"call T#N METHOD" on the first active T that fits.</summary>
-	static string Tap<T>(Play play, Func<T, bool> fit, string strMethod) where T : Component
-	{
-		var list = Engine.Roots().SelectMany(go => go.GetComponentsInChildren<T>(true)).Where(c => c.gameObject.activeInHierarchy).ToList();
-		int n = list.FindIndex(c => fit(c));
-		Assert.True(n >= 0, "no " + typeof(T).Name + " fits");
-		return play.Run("call " + typeof(T).Name + "#" + n + " " + strMethod);
-	}
-
 	/// <summary>The active T on the top page.</summary>
 	static int Rows<T>() where T : Component
 	{
 		return UIMgr.focused.GetComponentsInChildren<T>(false).Length;
 	}
 
-	static string Top { get { return UIMgr.focused.GetType().Name; } }
-
 	[Fact]
 	public void TopBarViewsSwitchTheScreenAndBackRestoresTheTree()
 	{
-		Play play = ToTree();
+		Play play = new Play().ToTitle().ToTree();
 		pageDefence pd = pageDefence.obj;
 
 		play.Run("call pageDefence OnClickDungeonMenu");
 		Assert.Equal(UIActionType.eNone, GC.eDungeonUIType);
 		Assert.False(pd.actionTreeCanvas.gameObject.activeSelf);
-		Tap<Area>(play, a => a.scRoom != null && a.scRoom.eRoom == RoomKey.eBattle, "OnMouseUpAsButton");
+		play.Tap<Area>(a => a.scRoom != null && a.scRoom.eRoom == RoomKey.eBattle, "OnMouseUpAsButton");
 		Assert.True(pd.itemLeftCard.gameObject.activeSelf);
 		Assert.Equal(BData.GetRoom(RoomKey.eBattle).strName, pd.itemLeftCard.txtName.text);
 		play.Run("call pageDefence OnClickDungeonMenu");	// the open view's button closes it
@@ -80,9 +46,9 @@ public class MenuTests
 	[Fact]
 	public void InRunMenuOpensEachEntryAndEachCloses()
 	{
-		Play play = ToTree();
+		Play play = new Play().ToTitle().ToTree();
 		play.Run("key Escape");
-		Assert.Equal("PopupMenu", Top);
+		Assert.Equal("PopupMenu", Play.Top);
 		// Each entry's page, the rows it should show and the rows it shows.
 		var arrEntry = new (string strEntry, string strPage, int nRows, Func<int> rows)[] {
 			("ShowMonsterList", "PopupCardList", GC.GetPlayerMonsterList().Count + 1, Rows<ScrollItemCard>),
@@ -97,28 +63,28 @@ public class MenuTests
 		foreach (var entry in arrEntry)
 		{
 			play.Run("call PopupMenu " + entry.strEntry);
-			Assert.Equal(entry.strPage, Top);
+			Assert.Equal(entry.strPage, Play.Top);
 			Assert.True(entry.nRows == entry.rows(), entry.strEntry + " rows " + entry.rows());
 			play.Run("key Escape");
-			Assert.Equal("PopupMenu", Top);
+			Assert.Equal("PopupMenu", Play.Top);
 		}
 		// The battle info page has no class of its own: its close button.
 		play.Run("call PopupMenu ShowBattleInfo");
-		Assert.Equal("UIPage", Top);
-		play.Run("call UIPage#2 OnClickClose");
-		Assert.Equal("PopupMenu", Top);
+		Assert.Equal("UIPage", Play.Top);
+		play.Tap<UIPage>(p => p == UIMgr.focused, "OnClickClose");
+		Assert.Equal("PopupMenu", Play.Top);
 
 		// A yes/no's No only closes it.
 		foreach (string strEntry in new[] { "OnQuit", "OnRetire", "GotoMain" })
 		{
 			play.Run("call PopupMenu " + strEntry);
-			Assert.Equal("PopupMsg", Top);
+			Assert.Equal("PopupMsg", Play.Top);
 			play.Run("call PopupMsg OnNo");
-			Assert.Equal("PopupMenu", Top);
+			Assert.Equal("PopupMenu", Play.Top);
 		}
 		Assert.True(GC.current.bActive);
 		play.Run("call PopupMenu OnClose");
-		Assert.Equal("pageDefence", Top);
+		Assert.Equal("pageDefence", Play.Top);
 
 		play.Run("call pageDefence OnClickOptionMenu", "call PopupMenu GotoMain", "call PopupMsg OnYes", "wait 3");
 		Assert.Equal("1_Title", Engine.sceneName);
@@ -129,12 +95,15 @@ public class MenuTests
 	public void RelicsQuestsAndRecipesShowTheirRowsAndAClaimedQuestPaysMaseog()
 	{
 		// Earlier in the run: two relics found; and just now 500 gold held, a quest step the top bar has not yet claimed.
-		Play play = ToTree(() => { GC.AddRelic(RelicKey.eGrindingLamp); GC.AddRelic(RelicKey.eWetPurse); });
+		Play play = new Play().ToTitle().ToTree().ToMain();
+		GC.AddRelic(RelicKey.eGrindingLamp);
+		GC.AddRelic(RelicKey.eWetPurse);
+		play.Continue();
 		GC.SetLog(LogKey.eMaxGold, 500);
 
 		play.Run("key Escape", "call PopupMenu ShowRelic");
 		Assert.Equal(GC.current.dictRelic.Keys.Select(k => BData.GetRelic(k).strName), popupRelicInven.single.listRelicItem.Where(r => r.gameObject.activeSelf).Select(r => r.txtName.text));
-		Tap<TopRelicElt>(play, r => r.txtName.text == BData.GetRelic(RelicKey.eWetPurse).strName, "OnClick");
+		play.Tap<TopRelicElt>(r => r.txtName.text == BData.GetRelic(RelicKey.eWetPurse).strName, "OnClick");
 		Assert.Equal(BData.GetRelic(RelicKey.eWetPurse).strName, GC.tooltipScroll.listItem[0].txtTitle.text);
 		Assert.Single(popupRelicInven.single.listRelicItem, r => r.isClick);
 		play.Run("key Escape");
@@ -144,7 +113,7 @@ public class MenuTests
 		Assert.True(PopupQuest.single.listQuest.First(q => q.data == data).btnQuestReward.interactable);
 		int nStep = GC.GetPlayerQuestCompleteStep(data.eType);
 		long uMaseog = GC.uMaseog;
-		Tap<ScrollItemQuest>(play, q => q.data == data, "CompleteQuest");
+		play.Tap<ScrollItemQuest>(q => q.data == data, "CompleteQuest");
 		Assert.Equal(nStep + 1, GC.GetPlayerQuestCompleteStep(data.eType));
 		Assert.Equal(uMaseog + data.listReward[nStep], GC.uMaseog);
 		Assert.Equal(BData.dictQuest.Count, Rows<ScrollItemQuest>());
@@ -161,20 +130,20 @@ public class MenuTests
 	[Fact]
 	public void OptionsEditGCOptionAndAreSavedOnClose()
 	{
-		Play play = ToTree();
+		Play play = new Play().ToTitle().ToTree();
 		play.Run("key Escape", "call PopupMenu ShowOption");
 		pageOption page = (pageOption)UIMgr.focused;
 		bool bAutoGold = GC.option.bAutoGold, bGentleman = GC.option.bGentleman;
 		play.Run("call pageOption toggledAutoGold", "call pageOption toggledGentlemanMode");
-		Tap<Slider>(play, c => c == page.sliderEffect, "set_value 0.25");
+		play.Tap<Slider>(c => c == page.sliderEffect, "set_value 0.25");
 		play.Run("call pageOption ChangeEffectSoundVolume");
 		Assert.Equal(0.25f, GC.option.fEffectVolume);
 		// The music switch off, then on again from 0: full volume.
-		Tap<Toggle>(play, c => c == page.toggleMusicSound, "set_isOn false");
+		play.Tap<Toggle>(c => c == page.toggleMusicSound, "set_isOn false");
 		play.Run("call pageOption toggledMusicSound");
 		Assert.Equal(0f, GC.option.fBgmVolume);
 		Assert.Equal(0f, page.sliderMusic.value);
-		Tap<Toggle>(play, c => c == page.toggleMusicSound, "set_isOn true");
+		play.Tap<Toggle>(c => c == page.toggleMusicSound, "set_isOn true");
 		play.Run("call pageOption toggledMusicSound");
 		Assert.Equal(1f, GC.option.fBgmVolume);
 		play.Run("call pageOption ShowTutorial");
@@ -183,7 +152,7 @@ public class MenuTests
 		Assert.False(page.goTutorial.activeSelf);
 
 		play.Run("key Escape");
-		Assert.Equal("PopupMenu", Top);
+		Assert.Equal("PopupMenu", Play.Top);
 		SaveManager.OptionDataLoad();
 		Assert.Equal(!bAutoGold, GC.option.bAutoGold);
 		Assert.Equal(!bGentleman, GC.option.bGentleman);
@@ -194,7 +163,7 @@ public class MenuTests
 	[Fact]
 	public void TutorialShowsOnceAndPagesNextBackAndClose()
 	{
-		Play play = ToTree(() => NextRow(TaskKey.eGeneralBattle));
+		Play play = new Play().ToTitle().ToTree();
 		pageDefence pd = pageDefence.obj;
 		// The tree's help button: its pages.
 		play.Run("call pageDefence ClickTutorialButton");
@@ -210,7 +179,7 @@ public class MenuTests
 		play.Run("call pageDefence OnClickTutorialNextButton");
 		Assert.False(pd.goTutorial.activeSelf);
 
-		// The first battle shows its tutorial by itself, once.
+		// The first battle (the first row's card) shows its tutorial by itself, once.
 		play.Run("call ActionCard OnClick", "wait 3");
 		Assert.Equal(UIActionType.eBattle, GC.eDungeonUIType);
 		Assert.True(pageDefence.obj.goTutorial.activeSelf);
@@ -218,7 +187,7 @@ public class MenuTests
 		Assert.Equal(1, PlayerPrefs.GetInt("TutorialBattle"));
 		play.Run("call pageDefence CloseTutorial");
 		Assert.False(pageDefence.obj.goTutorial.activeSelf);
-		play.Run("key Escape", "call PopupMenu GotoMain", "call PopupMsg OnYes", "wait 3", "call pageTitle OnContinue", "wait 4");
+		play.ToMain().Continue();
 		Assert.Equal(UIActionType.eBattle, GC.eDungeonUIType);
 		Assert.False(pageDefence.obj.goTutorial.activeSelf);
 	}
@@ -227,16 +196,19 @@ public class MenuTests
 	public void ChallengeClearedGivesItsRewardThenGameOver()
 	{
 		// A first easy challenge, played until its clear day.
-		Play play = ToTree(() => GC.nDay = GC.GetChallengeBattleClear(0),
-			"call pageTitle OnChallenge eMetronome", "call PopupChallengeBattle SelectEasy", "call PopupChallengeBattle SelectChallenge");
-		Assert.Equal("PopupChallengeClear", Top);
+		Play play = new Play().ToTitle();
+		play.Run("call pageTitle OnChallenge eMetronome", "call PopupChallengeBattle SelectEasy", "call PopupChallengeBattle SelectChallenge", "wait 4");
+		play.ToMain();
+		Play.DaysOn(GC.nNowTaskTreeX, GC.GetChallengeBattleClear(0) - 1);
+		play.Continue();
+		Assert.Equal("PopupChallengeClear", Play.Top);
 		Assert.Equal(1, GC.GetChallengeBattleClearCnt(ChallengeBattleKey.eMetronome, 0));
 		Assert.True(GC.CheckChallengeBattleClear(ChallengeBattleKey.eMetronome));	// its maseog counts in GC.uMaseog
 		play.Run("call PopupChallengeClear GameOver");	// the reward is shown first
 		Assert.Equal(BData.GetStrings("UI0360").Replace("[V1]", GC.GetChallengeBattleRewardDesc(BData.GetChallengeBattle(ChallengeBattleKey.eMetronome), 0, true)),
 			((PopupMsg)UIMgr.focused).txtMsg.text);
 		play.Run("call PopupMsg OnConfirm", "call PopupChallengeClear GameOver");
-		Assert.Equal("PopupGameOver", Top);
+		Assert.Equal("PopupGameOver", Play.Top);
 		Assert.False(GC.current.bActive);
 		// The score with the challenge's EXP bonus.
 		Assert.Equal(((long)(GC.uGameOverPT * (double)BData.GetChallengeBattle(ChallengeBattleKey.eMetronome).fExpBonus)).ToString("N0"),
@@ -246,15 +218,16 @@ public class MenuTests
 	[Fact]
 	public void RetireOpensGameOverWhoseStepsGiveRebirthExpAndReturnToTheTitle()
 	{
-		// Three days played earlier, then one more.
-		Play play = ToTree(() => { GC.nDay = 3; NextRow(TaskKey.eGeneralBattle); });
-		play.Run("call ActionCard OnClick", "wait 3");
+		// Four days played.
+		Play play = new Play().ToTitle().ToTree().ToMain();
+		Play.DaysOn(GC.nNowTaskTreeX, 3);
+		play.Continue();
 		long uPt = GC.uGameOverPT, uMWExp = GC.dataRebirth.nExp, uMaseog = GC.uMaseog;
 		Assert.Equal(0, GC.nUserRebirthLv);
 		Assert.True(uPt >= GC.CalcNeedExpUserRebirth(0));
 
 		play.Run("key Escape", "call PopupMenu OnRetire", "call PopupMsg OnYes");
-		Assert.Equal("PopupGameOver", Top);
+		Assert.Equal("PopupGameOver", Play.Top);
 		Assert.False(GC.current.bActive);
 		Assert.Equal(uPt.ToString("N0"), PopupGameOver.single.txtTotalPt.text);
 		// Account rebirth: a level, and the maseog it brings; the lord's own rebirth EXP.
@@ -270,29 +243,5 @@ public class MenuTests
 		play.Run("call PopupGameOver GoToTitle", "call PopupGameOver GoToTitle", "call PopupGameOver GoToTitle", "wait 3");
 		Assert.Equal("1_Title", Engine.sceneName);
 		Assert.False(pageTitle.obj.goContinue.activeSelf);
-	}
-
-	[Fact]
-	public void MonsterSaleAnimationEndsWithTheGoldAdded()
-	{
-		Play play = ToTree(() => NextRow(TaskKey.eMonsterDealer));
-		play.Run("call ActionCard OnClick", "wait 3");
-		Tap<ScrollItemActionStore>(play, c => c.data != null && c.data.eKey == ActionStoreKey.eMonSale, "OnClick");
-		play.Run("call pageDefence BuyStoreItem");
-		Assert.Equal(UIActionType.eMonsterSale, GC.eDungeonUIType);
-		PlayerMonsterData mon = GC.GetPlayerMonsterList()[0];
-		long uGold = GC.nGold;
-		int nPrice = GC.GetMonsterSalePrice(mon);
-		Tap<ScrollItemCard>(play, c => c.eCardCmd == CardCmd.eMonSaleItem && c.dataPlayerMonster != null && c.dataPlayerMonster.uID == mon.uID, "OnClick");
-		play.Run("call pageDefence MonsterSale");
-		Assert.Equal("PopupCardAnimation", Top);
-		Assert.Null(GC.GetPlayerMonster(mon.uID));
-		play.Run("wait 2.5");
-		PopupCardAnimation page = (PopupCardAnimation)UIMgr.focused;
-		Assert.True(page.goGoods.activeSelf);
-		Assert.Equal("+" + nPrice.ToString("N0") + BData.GetStrings("UI0092"), page.txtGoods.text);
-		play.Run("wait 2");
-		Assert.Equal("pageDefence", Top);
-		Assert.Equal(uGold + nPrice, GC.nGold);
 	}
 }

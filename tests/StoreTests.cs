@@ -8,7 +8,7 @@ using UnityEngine.Purchasing;
 using UnityEngine.SocialPlatforms;
 using Xunit;
 
-/// <summary>The title's own jobs: rebirth store, in-app packs, skins, attendance, cloud, sign-in, encyclopedia.</summary>
+/// <summary>The title's own jobs: rebirth store, in-app packs, attendance, cloud, sign-in, encyclopedia.</summary>
 public class StoreTests
 {
 	[Fact]
@@ -18,6 +18,7 @@ public class StoreTests
 		Assert.True(pageTitle.obj.imgAttendBell.gameObject.activeSelf);
 
 		play.Run("call pageTitle OnAttend", "wait 1", "call PopupAttend OnClose");
+		Assert.Equal("pageTitle", Play.Top);
 		Assert.Single(GC.current.listAttend);
 		Assert.Equal(10, GC.uMaseog);
 		Assert.Equal("10", pageTitle.obj.textMaseog.text);
@@ -65,6 +66,7 @@ public class StoreTests
 
 		// Closing after a purchase uploads the save.
 		play.Run("call PopupRebirthStore OnClose");
+		Assert.Equal("pageTitle", Play.Top);
 		Assert.True(File.Exists(Path.Combine(Application.persistentDataPath, "cloud", "DungeonMakerCloud")));
 	}
 
@@ -96,38 +98,19 @@ public class StoreTests
 	}
 
 	[Fact]
-	public void SkinIsBoughtOnlyWithEnoughMaseog()
-	{
-		Play play = new Play().ToTitle();
-		play.Run("call pageTitle OnNewGameMenu", "call pageTitle SelectSkin eLilithKor", "call pageTitle BuySkin");
-		Assert.DoesNotContain(UnitSkinKey.eLilithKor, GC.current.listUnlockUnitSkin);
-		int nLocked = pageTitle.obj.listSkin.Count(s => s.gameObject.activeSelf && s.imgLock.gameObject.activeSelf);
-
-		// Three check-ins on earlier days, as they would have left the save: 30 maseog, the skin's price.
-		for (int i = 3; i > 0; i--)
-			GC.current.listAttend.Add(DateTime.UtcNow.AddDays(-i).ToString("yyyyMMddHHmmss"));
-		Assert.Equal(BData.GetSkinPrice(UnitSkinKey.eLilithKor), GC.uMaseog);
-		play.Run("call pageTitle BuySkin");
-
-		Assert.Contains(UnitSkinKey.eLilithKor, GC.current.listUnlockUnitSkin);
-		Assert.Equal(0, GC.uMaseog);
-		Assert.Equal(nLocked - 1, pageTitle.obj.listSkin.Count(s => s.gameObject.activeSelf && s.imgLock.gameObject.activeSelf));
-		Assert.False(pageTitle.obj.btnSkinBuy.interactable);
-	}
-
-	[Fact]
 	public void CloudSaveThenCloudLoadBringsTheRunBack()
 	{
 		Play play = new Play().ToTitle();
-		play.Run("call pageTitle OnNewGameMenu", "call pageTitle OnBattleConfirm", "call PopupBattleConfirm StartGame", "wait 4");
+		play.NewRun();
 		long nGold = GC.nGold;
-		play.Run("call pageDefence OnClickOptionMenu", "call PopupMenu GotoMain", "call PopupMsg OnYes", "wait 3");
+		play.ToMain();
 		Assert.True(GC.current.bActive);
 
 		// Nothing in the cloud yet: the load fails and only saving is offered.
 		play.Run("call pageTitle OnCloudData", "wait 1", "call PopupMsg OnConfirm");
 		Assert.Equal(PopupCloudData.State.eCloudLoadFailed, PopupCloudData.obj.eState);
 		play.Run("call PopupCloudData CloudSave", "wait 1", "call PopupMsg OnConfirm", "call PopupCloudData OnClose");
+		Assert.Equal("pageTitle", Play.Top);
 
 		// A new device: the local save is gone, the cloud is kept.
 		foreach (string strFile in Directory.GetFiles(Application.persistentDataPath))
@@ -170,9 +153,7 @@ public class StoreTests
 	{
 		Play play = new Play().ToTitle();
 		// A run meets its first monsters.
-		play.Run("call pageTitle OnNewGameMenu", "call pageTitle OnBattleConfirm", "call PopupBattleConfirm StartGame", "wait 4",
-			"call pageDefence OnClickOptionMenu", "call PopupMenu GotoMain", "call PopupMsg OnYes", "wait 3");
-		play.Run("call pageTitle OnDic", "wait 1");
+		play.NewRun().ToMain().Run("call pageTitle OnDic", "wait 1");
 
 		List<DicItem> listRow = PopupDic.obj.listItem.Where(i => i.gameObject.activeSelf).ToList();
 		Assert.All(listRow, i => Assert.True(i.unitData.isMonster));

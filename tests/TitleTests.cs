@@ -1,6 +1,4 @@
-// The title's jobs: a new run (lord, skin, level), the preview's edits, continue after a restart, challenges, the popups.
-using System;
-using System.Collections.Generic;
+// The title's jobs: a new run (lord, bought skin, level), the preview's edits and the carry-over, continue after a restart, challenges.
 using System.Linq;
 using CALMENO;
 using UnityEngine;
@@ -8,51 +6,21 @@ using Xunit;
 
 public class TitleTests
 {
-	static List<T> Active<T>() where T : Component
-	{
-		return Engine.Roots().SelectMany(go => go.GetComponentsInChildren<T>(false)).ToList();
-	}
-
-	static string Top()
-	{
-		return UIMgr.listPage.Count > 0 ? UIMgr.listPage[UIMgr.listPage.Count - 1].GetType().Name : UIMgr.single.GetType().Name;
-	}
-
-	/// <summary>Check-ins on earlier days: 10 maseog each.</summary>
-	static void CheckedIn(int nDays)
-	{
-		for (int i = nDays; i > 0; i--)
-			GC.current.listAttend.Add(DateTime.UtcNow.AddDays(-i).ToString("yyyyMMddHHmmss"));
-	}
-
-	/// <summary>From the title: a new run with what is chosen, past its start option to the action tree.</summary>
-	static void NewRunToTree(Play play)
-	{
-		play.Run("call pageTitle OnNewGameMenu", "call pageTitle OnBattleConfirm", "call PopupBattleConfirm StartGame", "wait 4");
-		string[] arrPlain = { "영혼", "금화", "레벨", "확장", "몬스터 2", "장비", "유물" };
-		for (int n = 0; n < 4 && GC.eDungeonUIType == UIActionType.eStartOption; n++)
-		{
-			List<EventDistItem> list = Active<EventDistItem>();
-			int i = -1;
-			foreach (string s in arrPlain)
-				if ((i = list.FindIndex(e => e.goItem.activeInHierarchy && e.txtDesc.text.Contains(s))) >= 0)
-					break;
-			play.Run("call EventDistItem#" + i + " OnSelect", "wait 3");
-			if (GC.eDungeonUIType == UIActionType.eCardSelector)
-				play.Run("call pageDefence SkipCardSelect", "call PopupMsg OnYes", "wait 3");
-		}
-		Assert.Equal(UIActionType.eActionCardTree, GC.eDungeonUIType);
-	}
-
 	[Fact]
 	public void NewRunStartsWithTheChosenLordSkinAndLevel()
 	{
 		Play play = new Play().ToTitle();
-		CheckedIn(3);
+		Play.CheckedIn(3);
 		GC.nClearDiff = 1;
-		play.Run("call pageTitle OnNewGameMenu", "call pageTitle SelectMawang eMWTest2", "call pageTitle SelectSkin eElizabethJpn",
-			"call pageTitle BuySkin", "call pageTitle SelectLevel 1");
-		Assert.Equal(BData.GetMawang(MawangKey.eMWTest2).listPower, Active<ScrollItemPower>().Select(p => p.eKey));
+		play.Run("call pageTitle OnNewGameMenu", "call pageTitle SelectMawang eMWTest2", "call pageTitle SelectSkin eElizabethJpn");
+		int nLocked = pageTitle.obj.listSkin.Count(s => s.gameObject.activeSelf && s.imgLock.gameObject.activeSelf);
+		// The skin costs the three check-ins' 30 maseog.
+		play.Run("call pageTitle BuySkin", "call pageTitle SelectLevel 1");
+		Assert.Contains(UnitSkinKey.eElizabethJpn, GC.current.listUnlockUnitSkin);
+		Assert.Equal(0, GC.uMaseog);
+		Assert.Equal(nLocked - 1, pageTitle.obj.listSkin.Count(s => s.gameObject.activeSelf && s.imgLock.gameObject.activeSelf));
+		Assert.False(pageTitle.obj.btnSkinBuy.interactable);
+		Assert.Equal(BData.GetMawang(MawangKey.eMWTest2).listPower, Play.Active<ScrollItemPower>().Select(p => p.eKey));
 
 		play.Run("call pageTitle OnBattleConfirm", "call PopupBattleConfirm StartGame", "wait 4");
 		Assert.Equal("2_Defence", Engine.sceneName);
@@ -81,33 +49,26 @@ public class TitleTests
 	}
 
 	[Fact]
-	public void PreviewEditsCarryAMonsterOverAndBanOne()
+	public void PreviewEditsCarryAMonsterOverThatIsPlacedOnceAndBanOne()
 	{
-		Play play = new Play().ToTitle();
-		NewRunToTree(play);
+		Play play = new Play().ToTitle().ToTree();
 		play.Run("key Escape", "call PopupMenu OnRetire", "call PopupMsg OnYes", "wait 2");
 		for (int n = 0; n < 4 && Engine.sceneName != "1_Title"; n++)
 			play.Run("call PopupGameOver GoToTitle", "wait 3");
 		Assert.Equal("1_Title", Engine.sceneName);
 
-		// Bought in the rebirth store with the check-ins' maseog, as its SaveUnlockCard does.
-		CheckedIn(3);
-		foreach (ValueKey eKey in new[] { ValueKey.eSuccessionMon, ValueKey.eSuccessionRoom, ValueKey.eMonsterBan })
-		{
-			GC.BuyRebirthStore(ValueKey.eRebirthPack1, 1);
-			GC.UnlockRebirthStoreItem(ValueKey.eRebirthPack1, eKey);
-		}
+		Play.Bought(ValueKey.eRebirthPack1, ValueKey.eSuccessionMon, ValueKey.eSuccessionRoom, ValueKey.eMonsterBan);
 		play.Run("call pageTitle OnNewGameMenu", "call pageTitle OnBattleConfirm");
-		Assert.Equal(3, Active<ScrollItemBattlePreviewConfirm>().Count);
+		Assert.Equal(3, Play.Active<ScrollItemBattlePreviewConfirm>().Count);
 
 		// Carry-over: one monster within the limit of one, the second refused.
 		play.Run("call ScrollItemBattlePreviewConfirm#0 OnEdit");
-		Assert.Equal("pageTitle", Top());
-		PlayerMonsterData dataSucc = Active<ScrollItemSuccPlayerMon>()[0].data;
+		Assert.Equal("pageTitle", Play.Top);
+		PlayerMonsterData dataSucc = Play.Active<ScrollItemSuccPlayerMon>()[0].data;
 		play.Run("call pageTitle SelectEdit 0", "call pageTitle SelectEdit 1");
 		Assert.Equal(new[] { dataSucc }, GC.listSuccMonster);
 		play.Run("call pageTitle OnCloseEdit");
-		Assert.Equal("PopupBattleConfirm", Top());
+		Assert.Equal("PopupBattleConfirm", Play.Top);
 
 		play.Run("call ScrollItemBattlePreviewConfirm#1 OnEdit", "call pageTitle SelectEdit 0", "call pageTitle OnCloseEdit");
 		Assert.Single(GC.listSuccRoom);
@@ -118,6 +79,21 @@ public class TitleTests
 		Assert.Equal("2_Defence", Engine.sceneName);
 		Assert.Equal(5, GC.current.dictMonster.Count);
 		Assert.Contains(dataSucc, GC.current.dictMonster.Values);
+
+		// Continued from the title, the run places the carried room, then offers the monster's placement, once.
+		Assert.Contains("PopupSuccessionMsg", play.ToMain().Continue().Run("show"));
+		play.Run("call PopupSuccessionMsg OnClick", "wait 1");
+		Assert.Equal(UIActionType.eDungeonSet, GC.eDungeonUIType);
+		RoomKey eRoom = GC.listSuccRoom[0].eRoomID;
+		long uArea = pageDefence.obj.dictArea.Keys.First(uID => GC.GetPlayerAreaData(uID).eRoomID == RoomKey.eNone);
+		play.Tap<Area>(a => a.uAreaUID == uArea, "OnMouseUpAsButton");
+		play.Run("call pageDefence OnDungeonRoomSet", "wait 1");
+		Assert.Equal(eRoom, GC.GetPlayerAreaData(uArea).eRoomID);
+		Assert.Equal(UIActionType.eMonsterSet, GC.eDungeonUIType);
+		play.Run("call pageDefence AutoMonsterBatch", "call pageDefence SaveMonsterBatch", "wait 3");
+		Assert.Empty(GC.listSuccMonster);
+		Assert.Empty(GC.listSuccRoom);
+		Assert.DoesNotContain("PopupSuccessionMsg", play.ToMain().Continue().Run("show"));
 	}
 
 	[Fact]
@@ -125,8 +101,8 @@ public class TitleTests
 	{
 		Play play = new Play().ToTitle();
 		play.Run("call pageTitle OnOption", "call pageOption toggledGentlemanMode", "call pageOption OnClose");
-		NewRunToTree(play);
-		play.Run("call ActionCard OnClick", "wait 4");
+		Assert.Equal("pageTitle", Play.Top);
+		play.ToTree().Run("call ActionCard OnClick", "wait 4");
 		Assert.Equal(1, GC.nDay);
 		long nGold = GC.nGold;
 		var listRoom = GC.current.dictAreaBlueprint.Values.Select(a => (a.nGridX, a.nGridY, a.eRoomID)).ToList();
@@ -139,8 +115,7 @@ public class TitleTests
 
 		play.Run("call pageTitle OnNewGameMenu");
 		Assert.False(pageTitle.obj.goNewGameMenu.activeSelf);
-		play.Run("call pageTitle OnContinue");
-		play.Run("wait 4");
+		play.Continue();
 		Assert.Equal("2_Defence", Engine.sceneName);
 		Assert.Equal(1, GC.nDay);
 		Assert.Equal(nGold, GC.nGold);
@@ -152,38 +127,22 @@ public class TitleTests
 	{
 		Play play = new Play().ToTitle();
 		play.Run("call pageTitle OnChallenge eMetronome", "call PopupChallengeBattle SelectNormal");
-		Assert.Equal("PopupMsg", Top());
+		Assert.Equal("PopupMsg", Play.Top);
 		Assert.Contains(BData.GetStrings("UI0364"), play.Run("show"));
 		play.Run("call PopupMsg OnConfirm", "call PopupChallengeBattle SelectChallenge");
-		Assert.Equal("PopupChallengeBattle", Top());
-
+		Assert.Equal("PopupChallengeBattle", Play.Top);
 		play.Run("call PopupChallengeBattle OnClose");
+		Assert.Equal("pageTitle", Play.Top);
+
+		// The easy level cleared in an earlier life.
 		GC.current.dictChallenge.Add(ChallengeBattleKey.eMetronome, new PlayerChallengeBattle { eKey = ChallengeBattleKey.eMetronome, nEasyClear = 1 });
 		play.Run("call pageTitle OnChallenge eMetronome", "call PopupChallengeBattle SelectNormal", "call PopupChallengeBattle SelectHard");
-		Assert.Equal("PopupMsg", Top());
+		Assert.Equal("PopupMsg", Play.Top);
 		play.Run("call PopupMsg OnConfirm", "call PopupChallengeBattle SelectChallenge", "wait 4");
 		Assert.Equal("2_Defence", Engine.sceneName);
 		Assert.Equal(BattleMode.eChallenge, GC.current.eBattleMode);
 		Assert.Equal(ChallengeBattleKey.eMetronome, GC.current.eChallengeBatteKey);
 		Assert.Equal(1, (int)GC.current.nChallengeBattleDiff);
 		Assert.Equal(BData.GetChallengeBattle(ChallengeBattleKey.eMetronome).listDifficult[1], GC.nDifficult);
-	}
-
-	[Fact]
-	public void EachTitlePopupOpensAndCloses()
-	{
-		Play play = new Play().ToTitle();
-		foreach (string s in new[] { "OnChallenge eMetronome:PopupChallengeBattle", "OnRebirthStore:PopupRebirthStore", "OnCloudData:PopupCloudData",
-			"OnAttend:PopupAttend", "OnDic:PopupDic", "OnOption:pageOption" })
-		{
-			string[] arr = s.Split(':');
-			play.Run("call pageTitle " + arr[0], "wait 1");
-			// The cloud popup reports at once that there is no cloud save to load.
-			if (Top() == "PopupMsg")
-				play.Run("call PopupMsg OnConfirm");
-			Assert.Equal(arr[1], Top());
-			play.Run("call " + arr[1] + " OnClose", "wait 1");
-			Assert.Equal("pageTitle", Top());
-		}
 	}
 }

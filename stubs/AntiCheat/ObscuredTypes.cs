@@ -23,7 +23,6 @@ namespace CodeStage.AntiCheat.ObscuredTypes
 		public static implicit operator long(ObscuredLong o) { return o.lValue; }
 		public static ObscuredLong operator ++(ObscuredLong o) { return o.lValue + 1; }
 		public string ToString(string strFormat) { return lValue.ToString(strFormat); }
-		public override string ToString() { return lValue.ToString(); }
 	}
 
 	[Serializable]
@@ -33,14 +32,10 @@ namespace CodeStage.AntiCheat.ObscuredTypes
 		public static implicit operator ObscuredFloat(float f) { return new ObscuredFloat { fValue = f }; }
 		public static implicit operator float(ObscuredFloat o) { return o.fValue; }
 		public static ObscuredFloat operator ++(ObscuredFloat o) { return o.fValue + 1f; }
-		public override string ToString() { return fValue.ToString(); }
 	}
 
 	[Serializable]
-	public struct ObscuredDouble
-	{
-		private double dValue;
-	}
+	public struct ObscuredDouble { }
 
 	[Serializable]
 	public struct ObscuredBool
@@ -48,7 +43,6 @@ namespace CodeStage.AntiCheat.ObscuredTypes
 		private bool bValue;
 		public static implicit operator ObscuredBool(bool b) { return new ObscuredBool { bValue = b }; }
 		public static implicit operator bool(ObscuredBool o) { return o.bValue; }
-		public override string ToString() { return bValue.ToString(); }
 	}
 
 	[Serializable]
@@ -57,6 +51,5 @@ namespace CodeStage.AntiCheat.ObscuredTypes
 		private string strValue;
 		public static implicit operator ObscuredString(string str) { return new ObscuredString { strValue = str }; }
 		public static implicit operator string(ObscuredString o) { return o.strValue; }
-		public override string ToString() { return strValue; }
 	}
 }

@@ -33,9 +33,7 @@ namespace UnityEngine
 		}
 	}
 
-	public class YieldInstruction { }
-
-	public sealed class Coroutine : YieldInstruction
+	public sealed class Coroutine
 	{
 		internal MonoBehaviour owner;
 		internal Stack<IEnumerator> stack = new Stack<IEnumerator>();
@@ -45,32 +43,25 @@ namespace UnityEngine
 		internal int nFrame;
 	}
 
-	public sealed class WaitForSeconds : YieldInstruction
+	public sealed class WaitForSeconds
 	{
 		internal float fSeconds;
 		public WaitForSeconds(float seconds) { fSeconds = seconds; }
 	}
 
-	public class WaitForSecondsRealtime : YieldInstruction
+	public class AsyncOperation
 	{
-		internal float fSeconds;
-		public WaitForSecondsRealtime(float time) { fSeconds = time; }
-	}
-
-	public class AsyncOperation : YieldInstruction
-	{
-		public bool isDone { get; internal set; }
-		public float progress { get { return isDone ? 1f : 0f; } }
+		internal bool isDone;
 	}
 
 	public static class Time
 	{
 		internal static double dTime, dUnscaled, dLevel;
-		internal static float fDelta = Engine.FrameTime, fUnscaledDelta = Engine.FrameTime;
+		internal static float fDelta = Engine.FrameTime;
 		public static float timeScale { get; set; } = 1f;
 		public static float deltaTime { get { return fDelta; } }
-		public static float unscaledDeltaTime { get { return fUnscaledDelta; } }
-		public static float fixedDeltaTime { get; set; } = 0.02f;
+		public static float unscaledDeltaTime { get { return Engine.FrameTime; } }
+		public static float fixedDeltaTime { get { return 0.02f; } }
 		public static float realtimeSinceStartup { get { return (float)dUnscaled; } }
 		public static float timeSinceLevelLoad { get { return (float)dLevel; } }
 
@@ -78,21 +69,19 @@ namespace UnityEngine
 		{
 			dTime = dUnscaled = dLevel = 0;
 			timeScale = 1f;
-			fixedDeltaTime = 0.02f;
-			fUnscaledDelta = Engine.FrameTime;
 			fDelta = Engine.FrameTime;
 		}
 	}
 
 	public struct Touch
 	{
-		public int fingerId { get; set; }
+		public int fingerId { get; }
 	}
 
 	public static class Input
 	{
 		internal static int nMouseStage;
-		internal static bool bMouseDown, bMouseUp, bMouseHeld;
+		internal static bool bMouseDown, bMouseUp;
 		internal static HashSet<KeyCode> setKeysPending = new HashSet<KeyCode>(), setKeysDown = new HashSet<KeyCode>();
 
 		public static Vector3 mousePosition { get { return Vector3.zero; } }
@@ -100,7 +89,6 @@ namespace UnityEngine
 		public static Touch GetTouch(int index) { throw new ArgumentException("Index out of bounds."); }
 		public static bool GetMouseButtonDown(int button) { return button == 0 && bMouseDown; }
 		public static bool GetMouseButtonUp(int button) { return button == 0 && bMouseUp; }
-		public static bool GetMouseButton(int button) { return button == 0 && bMouseHeld; }
 		public static bool GetKeyDown(KeyCode key) { return setKeysDown.Contains(key); }
 	}
 
@@ -137,7 +125,7 @@ namespace UnityEngine
 			sceneName = null;
 			Time.Reset();
 			Input.nMouseStage = 0;
-			Input.bMouseDown = Input.bMouseUp = Input.bMouseHeld = false;
+			Input.bMouseDown = Input.bMouseUp = false;
 			Input.setKeysPending.Clear();
 			Input.setKeysDown.Clear();
 			PlayerPrefs.dictPrefs = null;
@@ -190,14 +178,12 @@ namespace UnityEngine
 		public static void Frame()
 		{
 			nFrame++;
-			Time.fUnscaledDelta = FrameTime;
 			Time.fDelta = FrameTime * Time.timeScale;
 			Time.dUnscaled += FrameTime;
 			Time.dTime += Time.fDelta;
 			Time.dLevel += Time.fDelta;
 
 			Input.bMouseDown = Input.nMouseStage == 1;
-			Input.bMouseHeld = Input.nMouseStage == 1;
 			Input.bMouseUp = Input.nMouseStage == 2;
 			Input.nMouseStage = Input.nMouseStage == 1 ? 2 : 0;
 			Input.setKeysDown.UnionWith(Input.setKeysPending);
@@ -226,7 +212,7 @@ namespace UnityEngine
 				kv.Value.isDone = true;
 			}
 
-			Input.bMouseDown = Input.bMouseUp = Input.bMouseHeld = false;
+			Input.bMouseDown = Input.bMouseUp = false;
 			Input.setKeysDown.Clear();
 			Prune();
 		}
@@ -363,7 +349,6 @@ namespace UnityEngine
 			switch (co.objWait)
 			{
 				case WaitForSeconds _: return Time.dTime >= co.dUntil - 1e-5;
-				case WaitForSecondsRealtime _: return Time.dUnscaled >= co.dUntil - 1e-5;
 				case Coroutine c: return c.bDone;
 				case AsyncOperation op: return op.isDone;
 				default: return true;
@@ -398,7 +383,6 @@ namespace UnityEngine
 				}
 				co.objWait = cur;
 				if (cur is WaitForSeconds w) co.dUntil = Time.dTime + w.fSeconds;
-				else if (cur is WaitForSecondsRealtime r) co.dUntil = Time.dUnscaled + r.fSeconds;
 				return;
 			}
 			co.bDone = true;

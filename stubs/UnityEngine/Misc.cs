@@ -35,6 +35,7 @@ namespace UnityEngine
 
 	public class MeshRenderer : Renderer { }
 
+	[RequireComponent(typeof(MeshRenderer))]
 	public class TextMesh : Component
 	{
 		public string text { get; set; } = "";
@@ -52,8 +53,7 @@ namespace UnityEngine
 		public Vector3 size { get; set; } = Vector3.one;
 	}
 
-	public class Collider2D : Behaviour { }
-	public class BoxCollider2D : Collider2D { }
+	public class BoxCollider2D : Behaviour { }
 
 	public class Animator : Behaviour
 	{
@@ -75,24 +75,13 @@ namespace UnityEngine
 		public void PlayOneShot(AudioClip clip, float volumeScale) { }
 	}
 
+	// Nothing sets a particle system up here: its lifetime is Unity's default, 5 seconds.
 	public class ParticleSystem : Component
 	{
-		MinMaxCurve curveLifetime = new MinMaxCurve(5f);
-		public MainModule main { get { return new MainModule(this); } }
+		public MainModule main { get { return new MainModule(); } }
 		public void Play() { }
-
-		public struct MainModule
-		{
-			ParticleSystem ps;
-			internal MainModule(ParticleSystem ps) { this.ps = ps; }
-			public MinMaxCurve startLifetime { get { return ps.curveLifetime; } set { ps.curveLifetime = value; } }
-		}
-
-		public struct MinMaxCurve
-		{
-			public MinMaxCurve(float constant) { constantMax = constant; }
-			public float constantMax { get; set; }
-		}
+		public struct MainModule { public MinMaxCurve startLifetime { get { return new MinMaxCurve(); } } }
+		public struct MinMaxCurve { public float constantMax { get { return 5f; } } }
 	}
 
 	public static class Screen
@@ -108,7 +97,7 @@ namespace UnityEngine
 		public const int SystemSetting = -2;
 	}
 
-	public enum RuntimePlatform { OSXEditor = 0, OSXPlayer = 1, WindowsPlayer = 2, WindowsEditor = 7, IPhonePlayer = 8, Android = 11, LinuxPlayer = 13, LinuxEditor = 16 }
+	public enum RuntimePlatform { OSXPlayer, IPhonePlayer, LinuxPlayer }
 
 	public static class Application
 	{
@@ -154,7 +143,7 @@ namespace UnityEngine
 			Save();
 		}
 
-		public static void Save() { File.WriteAllText(FilePath, JsonSerializer.Serialize(Prefs)); }
+		static void Save() { File.WriteAllText(FilePath, JsonSerializer.Serialize(Prefs)); }
 		public static int GetInt(string key, int defaultValue = 0) { string s = Get(key, "i"); return s == null ? defaultValue : int.Parse(s); }
 		public static float GetFloat(string key, float defaultValue = 0f) { string s = Get(key, "f"); return s == null ? defaultValue : float.Parse(s, System.Globalization.CultureInfo.InvariantCulture); }
 		public static string GetString(string key, string defaultValue = "") { return Get(key, "s") ?? defaultValue; }
@@ -168,16 +157,15 @@ namespace UnityEngine
 		public static void Log(object message) { Console.Error.WriteLine(message); }
 	}
 
-	public enum KeyCode { None = 0, Backspace = 8, Tab = 9, Return = 13, Escape = 27, Space = 32 }
+	public enum KeyCode { Escape }
 
-	public class AndroidJavaObject : IDisposable
+	public class AndroidJavaObject
 	{
 		public void Call(string methodName, params object[] args) { }
 		public ReturnType GetStatic<ReturnType>(string fieldName)
 		{
 			return typeof(ReturnType) == typeof(AndroidJavaObject) ? (ReturnType)(object)new AndroidJavaObject() : default(ReturnType);
 		}
-		public void Dispose() { }
 	}
 
 	public class AndroidJavaClass : AndroidJavaObject

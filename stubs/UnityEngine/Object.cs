@@ -35,13 +35,9 @@ namespace UnityEngine
 			if (go != null) go.transform.root.gameObject.bKeep = true;
 		}
 
-		public static T Instantiate<T>(T original) where T : Object { return Instantiate(original, null, false); }
-		public static T Instantiate<T>(T original, Transform parent) where T : Object { return Instantiate(original, parent, false); }
-		public static T Instantiate<T>(T original, Transform parent, bool worldPositionStays) where T : Object
+		public static T Instantiate<T>(T original) where T : Object
 		{
-			GameObject go = original as GameObject ?? (original as Component).gameObject;
-			Dictionary<object, object> dictMap = Cloner.Clone(go, parent, worldPositionStays);
-			return (T)dictMap[original];
+			return (T)Cloner.Clone(original as GameObject ?? (original as Component).gameObject)[original];
 		}
 	}
 
@@ -53,7 +49,6 @@ namespace UnityEngine
 		internal bool bKeep;
 		Transform tf;
 
-		public GameObject() : this("New Game Object") { }
 		public GameObject(string name)
 		{
 			this.name = name;
@@ -106,11 +101,6 @@ namespace UnityEngine
 				if (!c.bDestroyed && c is T t) list.Add(t);
 			return list.ToArray();
 		}
-		public T GetComponentInChildren<T>(bool includeInactive = false)
-		{
-			T[] arr = GetComponentsInChildren<T>(includeInactive);
-			return arr.Length > 0 ? arr[0] : default(T);
-		}
 		public T[] GetComponentsInChildren<T>(bool includeInactive = false)
 		{
 			List<T> list = new List<T>();
@@ -135,8 +125,6 @@ namespace UnityEngine
 		public override string name { get { return go.name; } set { go.name = value; } }
 		public T GetComponent<T>() { return go.GetComponent<T>(); }
 		public Component GetComponent(Type type) { return go.GetComponent(type); }
-		public T[] GetComponents<T>() { return go.GetComponents<T>(); }
-		public T GetComponentInChildren<T>(bool includeInactive = false) { return go.GetComponentInChildren<T>(includeInactive); }
 		public T[] GetComponentsInChildren<T>(bool includeInactive = false) { return go.GetComponentsInChildren<T>(includeInactive); }
 	}
 
@@ -173,7 +161,7 @@ namespace UnityEngine
 			set { vLocalPosition = tfParent == null ? value : Vector3.Unscale(value - tfParent.position, tfParent.lossyScale); }
 		}
 
-		public Transform parent { get { return tfParent; } set { SetParent(value, true); } }
+		public Transform parent { get { return tfParent; } }
 		internal Transform root { get { Transform t = this; while (t.tfParent != null) t = t.tfParent; return t; } }
 
 		public void SetParent(Transform parent) { SetParent(parent, true); }
@@ -231,7 +219,7 @@ namespace UnityEngine
 			get { return anchoredPosition + Vector2.Scale(sizeDelta, Vector2.one - pivot); }
 			set { Vector2 d = value - offsetMax; sizeDelta = sizeDelta + d; anchoredPosition = anchoredPosition + Vector2.Scale(d, pivot); }
 		}
-		public Rect rect { get { Vector2 s = sizeDelta; return new Rect(-s.x * pivot.x, -s.y * pivot.y, s.x, s.y); } }
+		public Rect rect { get { return new Rect { width = sizeDelta.x, height = sizeDelta.y }; } }
 		public void SetSizeWithCurrentAnchors(Axis axis, float size)
 		{
 			Vector2 s = sizeDelta;
@@ -240,10 +228,7 @@ namespace UnityEngine
 		}
 	}
 
-	public class ScriptableObject : Object
-	{
-		public static T CreateInstance<T>() where T : ScriptableObject { return (T)Activator.CreateInstance(typeof(T), true); }
-	}
+	public class ScriptableObject : Object { }
 
 	public class Sprite : Object { }
 	public class Font : Object { }
@@ -251,6 +236,7 @@ namespace UnityEngine
 	public class RuntimeAnimatorController : Object { }
 	public class Material : Object
 	{
+		// A blank material has no shader properties: Unity answers 0 for a float it lacks.
 		public float GetFloat(string name) { return 0f; }
 	}
 
@@ -263,5 +249,5 @@ namespace UnityEngine
 	[AttributeUsage(AttributeTargets.Field)] public class HideInInspector : Attribute { }
 	[AttributeUsage(AttributeTargets.Field)] public class SerializeField : Attribute { }
 	[AttributeUsage(AttributeTargets.Field, AllowMultiple = true)]
-	public class HeaderAttribute : Attribute { public readonly string header; public HeaderAttribute(string header) { this.header = header; } }
+	public class HeaderAttribute : Attribute { public HeaderAttribute(string header) { } }
 }

@@ -71,14 +71,13 @@ namespace UnityEngine
 	{
 		static readonly HashSet<string> setSkip = new HashSet<string> { "tfParent", "listChildren", "bAwake", "bOn", "bStarted" };
 
-		internal static Dictionary<object, object> Clone(GameObject original, Transform parent, bool worldPositionStays)
+		internal static Dictionary<object, object> Clone(GameObject original)
 		{
 			Dictionary<object, object> dictMap = new Dictionary<object, object>(ReferenceEqualityComparer.Instance);
 			List<KeyValuePair<Component, Component>> listPairs = new List<KeyValuePair<Component, Component>>();
 			GameObject root = CloneTree(original, null, dictMap, listPairs);
 			root.name = original.name + "(Clone)";
 			foreach (var kv in listPairs) CopyFields(kv.Key, kv.Value, dictMap);
-			if (parent != null) root.transform.SetParent(parent, worldPositionStays);
 			root.bActiveSelf = original.bActiveSelf;
 			foreach (var kv in listPairs)
 				if (kv.Value is MonoBehaviour mb) Engine.listBehaviours.Add(mb);

@@ -23,7 +23,7 @@ namespace UnityEngine
 		public void SetAlpha(float alpha) { }
 	}
 
-	public enum TextAnchor { UpperLeft, UpperCenter, UpperRight, MiddleLeft, MiddleCenter, MiddleRight, LowerLeft, LowerCenter, LowerRight }
+	public enum TextAnchor { UpperCenter, MiddleCenter, LowerCenter }
 
 	public static class RectTransformUtility
 	{
@@ -49,32 +49,30 @@ namespace UnityEngine.UI
 {
 	public class Graphic : UIBehaviour
 	{
-		public virtual Color color { get; set; } = Color.white;
-		public virtual Material material { get; set; }
-		public virtual bool raycastTarget { get; set; } = true;
+		public Color color { get; set; } = Color.white;
+		public Material material { get; } = new Material();	// as in Unity, a graphic without its own material has the default one
+		public bool raycastTarget { get; set; } = true;
 		public RectTransform rectTransform { get { return (RectTransform)transform; } }
 		public CanvasRenderer canvasRenderer { get { return GetComponent<CanvasRenderer>() ?? gameObject.AddComponent<CanvasRenderer>(); } }
-		public virtual void CrossFadeAlpha(float alpha, float duration, bool ignoreTimeScale) { }
+		public void CrossFadeAlpha(float alpha, float duration, bool ignoreTimeScale) { }
 	}
 
-	public class MaskableGraphic : Graphic { }
-
-	public class Image : MaskableGraphic
+	public class Image : Graphic
 	{
 		public Sprite sprite { get; set; }
 		public float fillAmount { get; set; } = 1f;
 	}
 
-	public class Text : MaskableGraphic
+	public class Text : Graphic
 	{
 		string strText = "";
-		public virtual string text { get { return strText; } set { strText = value ?? ""; } }
+		public string text { get { return strText; } set { strText = value ?? ""; } }
 		public Font font { get; set; }
 		public int fontSize { get; set; } = 14;
 		public float lineSpacing { get; set; } = 1f;
 		public TextAnchor alignment { get; set; }
 		// No glyphs here: a line is taken as half a font size per character wide and one font size high.
-		public virtual float preferredWidth
+		public float preferredWidth
 		{
 			get
 			{
@@ -83,7 +81,7 @@ namespace UnityEngine.UI
 				return nMax * fontSize * 0.5f;
 			}
 		}
-		public virtual float preferredHeight { get { return strText.Split('\n').Length * fontSize * lineSpacing; } }
+		public float preferredHeight { get { return strText.Split('\n').Length * fontSize * lineSpacing; } }
 	}
 
 	public class Selectable : UIBehaviour
@@ -105,10 +103,7 @@ namespace UnityEngine.UI
 
 	public class ScrollRect : UIBehaviour
 	{
-		[SerializeField] RectTransform m_Content;
-		[SerializeField] RectTransform m_Viewport;
-		public RectTransform content { get { return m_Content; } set { m_Content = value; } }
-		public RectTransform viewport { get { return m_Viewport; } set { m_Viewport = value; } }
+		public RectTransform content, viewport;
 		public bool horizontal { get; set; } = true;
 		public bool vertical { get; set; } = true;
 		public float horizontalNormalizedPosition { get; set; }
