@@ -335,4 +335,17 @@ public class DungeonTests
 		Assert.Equal(GC.GetTortureDmgValue(TortureToolKey.eTickle, BData.GetTortureEffect(prisoner.sID, TortureToolKey.eTickle)), prisoner.nDmgMental);
 		Assert.True(prisoner.nDmgMental > 0);
 	}
+
+	[Fact]
+	public void EachHpLevelUpAMonsterHoldsAddsItsValueToItsHp()
+	{
+		new Play().ToTitle().ToTree();
+		PlayerMonsterData data = GC.current.dictMonster.Values.First(m => m != GC.current.dataMW);
+		foreach (LevelUpKey eKey in new[] { LevelUpKey.eLVHP1, LevelUpKey.eLVHP2, LevelUpKey.eLVHP3, LevelUpKey.eLVHP4 })
+		{
+			float fHP = GC.GetBaseStat(data).fCalcHP;
+			data.dictLevelUp[eKey] = 1;
+			Assert.True(GC.GetBaseStat(data).fCalcHP > fHP, eKey + " adds no HP");
+		}
+	}
 }

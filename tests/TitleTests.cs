@@ -145,4 +145,15 @@ public class TitleTests
 		Assert.Equal(1, (int)GC.current.nChallengeBattleDiff);
 		Assert.Equal(BData.GetChallengeBattle(ChallengeBattleKey.eMetronome).listDifficult[1], GC.nDifficult);
 	}
+
+	[Fact]
+	public void RunKeyDrawnAfterTheFirstSaveSurvivesARestart()
+	{
+		Play play = new Play().ToTitle();
+		play.Run("call pageTitle OnNewGameMenu", "call pageTitle OnBattleConfirm", "call PopupBattleConfirm StartGame", "wait 2");
+		int nKey = GC.GetInt(ValueKey.eRandomKey);
+		Assert.NotEqual(0, nKey);
+		play.Restart().ToTitle();
+		Assert.Equal(nKey, GC.GetInt(ValueKey.eRandomKey));
+	}
 }
