@@ -32,7 +32,7 @@ public static class Scenes
 	{
 		Engine.RegisterScene(strFirst, BuildStart);
 		Engine.RegisterScene("1_Title", () => Scene(typeof(pageTitle)));
-		Engine.RegisterScene("2_Defence", () => Scene(typeof(pageDefence), typeof(Shutter)));
+		Engine.RegisterScene("2_Defence", () => Scene(typeof(pageDefence), typeof(Shutter), typeof(BattleBackground)));
 	}
 
 	static void BuildStart()
@@ -135,7 +135,7 @@ public static class Scenes
 	{
 		GameObject go = Engine.CreatePrefab(strName);
 		if (go.AddComponent(type) is PopupRecipe popup)
-			Recipes(popup.listMonsterRecipeItem, popup, popup.listRoomRecipeItem, popup);
+			Recipes(popup.listMonsterRecipeItem, popup.goMonRecipePanel.transform, popup.listRoomRecipeItem, popup.goRoomRecipePanel.transform);
 		Templates(go, 0);
 		return go;
 	}
@@ -195,6 +195,10 @@ public static class Scenes
 			case "PopupRebirthStore.listSelectCard": return ((PopupRebirthStore)c).goUnlockCardSelect.transform;
 			case "PopupRebirthStore.listConfirmCard": return ((PopupRebirthStore)c).goBuyConfirmPanel.transform;
 			case "pageDefence.listSkillCngItem": return ((pageDefence)c).goUIUnitSkillChange.transform;
+			case "ActionTreeCanvas.listActionCardD1": return ((ActionTreeCanvas)c).cvTree1.transform;
+			case "ActionTreeCanvas.listActionCardD2": return ((ActionTreeCanvas)c).cvTree2.transform;
+			case "ActionTreeCanvas.listActionCardD3": return ((ActionTreeCanvas)c).cvTree3.transform;
+			case "ActionTreeCanvas.listActionCardD4": return ((ActionTreeCanvas)c).cvTree4.transform;
 			default: return c.transform;
 		}
 	}
@@ -221,6 +225,14 @@ public static class Scenes
 			card.imgMonEquipment.gameObject.AddComponent<Button>();	// the equipment icon is its button
 		else if (c is PopupDic dic)
 			dic.itemDetail.transform.SetParent(dic.goDetail.transform, false);	// the detail card stands in its panel
+		else if (c is ActionTreeCanvas tree)
+		{
+			// Each row's cards stand in its canvas: the near row's group takes taps, the farther rows are previews that take none.
+			Drop(tree.cgTree1);
+			tree.cgTree1 = tree.cvTree1.gameObject.AddComponent<CanvasGroup>();
+			foreach (Canvas cv in new[] { tree.cvTree2, tree.cvTree3, tree.cvTree4 })
+				cv.gameObject.AddComponent<CanvasGroup>().blocksRaycasts = false;
+		}
 		else if (c is PopupCloudData cloud)
 			cloud.textPreload.transform.SetParent(cloud.btnPreload.transform, false);	// the button's label
 		else if (c is pageDefence page)

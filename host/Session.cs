@@ -44,6 +44,7 @@ public class Session
 			strOut = "error: " + (e.InnerException ?? e).Message;
 		}
 		Engine.Frame();
+		bQuit = Engine.bQuit;
 		return strOut;
 	}
 
@@ -55,25 +56,43 @@ public class Session
 				yield return tr.gameObject;
 	}
 
+	/// <summary>The sign-in manager's buttons; nothing else of it, and nothing of billing, answers a tap: only their stand-ins do.</summary>
+	static readonly string[] arrSignInButton = { "LoginGPGS", "LogoutGPGS", "ShowAchievement", "ShowLeaderboard" };
+
+	/// <summary>As a button wired in the scene: a public instance method with at most one argument, on a component a tap reaches.</summary>
 	static string Call(string[] arrWord)
 	{
 		Component target = Find(arrWord[1]);
 		if (target == null)
 			return "no active " + arrWord[1];
 		string[] arrArg = arrWord.Skip(3).ToArray();
-		MethodInfo[] arrMethod = target.GetType().GetMethods(BindingFlags.Public | BindingFlags.Instance | BindingFlags.Static)
-			.Where(m => m.Name == arrWord[2]).OrderBy(m => m.GetParameters().Length != arrArg.Length).ToArray();
-		if (arrMethod.Length == 0)
-			return "no method " + arrWord[2] + " on " + arrWord[1];
+		MethodInfo[] arrMethod = target.GetType().GetMethods(BindingFlags.Public | BindingFlags.Instance)
+			.Where(m => m.Name == arrWord[2] && m.GetParameters().Length <= 1).OrderBy(m => m.GetParameters().Length != arrArg.Length).ToArray();
+		if (arrMethod.Length == 0 || target is Purchaser || target is GPGSMgr && !arrSignInButton.Contains(arrWord[2]))
+			return "refused: no button calls " + arrWord[2] + " on " + arrWord[1];
+		if (!Reachable(target))
+			return "refused: a tap doesn't reach " + arrWord[1];
 		foreach (MethodInfo m in arrMethod)
 		{
 			object[] arrValue = Args(m.GetParameters(), arrArg);
 			if (arrValue == null)
 				continue;
-			object ret = m.Invoke(m.IsStatic ? null : target, arrValue);
+			object ret = m.Invoke(target, arrValue);
 			return m.ReturnType == typeof(void) ? "" : (ret == null ? "null" : ret.ToString());
 		}
 		return "no " + arrWord[2] + " on " + arrWord[1] + " takes " + string.Join(" ", arrArg);
+	}
+
+	/// <summary>A tap reaches a component unless a CanvasGroup on it or above it blocks no raycasts or is not interactable.</summary>
+	static bool Reachable(Component c)
+	{
+		for (Transform tr = c.transform; tr != null; tr = tr.parent)
+		{
+			CanvasGroup cg = tr.GetComponent<CanvasGroup>();
+			if (cg != null && (!cg.blocksRaycasts || !cg.interactable))
+				return false;
+		}
+		return true;
 	}
 
 	/// <summary>The Nth (from 0) active component of a type, written "TYPE[#N]"; null if there is none.</summary>

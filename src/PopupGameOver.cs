@@ -67,7 +67,7 @@ public class PopupGameOver : UIPage
         }
     }
 
-    readonly string[] aryPtDesc = new string[]
+    public static readonly string[] aryPtDesc = new string[]
     {
         "UI0107", "UI0108", "UI0109", "UI0110",
         "UI0111", "UI0112", "UI0113", "UI0164", "UI0165", "UI0166", "UI0167", "UI0307" , "UI0168" ,

@@ -1,7 +1,6 @@
 using System;
 using System.IO;
 using System.Linq;
-using System.Reflection;
 using System.Runtime.Serialization.Formatters.Binary;
 using UnityEngine;
 using CALMENO;
@@ -43,7 +42,6 @@ public static class SaveManager
     public static void OptionDataLoad()
     {
         GC.option = File.Exists(strOptionDataPath) ? (SaveOption)FromBytes(File.ReadAllBytes(strOptionDataPath)) : new SaveOption();
-        FillMissing(GC.option, new SaveOption());
     }
 
     public static byte[] GetSaveData()
@@ -72,13 +70,10 @@ public static class SaveManager
     }
 
     /// <summary>
-    /// Gives fields an older save lacks their initial values, then writes the save's values back
-    /// into the prefs that GC.Get*, nGold, uSoul and nDay read.
+    /// Writes the save's values back into the prefs that GC.Get*, nGold, uSoul and nDay read.
     /// </summary>
     public static void CheckCurrentSaveData()
     {
-        FillMissing(GC.current, new SaveData());
-
         foreach (var pair in GC.current.dictIntValues.ToList())
             if (GC.GetInt(pair.Key) != pair.Value)
                 GC.SetInt(pair.Key, pair.Value);
@@ -98,15 +93,6 @@ public static class SaveManager
         GC.nRefGold = uGold;
         GC.nGold = uGold;
         GC.uSoul = uSoul;
-    }
-
-    static void FillMissing(object data, object dataNew)
-    {
-        foreach (FieldInfo field in data.GetType().GetFields())
-        {
-            if (field.GetValue(data) == null)
-                field.SetValue(data, field.GetValue(dataNew));
-        }
     }
 
     static byte[] ToBytes(object data)

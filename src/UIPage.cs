@@ -35,7 +35,7 @@ public class UIPage : MonoBehaviour
 	{
 	}
 
-	/// <summary>The close button of a page with no class of its own (PopupBattleInfo, PopupDungeonInfo).</summary>
+	/// <summary>The close button of a page with no class of its own (PopupDungeonInfo).</summary>
 	public void OnClickClose()
 	{
 		UIMgr.RemovePopup(this);

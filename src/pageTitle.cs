@@ -106,7 +106,6 @@ public class pageTitle : UIMgr
     /// </summary>
     public void InitState()
     {
-        textMaseog.text = GC.uMaseog.ToString("N0");
         goContinue.SetActive(GC.current.bActive);
         goNewGame.SetActive(!GC.current.bActive);
         if (GC.current.bActive)
@@ -121,10 +120,11 @@ public class pageTitle : UIMgr
     }
 
     /// <summary>
-    /// Lord rows with their skins, then what depends on the chosen lord.
+    /// The maseog balance, the lord rows with their skins, then what depends on the chosen lord.
     /// </summary>
     public void RefreshMW()
     {
+        textMaseog.text = GC.uMaseog.ToString("N0");
         HideItems(listMawang);
         foreach (MawangData data in BData.dictMawang.Values)
         {

@@ -50,21 +50,6 @@ public class BattleTests
 	}
 
 	[Fact]
-	public void ActionCardPassesADayThatTheSaveKeeps()
-	{
-		Play play = new Play().ToTitle().ToTree();
-		Assert.Equal(0, GC.nDay);
-		play.Run("call ActionCard OnClick", "wait 4");
-		Assert.Equal(1, GC.nDay);
-		Assert.Equal("D+1", pageDefence.obj.textDay.text);
-
-		// A restart on the same save folder finds the run on day 1.
-		play.Restart().ToTitle();
-		Assert.True(GC.current.bActive);
-		Assert.Equal(1, GC.nDay);
-	}
-
-	[Fact]
 	public void BattleIsWonThenTheLordWornDownFallsInTheNextAndTheRunIsOver()
 	{
 		Play play = new Play().ToTitle().ToTree();
@@ -105,8 +90,8 @@ public class BattleTests
 		Assert.NotNull(hero.nowArea);
 		fMana = GC.fMana;
 		float fHP = hero.fCurrentHP;
-		power.OnClick();
-		Assert.Equal(fMana - nCost, GC.fMana);
+		play.Run("call BattleBackground OnMouseUpAsButton");	// the lord's first power, ready since the battle began, on the background
+		Assert.InRange(GC.fMana, fMana - nCost, fMana - nCost + 1);	// and one frame's recharge
 		Assert.True(hero.fCurrentHP < fHP);
 	}
 

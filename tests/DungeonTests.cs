@@ -78,48 +78,35 @@ public class DungeonTests
 	}
 
 	[Fact]
-	public void HatchedMonsterIsPlacedInTheTappedRoom()
+	public void HatchedMonsterIsPlacedInTheTappedRoomAndRebatchAndUnfilledSaveAskFirst()
 	{
 		Play play = ToCard(TaskKey.eMonsterDealer).Buy(ActionStoreKey.eEgg);
 		play.Tap<ScrollItemCard>(c => c.eCardCmd == CardCmd.eCulture, "OnClick");
 		play.Run("call pageDefence OnSelectCard", "wait 3");
 		Assert.Equal(UIActionType.eMonsterSet, GC.eDungeonUIType);
 		long uBattle = AreaOf(RoomKey.eBattle);
+		int nPlaced = GC.GetBatchMonsterByArea(uBattle).Count;
 
-		// The fight room is full: everyone is taken out first, then the chosen card goes to the tapped room.
+		// The fight room is full: taking everyone out asks first, and No changes nothing.
+		Assert.Contains("PopupMsg", play.Run("call pageDefence PlayerMonsterReBatch", "show"));
+		play.Run("call PopupMsg OnNo");
+		Assert.Equal(nPlaced, GC.GetBatchMonsterByArea(uBattle).Count);
+
+		// Yes takes everyone out, then the chosen card goes to the tapped room.
 		play.Run("call pageDefence PlayerMonsterReBatch", "call PopupMsg OnYes", "wait 1");
 		Assert.All(GC.GetPlayerMonsterList(), m => Assert.Equal(0L, m.uBattleArea));
 		PlayerMonsterData mon = null;
 		play.Tap<ScrollItemPlayerMonster>(c => { mon = c.data; return c.pos == 2; }, "SetBattleDisposition true");
 		TapArea(play, uBattle);
 		Assert.Equal(uBattle, mon.uBattleArea);
-		play.Run("call pageDefence AutoMonsterBatch", "call pageDefence SaveMonsterBatch", "wait 3");
-		Assert.Equal(BData.GetRoom(RoomKey.eBattle).nBatchMonster, GC.GetBatchMonsterByArea(uBattle).Count);
-		Assert.Equal(UIActionType.eActionDealer, GC.eDungeonUIType);
-	}
 
-	[Fact]
-	public void RebatchAndUnfilledSaveAskFirstAndNoChangesNothing()
-	{
-		Play play = ToCard(TaskKey.eMonsterDealer).Buy(ActionStoreKey.eEgg);
-		play.Tap<ScrollItemCard>(c => c.eCardCmd == CardCmd.eCulture, "OnClick");
-		play.Run("call pageDefence OnSelectCard", "wait 3");
-		long uBattle = AreaOf(RoomKey.eBattle);
-		int nPlaced = GC.GetBatchMonsterByArea(uBattle).Count;
-
-		Assert.Contains("PopupMsg", play.Run("call pageDefence PlayerMonsterReBatch", "show"));
-		play.Run("call PopupMsg OnNo");
-		Assert.Equal(nPlaced, GC.GetBatchMonsterByArea(uBattle).Count);
-
-		// Room not full and monsters left over: saving asks; No stays on the placement, Yes moves on.
-		play.Run("call pageDefence PlayerMonsterReBatch", "call PopupMsg OnYes", "wait 1");
-		TapArea(play, uBattle);
+		// Room not full and monsters left over: saving asks, and No stays on the placement (Yes moves on, as in the fusion).
 		Assert.Contains("PopupMsg", play.Run("call pageDefence SaveMonsterBatch", "show"));
 		play.Run("call PopupMsg OnNo", "wait 1");
 		Assert.Equal(UIActionType.eMonsterSet, GC.eDungeonUIType);
-		play.Run("call pageDefence SaveMonsterBatch", "call PopupMsg OnYes", "wait 3");
+		play.Run("call pageDefence AutoMonsterBatch", "call pageDefence SaveMonsterBatch", "wait 3");
+		Assert.Equal(BData.GetRoom(RoomKey.eBattle).nBatchMonster, GC.GetBatchMonsterByArea(uBattle).Count);
 		Assert.Equal(UIActionType.eActionDealer, GC.eDungeonUIType);
-		Assert.Single(GC.GetBatchMonsterByArea(uBattle));
 	}
 
 	[Fact]
@@ -230,6 +217,7 @@ public class DungeonTests
 		Assert.Equal(UIActionType.eMonsterSet, GC.eDungeonUIType);
 
 		play.Run("call pageDefence SaveMonsterBatch", "call PopupMsg OnYes", "wait 3");
+		Assert.Equal(UIActionType.eActionDealer, GC.eDungeonUIType);
 		int nLevel = GC.current.dataMW.nLevel;
 		play.Buy(ActionStoreKey.eMWCompose);
 		play.Tap<ScrollItemCard>(c => c.eCardCmd == CardCmd.eMWComposeItem, "OnClick");

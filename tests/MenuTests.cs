@@ -47,9 +47,10 @@ public class MenuTests
 	public void InRunMenuOpensEachEntryAndEachCloses()
 	{
 		Play play = new Play().ToTitle().ToTree();
+		GC.SetLong(ValueKey.eNormalHeroKill, 12);	// heroes killed earlier in the run
 		play.Run("key Escape");
 		Assert.Equal("PopupMenu", Play.Top);
-		// Each entry's page, the rows it should show and the rows it shows.
+		// Each entry's page, the rows it should show and the rows it shows; the option page, its switches that are on.
 		var arrEntry = new (string strEntry, string strPage, int nRows, Func<int> rows)[] {
 			("ShowMonsterList", "PopupCardList", GC.GetPlayerMonsterList().Count + 1, Rows<ScrollItemCard>),
 			("ShowPrisonerList", "PopupCardList", GC.GetPlayerPrisonerList().Count, Rows<ScrollItemCard>),
@@ -58,7 +59,8 @@ public class MenuTests
 			("ShowDifficult", "PopupDifficult", BData.dictDifficult.Values.Count(d => d.nLevel <= GC.nDifficult && d.eType == BData.GetDifficultData(GC.nDifficult).eType), () => ((PopupDifficult)UIMgr.focused).listDesc.Count(t => t.gameObject.activeSelf)),
 			("ShowQuest", "PopupQuest", BData.dictQuest.Count, Rows<ScrollItemQuest>),
 			("ShowRelic", "popupRelicInven", GC.current.dictRelic.Count, Rows<TopRelicElt>),
-			("ShowOption", "pageOption", 0, () => 0),
+			("ShowBattleInfo", "PopupBattleInfo", PopupGameOver.aryPtDesc.SkipLast(1).Count(s => GC.GetPt(s) > 0), Rows<ScrollItemGameOver>),
+			("ShowOption", "pageOption", Switches().Count(b => b), () => UIMgr.focused.GetComponentsInChildren<Toggle>(false).Count(t => t.transform.Find("pointer").localPosition.x == 0)),
 			("ShowBook", "PopupBook", GC.current.dictBook.Count, () => ((PopupBook)UIMgr.focused).listBook.Count(b => b.gameObject.activeSelf)) };
 		foreach (var entry in arrEntry)
 		{
@@ -68,12 +70,6 @@ public class MenuTests
 			play.Run("key Escape");
 			Assert.Equal("PopupMenu", Play.Top);
 		}
-		// The battle info page has no class of its own: its close button.
-		play.Run("call PopupMenu ShowBattleInfo");
-		Assert.Equal("UIPage", Play.Top);
-		play.Tap<UIPage>(p => p == UIMgr.focused, "OnClickClose");
-		Assert.Equal("PopupMenu", Play.Top);
-
 		// A yes/no's No only closes it.
 		foreach (string strEntry in new[] { "OnQuit", "OnRetire", "GotoMain" })
 		{
@@ -89,6 +85,17 @@ public class MenuTests
 		play.Run("call pageDefence OnClickOptionMenu", "call PopupMenu GotoMain", "call PopupMsg OnYes", "wait 3");
 		Assert.Equal("1_Title", Engine.sceneName);
 		Assert.True(GC.current.bActive);
+
+		// Quit's Yes ends the program.
+		play.Continue().Run("key Escape", "call PopupMenu OnQuit", "call PopupMsg OnYes");
+		Assert.True(play.session.bQuit);
+	}
+
+	/// <summary>The options the option page draws as switches, each on or off.</summary>
+	static bool[] Switches()
+	{
+		SaveOption o = GC.option;
+		return new[] { o.fBgmVolume > 0, o.fEffectVolume > 0, o.bGentleman, o.bShowDmageText, o.bShowPowerDesc, o.bShowBuffText, o.bShowEffect, o.bAutoGold, o.bAutoSoul };
 	}
 
 	[Fact]
@@ -119,8 +126,12 @@ public class MenuTests
 		Assert.Equal(BData.dictQuest.Count, Rows<ScrollItemQuest>());
 		play.Run("key Escape");
 
-		play.Run("call PopupMenu ShowRecipe", "call PopupRecipe SelectCategoryRoom", "call PopupRecipe ChangeViewGrade 200", "wait 1");
+		play.Run("call PopupMenu ShowRecipe");
+		Assert.Empty(UIMgr.focused.GetComponentsInChildren<ScrollItemRoomSpecialModi>(false));	// each tab shows its own rows
+		play.Run("call PopupRecipe SelectCategoryRoom", "call PopupRecipe ChangeViewGrade 200", "wait 1");
 		Assert.Equal("Room", PlayerPrefs.GetString("PopupRecipeCate"));
+		Assert.Empty(UIMgr.focused.GetComponentsInChildren<ScrollItemMonsterSpecialModi>(false));
+		Assert.NotEmpty(UIMgr.focused.GetComponentsInChildren<ScrollItemRoomSpecialModi>(false));
 		Assert.All(UIMgr.focused.GetComponentsInChildren<ScrollItemRoomSpecialModi>(false), r => Assert.False(r.itemMain.bLock));
 		play.Run("call PopupRecipe OnClose");
 		SaveManager.OptionDataLoad();
@@ -230,6 +241,7 @@ public class MenuTests
 		Assert.Equal("PopupGameOver", Play.Top);
 		Assert.False(GC.current.bActive);
 		Assert.Equal(uPt.ToString("N0"), PopupGameOver.single.txtTotalPt.text);
+		Assert.Contains(" " + uPt, Play.Logged(() => play.Run("call GPGSMgr ShowLeaderboard")));	// the score on the sign-in's boards
 		// Account rebirth: a level, and the maseog it brings; the lord's own rebirth EXP.
 		Assert.Equal(1, GC.nUserRebirthLv);
 		Assert.Equal(uPt - GC.CalcNeedExpUserRebirth(0), GC.nUserRebirthExp);

@@ -52,14 +52,14 @@ public class Play
 		}
 	}
 
-	/// <summary>Typed commands; a call that throws or finds nothing to call fails the test.</summary>
+	/// <summary>Typed commands; a call that throws, is refused or finds nothing to call fails the test.</summary>
 	public string Run(params string[] arrLine)
 	{
 		string strOut = "";
 		foreach (string strLine in arrLine)
 		{
 			string s = session.Run(strLine);
-			Assert.False(s.StartsWith("error:") || s.StartsWith("no "), strLine + ": " + s);
+			Assert.False(s.StartsWith("error:") || s.StartsWith("no ") || s.StartsWith("refused:"), strLine + ": " + s);
 			strOut += s;
 		}
 		return strOut;
@@ -91,6 +91,17 @@ public class Play
 	public string Tap<T>(Func<T, bool> fit, string strMethod) where T : Component
 	{
 		return Run("call " + Ref(fit) + " " + strMethod);
+	}
+
+	/// <summary>What the engine and the game log while the action runs.</summary>
+	public static string Logged(Action action)
+	{
+		TextWriter old = Console.Error;
+		StringWriter sw = new StringWriter();
+		Console.SetError(sw);
+		try { action(); }
+		finally { Console.SetError(old); }
+		return sw.ToString();
 	}
 
 	/// <summary>The page on top.</summary>

@@ -5,7 +5,6 @@ using System.Linq;
 using CALMENO;
 using UnityEngine;
 using UnityEngine.Purchasing;
-using UnityEngine.SocialPlatforms;
 using Xunit;
 
 /// <summary>The title's own jobs: rebirth store, in-app packs, attendance, cloud, sign-in, encyclopedia.</summary>
@@ -79,13 +78,13 @@ public class StoreTests
 		play.Run("call PopupMsg OnConfirm", "call ScrollItemMaseogStore#0 OnClick", "call PopupRebirthStore ItemBuy");
 		Assert.True(PopupRebirthStore.single.goBuyConfirmPanel.activeSelf);
 
-		string strLog = Logged(() => play.Run("call PopupRebirthStore RealBuy", "wait 1"));
+		string strLog = Play.Logged(() => play.Run("call PopupRebirthStore RealBuy", "wait 1"));
 		Assert.Contains("OnPurchaseFailed", strLog);
 		NothingGranted();
 
 		// Even a paid purchase reaches only the receipt check, which refuses it.
 		UnityPurchasing.MarkPaidForTest("originalmawangpackage");
-		strLog = Logged(() => play.Run("call PopupRebirthStore ItemBuy", "call PopupRebirthStore RealBuy", "wait 1"));
+		strLog = Play.Logged(() => play.Run("call PopupRebirthStore ItemBuy", "call PopupRebirthStore RealBuy", "wait 1"));
 		Assert.Contains("Invalid receipt", strLog);
 		NothingGranted();
 	}
@@ -134,18 +133,14 @@ public class StoreTests
 
 		play.Run("call GPGSMgr LogoutGPGS");
 		Assert.False(GPGSMgr.isLogin);
-		Assert.Contains("not logged in", Logged(() => play.Run("call GPGSMgr ShowAchievement")));
+		Assert.Contains("not logged in", Play.Logged(() => play.Run("call GPGSMgr ShowAchievement")));
 
-		// A quest step an earlier life claimed is reported once signed in again.
+		// A quest step an earlier life claimed is reported once signed in again: the achievements show it.
 		GC.current.dictQuest[QuestType.eSurvivalDays] = 1;
-		Recorder rec = new Recorder(Social.Active);
-		Social.Active = rec;
 		play.Run("call GPGSMgr LoginGPGS", "wait 1");
 		Assert.True(GPGSMgr.isLogin);
-		Assert.Contains("CgkI_Pfo_4IYEAIQCg", rec.listAchievement);
-
-		string strLog = Logged(() => play.Run("call GPGSMgr ShowAchievement", "call GPGSMgr ShowLeaderboard"));
-		Assert.DoesNotContain("Cannot show", strLog);
+		Assert.Contains("CgkI_Pfo_4IYEAIQCg", Play.Logged(() => play.Run("call GPGSMgr ShowAchievement")));
+		Assert.StartsWith("Leaderboards:", Play.Logged(() => play.Run("call GPGSMgr ShowLeaderboard")));
 	}
 
 	[Fact]
@@ -178,29 +173,4 @@ public class StoreTests
 		Assert.IsType<pageTitle>(UIMgr.focused);
 	}
 
-	/// <summary>What the engine and the game log while the action runs.</summary>
-	static string Logged(Action action)
-	{
-		TextWriter old = Console.Error;
-		StringWriter sw = new StringWriter();
-		Console.SetError(sw);
-		try { action(); }
-		finally { Console.SetError(old); }
-		return sw.ToString();
-	}
-
-	/// <summary>Passes the game's reports on to the sign-in stand-in and keeps the achievement ids.</summary>
-	class Recorder : ISocialPlatform
-	{
-		readonly ISocialPlatform inner;
-		public readonly List<string> listAchievement = new List<string>();
-		public Recorder(ISocialPlatform inner) { this.inner = inner; }
-		public ILocalUser localUser { get { return inner.localUser; } }
-		public void ReportProgress(string achievementID, double progress, Action<bool> callback)
-		{
-			listAchievement.Add(achievementID);
-			inner.ReportProgress(achievementID, progress, callback);
-		}
-		public void ReportScore(long score, string board, Action<bool> callback) { inner.ReportScore(score, board, callback); }
-	}
 }

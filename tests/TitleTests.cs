@@ -18,6 +18,7 @@ public class TitleTests
 		play.Run("call pageTitle BuySkin", "call pageTitle SelectLevel 1");
 		Assert.Contains(UnitSkinKey.eElizabethJpn, GC.current.listUnlockUnitSkin);
 		Assert.Equal(0, GC.uMaseog);
+		Assert.Equal("0", pageTitle.obj.textMaseog.text);
 		Assert.Equal(nLocked - 1, pageTitle.obj.listSkin.Count(s => s.gameObject.activeSelf && s.imgLock.gameObject.activeSelf));
 		Assert.False(pageTitle.obj.btnSkinBuy.interactable);
 		Assert.Equal(BData.GetMawang(MawangKey.eMWTest2).listPower, Play.Active<ScrollItemPower>().Select(p => p.eKey));
@@ -102,8 +103,11 @@ public class TitleTests
 		Play play = new Play().ToTitle();
 		play.Run("call pageTitle OnOption", "call pageOption toggledGentlemanMode", "call pageOption OnClose");
 		Assert.Equal("pageTitle", Play.Top);
-		play.ToTree().Run("call ActionCard OnClick", "wait 4");
+		play.ToTree();
+		Assert.Equal(0, GC.nDay);
+		play.Run("call ActionCard OnClick", "wait 4");
 		Assert.Equal(1, GC.nDay);
+		Assert.Equal("D+1", pageDefence.obj.textDay.text);
 		long nGold = GC.nGold;
 		var listRoom = GC.current.dictAreaBlueprint.Values.Select(a => (a.nGridX, a.nGridY, a.eRoomID)).ToList();
 

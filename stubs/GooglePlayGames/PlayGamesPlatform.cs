@@ -2,6 +2,7 @@
 // setting GPGS_PLAYER_EMAIL); achievements and scores are kept in memory; saved games are files.
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using GooglePlayGames.BasicApi;
 using GooglePlayGames.BasicApi.SavedGame;
 using UnityEngine;
@@ -45,9 +46,9 @@ namespace GooglePlayGames
 
 		public void SignOut() { user.authenticated = false; }
 
-		// There is no screen of the service here to show.
-		public void ShowAchievementsUI() { }
-		public void ShowLeaderboardUI() { }
+		// The service's screens, shown as a line on the log: what it holds.
+		public void ShowAchievementsUI() { Debug.Log("Achievements: " + string.Join(", ", dictAchievement.Select(kv => kv.Key + " " + kv.Value + "%"))); }
+		public void ShowLeaderboardUI() { Debug.Log("Leaderboards: " + string.Join(", ", dictScore.Select(kv => kv.Key + " " + kv.Value))); }
 
 		public void ReportProgress(string achievementID, double progress, Action<bool> callback)
 		{

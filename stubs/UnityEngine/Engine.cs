@@ -106,6 +106,8 @@ namespace UnityEngine
 		static Dictionary<(Type, string), MethodInfo> dictMethods = new Dictionary<(Type, string), MethodInfo>();
 
 		public static string sceneName { get; private set; }
+		/// <summary>Set by Application.Quit: the program ends after this frame.</summary>
+		public static bool bQuit { get; internal set; }
 
 		public static void Reset()
 		{
@@ -123,6 +125,7 @@ namespace UnityEngine
 			listLoads.Clear();
 			nFrame = 0;
 			sceneName = null;
+			bQuit = false;
 			Time.Reset();
 			Input.nMouseStage = 0;
 			Input.bMouseDown = Input.bMouseUp = false;
@@ -172,7 +175,7 @@ namespace UnityEngine
 		public static void Run(float seconds)
 		{
 			int n = (int)Math.Round(seconds / FrameTime);
-			for (int i = 0; i < n; i++) Frame();
+			for (int i = 0; i < n && !bQuit; i++) Frame();
 		}
 
 		public static void Frame()

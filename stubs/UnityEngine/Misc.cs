@@ -103,8 +103,7 @@ namespace UnityEngine
 	{
 		public static RuntimePlatform platform { get { return RuntimePlatform.LinuxPlayer; } }
 		public static string identifier { get { return "local.game"; } }
-		// As in the editor, quitting is ignored: the host ends the run.
-		public static void Quit() { Debug.Log("Application.Quit"); }
+		public static void Quit() { Debug.Log("Application.Quit"); Engine.bQuit = true; }
 		public static string persistentDataPath
 		{
 			get
