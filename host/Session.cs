@@ -146,7 +146,7 @@ public class Session
 		foreach (GameObject go in Objects())
 		{
 			Text txt = go.GetComponent<Text>();
-			if (txt != null && go.activeInHierarchy && !string.IsNullOrEmpty(txt.text))
+			if (txt != null && txt.enabled && go.activeInHierarchy && !string.IsNullOrEmpty(txt.text))
 				sb.Append('\n').Append(Path(go.transform)).Append(": ").Append(txt.text.Replace("\n", "\\n"));
 		}
 		return sb.ToString();
