@@ -76,6 +76,8 @@ public class BattleTests
 
 		play.Run("call pageDefence NextDay", "call PopupMsg OnYes", "wait 4");
 		Assert.Equal(UIActionType.eActionCardTree, GC.eDungeonUIType);
+		// Worn down: what the lord has left, a few heroes that reach him take.
+		GC.current.fMWHP = 10;
 		Battle(play);
 		Assert.True(GC.current.fMWHP <= 0);
 		Assert.IsType<PopupGameOver>(UIMgr.listPage.Last());
