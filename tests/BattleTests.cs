@@ -55,7 +55,9 @@ public class BattleTests
 		Play play = new Play().ToTitle().ToTree();
 		Battle(play);
 		Assert.Equal(UIActionType.eBattleResult, GC.eDungeonUIType);
-		Assert.True(GC.current.fMWHP > 0);
+		// At level 0 and with no powers the day-0 battle leaves the lord more than half his HP: HP does not come back
+		// between days, so a first battle that takes more leaves no life to reach the day-19 boss.
+		Assert.True(GC.current.fMWHP > GC.statMW.fCalcHP / 2, "the lord kept " + (float)GC.current.fMWHP);
 		Assert.DoesNotContain(pageDefence.obj.listAllHero, h => !h.isDead);
 		Assert.Contains(ItemType.eBattleReward, GC.listBattleReward);
 
