@@ -179,8 +179,12 @@ public class Area : MonoBehaviour
         
 
 
-        // listNear is empty here when every waypoint is the current point or a start position. In
-        // that case Random.Range(0,0) returns 0 and the indexing throws.
+        // When every waypoint is the current point or a start position, the hero turns back to
+        // the current point; without even that, the route ends at the tile centre.
+        if (listNear.Count == 0 && listWayPointPos.Contains(vNowPoint))
+            listNear.Add(new Vector3(vNowPoint.x, vNowPoint.y, 0));
+        if (listNear.Count == 0)
+            return listMove;
         Vector3 vNear = listNear[UnityEngine.Random.Range(0, listNear.Count)];
         
         if (scRoom != null)
