@@ -43,7 +43,7 @@ namespace CALMENO
         {
             get
             {
-                // nUpgrade is not copied, so the copy always starts with nUpgrade at 0.
+                // nUpgrade is copied along with the level, so the copy keeps its upgrade count.
                 BattleAreaData newData = new BattleAreaData();
                 newData.uID = uID;
                 newData.eRoomID = eRoomID;
@@ -51,6 +51,7 @@ namespace CALMENO
                 // stay separate.
                 newData.bUpgrade = bUpgrade;
                 newData.nLevel = nLevel;
+                newData.nUpgrade = nUpgrade;
                 newData.fHitDmgToRage = fHitDmgToRage;
                 newData.fAtkDmgToArmor = fAtkDmgToArmor;
                 newData.fTrapDmgBonus = fTrapDmgBonus;
