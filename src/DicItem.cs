@@ -255,6 +255,7 @@ public class DicItem : FontMgr
         Frame.sprite = ResourceMgr.GetEtcSprite("frame_blue");
 		for (int i = 0; i <= relicData.byGrade; ++i)
 		{
+			if (i >= listGradeStar.Count) break;
 			listGradeStar[i].gameObject.SetActive(true);
 		}
 		if (textName != null)
