@@ -435,8 +435,9 @@ public partial class GC : MonoBehaviour
 			for (int i = 0; i < 5; i++)
 			{
 				// Grades are removed from listExistGrade once empty, so every pick draws a room
-				// that has not been offered yet. Five picks assume at least five rooms in total;
-				// with fewer, an empty grade list is indexed.
+				// that has not been offered yet. With fewer than five rooms in total, the offer
+				// stops once every grade is empty.
+				if (listExistGrade.Count == 0) break;
 				bnGrade = BData.GetRandomRoomGrade(listExistGrade);
 				eRandomRoom = listGradeRoomData[bnGrade][GetRandom(0, listGradeRoomData[bnGrade].Count)];
 				list.Add(eRandomRoom.eRoomKey);
