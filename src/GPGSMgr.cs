@@ -18,6 +18,7 @@ public class GPGSMgr : MonoBehaviour
 
 	private string strBuyID = string.Empty;
 	private string strCloud = "DungeonMakerCloud";
+	private float fPlaytimeMark = 0f;
 	private string g_userName;
 	private static AndroidJavaObject mAndroidJO;
 
@@ -2892,7 +2893,9 @@ public class GPGSMgr : MonoBehaviour
 		if (status == SavedGameRequestStatus.Success)
 		{
 			// handle reading or writing of saved game.
-			SaveGame(game, SaveManager.GetSaveData(), DateTime.Now.TimeOfDay);
+			TimeSpan elapsed = TimeSpan.FromSeconds(Time.realtimeSinceStartup - fPlaytimeMark);
+			fPlaytimeMark = Time.realtimeSinceStartup;
+			SaveGame(game, SaveManager.GetSaveData(), game.TotalTimePlayed + elapsed);
 		}
 		else
 		{

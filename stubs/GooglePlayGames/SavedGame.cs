@@ -9,7 +9,10 @@ namespace GooglePlayGames.BasicApi.SavedGame
 	public enum SavedGameRequestStatus { Success = 1, AuthenticationError = -3 }
 	public enum ConflictResolutionStrategy { UseLongestPlaytime }
 
-	public interface ISavedGameMetadata { }
+	public interface ISavedGameMetadata
+	{
+		TimeSpan TotalTimePlayed { get; }
+	}
 
 	public interface ISavedGameClient
 	{
@@ -41,6 +44,12 @@ namespace GooglePlayGames
 	internal class SavedGameFile : ISavedGameMetadata
 	{
 		public string strPath;
+
+		// The played time last committed, from the second line of the metadata file; a new saved game has none.
+		public TimeSpan TotalTimePlayed
+		{
+			get { return File.Exists(strPath + ".meta") ? TimeSpan.Parse(File.ReadAllLines(strPath + ".meta")[1]) : TimeSpan.Zero; }
+		}
 	}
 
 	internal class SavedGameClient : ISavedGameClient
