@@ -115,7 +115,7 @@ public class GetRelic : MonoBehaviour
         }
 
         // Hold the fully visible pop-up for 2 seconds.
-        yield return new WaitForSeconds(2.0f);
+        yield return new WaitForSecondsRealtime(2.0f);
 
         fTime = 0;
         while (true)

@@ -49,6 +49,12 @@ namespace UnityEngine
 		public WaitForSeconds(float seconds) { fSeconds = seconds; }
 	}
 
+	public sealed class WaitForSecondsRealtime
+	{
+		internal float fSeconds;
+		public WaitForSecondsRealtime(float time) { fSeconds = time; }
+	}
+
 	public class AsyncOperation
 	{
 		internal bool isDone;
@@ -352,6 +358,7 @@ namespace UnityEngine
 			switch (co.objWait)
 			{
 				case WaitForSeconds _: return Time.dTime >= co.dUntil - 1e-5;
+				case WaitForSecondsRealtime _: return Time.dUnscaled >= co.dUntil - 1e-5;
 				case Coroutine c: return c.bDone;
 				case AsyncOperation op: return op.isDone;
 				default: return true;
@@ -386,6 +393,7 @@ namespace UnityEngine
 				}
 				co.objWait = cur;
 				if (cur is WaitForSeconds w) co.dUntil = Time.dTime + w.fSeconds;
+				if (cur is WaitForSecondsRealtime r) co.dUntil = Time.dUnscaled + r.fSeconds;
 				return;
 			}
 			co.bDone = true;
