@@ -254,10 +254,11 @@ public partial class pageDefence : UIMgr
                         }
                         // When there are too few empty slots, it takes the first room in blueprint
                         // order that is not eDarkRoad, not a shrine, and not already chosen. This
-                        // existing room is overwritten. If no such room exists, the loop never
-                        // ends.
+                        // existing room is overwritten. If no such room exists, fewer slots
+                        // are filled.
                         while (listSelected.Count < nCount)
                         {
+                            int nPrevCount = listSelected.Count;
                             for (int i = 0; i < listPAData.Count; i++)
                             {
                                 if (!listPAData[i].eRoomID.Equals(CALMENO.RoomKey.eDarkRoad) && !BData.GetRoom(listPAData[i].eRoomID).eRoomType.Equals(CALMENO.RoomType.eShrine) && !listSelected.Contains(listPAData[i].uID))
@@ -266,6 +267,7 @@ public partial class pageDefence : UIMgr
                                     break;
                                 }
                             }
+                            if (listSelected.Count == nPrevCount) { break; }
                         }
 
                         // A fresh random unlocked trap is rolled for each chosen slot.
