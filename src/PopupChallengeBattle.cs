@@ -299,6 +299,8 @@ public class PopupChallengeBattle : UIPage
     }
     public void ViewDifficult()
     {
+        if (nSelectDiff < 0)
+            return;
         var popup = UIMgr.AddPage("PopupDifficult") as PopupDifficult;
         // nSelectDiff indexes listDifficult directly, so it must already be 0 to 2 here.
         popup.Init(BData.GetChallengeBattle(eChallengeKey).listDifficult[nSelectDiff], false);
