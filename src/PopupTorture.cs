@@ -52,8 +52,8 @@ public class PopupTorture : UIPage
 
 	/// <summary>
 	/// In end mode fDefMentalPer is read before GC.EndTorture so the bar can animate from the old
-	/// value down to the value read afterwards; in start mode fDefMentalPer is not set here and
-	/// keeps its previous value.
+	/// value down to the value read afterwards; in start mode fDefMentalPer is set to the
+	/// prisoner's current mental value.
 	/// </summary>
 	private void Init(bool _bStart, PlayerTortureData _data, bool bAnimation = false)
 	{
@@ -90,6 +90,7 @@ public class PopupTorture : UIPage
 			imgEffect.sprite = GC.GetExperienceTorture(sID, nEffectID) ? ResourceMgr.GetEtcSprite("tl_" + nEffectID) : ResourceMgr.GetEtcSprite("tl_0");
 
 			goCalender.SetActive(true);
+			fDefMentalPer = GC.GetPlayerPrisoner(data.uPrisonerID).fMentalPer;
 		}
 		else
 		{

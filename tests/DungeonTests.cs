@@ -306,6 +306,8 @@ public class DungeonTests
 		play.Run("call pageDefence NextTorture");
 		play.Tap<ScrollItemCard>(c => c.eCardCmd == CardCmd.eMaterialTortureMonster, "OnClick");
 		Assert.Contains("PopupTorture", play.Run("call pageDefence StartTorture", "show"));
+		// The mental bar starts at the prisoner's mental, not at a value left from before.
+		Assert.Equal(GC.GetPlayerPrisoner(GC.current.dictPrisoner.Keys.Single()).fMentalPer, Play.Active<PopupTorture>().Single().imgPrisonerMental.fillAmount);
 		play.Run("call PopupTorture Confirm", "wait 4");
 		PlayerTortureData torture = GC.current.dictTorture.Values.Single();
 		PlayerPrisonerData prisoner = GC.GetPlayerPrisoner(torture.uPrisonerID);
