@@ -1302,7 +1302,7 @@ public class Room : MonoBehaviour
         return this.arrRoomBuff[(int)eID] == 0 ? false : true;
     }
 
-    public void ReduceBuff(CALMENO.BuffKey eID, long uValue = 0)
+    public void ReduceBuff(CALMENO.BuffKey eID, long uValue = 1)
     {
         if (!this.CheckBuff(eID))
             return;
