@@ -1344,10 +1344,15 @@ public class ScrollItemCard : FontMgr
                         pageDefence.obj.goPlayerCardListSelect.SetActive(false);
                         break;
                     }
+                case CardCmd.ePrisonerNowFallen:
+                    {
+                        pageDefence.obj.SetSelectItem(ItemType.eUID, uPrisonerID, true);
+                        pageDefence.obj.goPlayerCardListSelect.SetActive(false);
+                        break;
+                    }
                 case CardCmd.eMonChangeItem:
                 case CardCmd.eMonDestroyItem:
                 case CardCmd.eMonPromoteItem:
-                case CardCmd.ePrisonerNowFallen:
                     {
                         pageDefence.obj.SetSelectItem(ItemType.eUID, dataPlayerMonster.uID, true);
                         pageDefence.obj.goPlayerCardListSelect.SetActive(false);
@@ -1821,7 +1826,7 @@ public class ScrollItemCard : FontMgr
             rtTransform.localScale = vDefSize * fSize;
                
 
-            if (fTime >= fTimeClickAni)
+            if (fTime >= 1f)
             {
                 break;
             }
@@ -2310,7 +2315,7 @@ public class ScrollItemCard : FontMgr
         bool bMW = dataBefore == GC.current.dataMW;
 
         BattleStat before = GC.GetBaseStat(dataBefore, dataBefore.bUpgrade, dataBefore.nUpgrade, bMW);
-        BattleStat after = GC.GetBaseStat(dataAfter, dataAfter.bUpgrade, dataBefore.nUpgrade, bMW);
+        BattleStat after = GC.GetBaseStat(dataAfter, dataAfter.bUpgrade, dataAfter.nUpgrade, bMW);
 
         int nLv = (int)dataAfter.nLevel - (int)dataBefore.nLevel;
         
