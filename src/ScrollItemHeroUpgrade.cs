@@ -109,6 +109,8 @@ public class ScrollItemHeroUpgrade : FontMgr
 			text2 = text2 + "+" + BData.GetBuff(data.eBuffIcon).strName;
 			textName.text = text2;
 			imgNewThumb.gameObject.SetActive(value: false);
+			imgBuff.gameObject.SetActive(value: true);
+			imgUnitSet.gameObject.SetActive(value: true);
 			// The buff's strReplace has its brackets stripped to form the icon name.
 			imgBuff.sprite = ResourceMgr.GetBuffIcon(BData.GetBuff(data.eBuffIcon).strReplace.Replace("[", string.Empty).Replace("]", string.Empty));
 			if (data.eInvokeType == BuffInvoke.eHeroBuff)
