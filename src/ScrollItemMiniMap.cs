@@ -33,7 +33,7 @@ public class ScrollItemMiniMap : MonoBehaviour
 		{
 			// Empty slots become fully transparent and cannot be clicked; the select frame is left
 			// unchanged.
-			imgThumb.color = new Color(0f, 0f, 0f, 0f);
+			imgThumb.color = new Color(imgThumb.color.r, imgThumb.color.g, imgThumb.color.b, 0f);
 			btn.interactable = false;
 		}
 		else
