@@ -42,6 +42,7 @@ public class TutorialControl : FontMgr
     /// </summary>
     public void ShowTutorial(CALMENO.TutorialKinds tutorialKind)
     {
+        nowTutorialKind = tutorialKind;
         if(goTutorialButton != null)
         {
             goTutorialButton.SetActive(true);
