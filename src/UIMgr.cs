@@ -118,7 +118,7 @@ public class UIMgr : UIPage
 		UIPage pop = null;
 		pop = focused; 
 
-		if (pop == null)
+		if (pop == null || pop == single)
 		{
 			return;
 		}
