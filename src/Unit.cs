@@ -658,6 +658,8 @@ public class Unit : MonoBehaviour
 		PlayerMonsterData playerMonsterData = this.isMW ? GC.current.dataMW : GC.GetPlayerMonster(_uID);
 		this.listUnitSkill.Clear();
 		this.listActiveSkill.Clear();
+		this.listUnitEquipment.Clear();
+		this.listUnitEquipmentSID.Clear();
 		if (playerMonsterData != null)
 		{
 			this.bUpgrade = playerMonsterData.bUpgrade;
@@ -2890,10 +2892,10 @@ public class Unit : MonoBehaviour
 		}
 		if (!this.isHero)
 		{
-			if (GC.bMWDefPerDLRoomHero && this.isMW && roomKey == RoomKey.eNone)
+			if (GC.bMWDefPerDLRoomHero && this.isMW && roomKey == RoomKey.eNone && this.nowArea != null && this.nowArea.scRoom != null)
 			{
-				// This reads nowArea.scRoom while roomKey is eNone, which also covers a missing
-				// area or room.
+				// This reads nowArea.scRoom while roomKey is eNone, only when an area and room
+				// are assigned.
 				this.fBaseDef += (float)this.nowArea.scRoom.listHero.Count;
 			}
 		}
@@ -2917,8 +2919,8 @@ public class Unit : MonoBehaviour
 		}
 		if (this.CheckBuff(BuffKey.eFeeble))
 		{
-			// The feeble modifier applies to attack here, not defence.
-			this.fCalcAtk *= 1f - (this.isHero ? GC.fHeroFeebleRdcDef : 0.35f);
+			// The feeble modifier applies to defence here, not attack.
+			this.fCalcDef *= 1f - (this.isHero ? GC.fHeroFeebleRdcDef : 0.35f);
 		}
 		if (this.CheckBuff(BuffKey.eSlow))
 		{

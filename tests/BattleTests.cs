@@ -53,8 +53,11 @@ public class BattleTests
 	public void BattleIsWonThenTheLordWornDownFallsInTheNextAndTheRunIsOver()
 	{
 		Play play = new Play().ToTitle().ToTree();
+		// A piece the lord wears from an earlier dealer: his unit, set up anew from the pool at each refresh, carries it once.
+		GC.current.dataMW.listNewEquipment.Add(GC.CreateNewPlayerEquipment());
 		Battle(play);
 		Assert.Equal(UIActionType.eBattleResult, GC.eDungeonUIType);
+		Assert.Single((System.Collections.IList)typeof(Unit).GetField("listUnitEquipment", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(pageDefence.obj.MWUnit));
 		// At level 0 and with no powers the day-0 battle leaves the lord more than half his HP: HP does not come back
 		// between days, so a first battle that takes more leaves no life to reach the day-19 boss.
 		Assert.True(GC.current.fMWHP > GC.statMW.fCalcHP / 2, "the lord kept " + (float)GC.current.fMWHP);
