@@ -138,6 +138,11 @@ public partial class pageDefence : UIMgr
             listRandomPrice.Remove(CardCmd.eBook);
         }
 
+        if(listRandomRoom.Count == 0)
+        {
+            listRandomPrice.RemoveAll(c => c == CardCmd.eRoom);
+        }
+
         for (int i = 0; i < nCardSelectCnt; i++)
         {
             CardCmd card = listRandomPrice[GC.GetRandom(0, listRandomPrice.Count)];
@@ -158,9 +163,13 @@ public partial class pageDefence : UIMgr
                 case CardCmd.eRoom:
                     // listRandomRoom is GC.listRandomRoom itself rather than a copy, so each room
                     // dealt is also consumed from the shared pool. Four eRoom entries allow up to
-                    // four room cards, and the pool must hold that many.
+                    // four room cards, and eRoom is withdrawn once the pool runs dry.
                     GetCardSelectItem().InitRoomCard(card, GC.GetNewPlayerRoom(listRandomRoom[0]));
                     listRandomRoom.RemoveAt(0);
+                    if(listRandomRoom.Count == 0)
+                    {
+                        listRandomPrice.RemoveAll(c => c == CardCmd.eRoom);
+                    }
                     break;
                 case CardCmd.eEgg:
                     GetCardSelectItem().InitSimpleCard(card, BData.GetEgg(1).strName, BData.GetEgg(1).strName, BData.GetEgg(1).strDesc, ResourceMgr.GetEtcSprite("MonsterDeck"), GC.vBuildDeckCardSize, 1f);
