@@ -45,7 +45,7 @@ public partial class pageDefence : UIMgr {
                 List<PlayerAreaData> listArea = new List<PlayerAreaData>(GC.current.dictAreaBlueprint.Values);
                 for (int i = 0; i < listArea.Count; i++)
                 {
-                    if (listArea[i].eRoomID == RoomKey.eNone || listArea[i].eRoomID == RoomKey.eNone)
+                    if (listArea[i].eRoomID == RoomKey.eNone || listArea[i].eRoomID == RoomKey.eDarkRoad)
                         continue;
 
                     if (BData.GetRoom(listArea[i].eRoomID).eRoomType == RoomType.eShrine)
