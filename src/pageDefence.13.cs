@@ -153,7 +153,7 @@ public partial class pageDefence : UIMgr
             yield return null;
         }
 
-        yield return new WaitForSeconds(0.1F);
+        yield return new WaitForSecondsRealtime(0.1F);
 
         // 연출
         fTime = 0.0F;
