@@ -28,10 +28,10 @@ public partial class pageDefence : UIMgr
         List<Unit> listUnit = new List<Unit>();
 
         // 若魔力不足
-        if (GC.GetPowerCost(data.eID) > GC.fMana && AlertBox != null)
+        if (GC.GetPowerCost(data.eID) > GC.fMana)
         {
             // 有顯示類杖功能
-            if (GC.option.bShowPowerDesc == true)
+            if (AlertBox != null && GC.option.bShowPowerDesc == true)
                 AlertBox.InitAlert("<color='orange'>" + BData.GetStrings("UI0124") + " : " + data.strName + "</color>", GetPowerDesc(data.eID), false);
             // When mana is short, nothing else happens: no mana is spent, no sound plays, and no
             // highlight is shown. The description is only shown if that option is on.
