@@ -486,7 +486,7 @@ public partial class pageDefence : UIMgr
 			rtManaPanel.anchoredPosition = new Vector2(rtManaPanel.anchoredPosition.x, -60);
 
 			// When showing, the panels wait 0.25 seconds at the hidden position before they move.
-			yield return new WaitForSeconds(0.25f);
+			yield return new WaitForSecondsRealtime(0.25f);
 		}
 		else
 		{
