@@ -323,7 +323,7 @@ public partial class pageDefence : UIMgr
         for (int i = 0; i < listMWBuff.Count; i++) listMWBuff[i].gameObject.SetActive(false);
         for (int i = 0; i < MWUnit.listUnitBuff.Count; i++)
         {
-            if (listMWBuff.Count < i) listMWBuff[i].Refresh(MWUnit.listUnitBuff[i], MWUnit.GetBuffStack(MWUnit.listUnitBuff[i]), itemSelectBuff != null && itemSelectBuff.eKey == MWUnit.listUnitBuff[i]);
+            if (i < listMWBuff.Count) listMWBuff[i].Refresh(MWUnit.listUnitBuff[i], MWUnit.GetBuffStack(MWUnit.listUnitBuff[i]), itemSelectBuff != null && itemSelectBuff.eKey == MWUnit.listUnitBuff[i]);
             else itemMWBuff.Refresh(MWUnit.listUnitBuff[i], MWUnit.GetBuffStack(MWUnit.listUnitBuff[i]), false);
         }
     }
