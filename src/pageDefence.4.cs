@@ -318,7 +318,7 @@ public partial class pageDefence : UIMgr
             // burn gives 13.
             lCount += Mathf.RoundToInt(GC.GetRelicValue01(CALMENO.RelicKey.ePoisonWithBurnDmg) * unit.GetBuffStack(CALMENO.BuffKey.eBurn));
         }
-        if (GC.CheckRelic(RelicKey.eCorpsebombWithBurn) && eBuff.Equals(CALMENO.BuffKey.eBurn))
+        if (GC.CheckRelic(RelicKey.eCorpsebombWithBurn) && eBuff.Equals(CALMENO.BuffKey.eCorpsebomb))
         {
             lCount += Mathf.RoundToInt(GC.GetRelicValue01(CALMENO.RelicKey.eCorpsebombWithBurn) * unit.GetBuffStack(CALMENO.BuffKey.eBurn));
         }
