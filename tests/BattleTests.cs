@@ -4,7 +4,7 @@ using CALMENO;
 using UnityEngine;
 using Xunit;
 
-/// <summary>The opening, the day's card, the battle and what follows it (issue 13, jobs 13-19).</summary>
+/// <summary>The opening, the day's card, the battle and what follows it.</summary>
 public class BattleTests
 {
 	/// <summary>Picks a general battle from the tree; runs until the battle has been won or lost.</summary>

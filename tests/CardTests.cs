@@ -3,7 +3,7 @@ using System.Linq;
 using CALMENO;
 using Xunit;
 
-/// <summary>The cards of the action tree (issue 13, jobs 28-34).</summary>
+/// <summary>The cards of the action tree.</summary>
 public class CardTests
 {
 	/// <summary>A new run on level nLevel (the levels below cleared in earlier lives), then the first card of that kind; arrange as in Play.ToCard.</summary>

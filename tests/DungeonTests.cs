@@ -3,7 +3,7 @@ using System.Linq;
 using CALMENO;
 using Xunit;
 
-/// <summary>The dungeon: rooms, monsters, the dungeon card, dealers, fusion, modification and torture (issue 13, jobs 20-27).</summary>
+/// <summary>The dungeon: rooms, monsters, the dungeon card, dealers, fusion, modification and torture.</summary>
 public class DungeonTests
 {
 	/// <summary>A new run past its start options, then the first card of that kind; arrange as in Play.ToCard.</summary>
