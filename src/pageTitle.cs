@@ -292,7 +292,7 @@ public class pageTitle : UIMgr
     }
 
     /// <summary>
-    /// The run resumes at its last action (PageDefence.2.cs Start).
+    /// The run resumes at its last action (pageDefence.StartAndTopBar.cs Start).
     /// </summary>
     public void OnContinue()
     {
