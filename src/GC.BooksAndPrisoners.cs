@@ -14,7 +14,7 @@ public partial class GC : MonoBehaviour
 		GC.dictBattleArea.Clear();
 		// Prisoner count as a float scale for the prison-battle rooms; with 0 prisoners those
 		// rooms add nothing (factor 1 + v*0).
-		float num = (float)GC.current.dictPrisoner.Count;
+		float fPrisonerCount = (float)GC.current.dictPrisoner.Count;
 		CALMENO.BattleAreaData data;
 		foreach (KeyValuePair<long, CALMENO.PlayerAreaData> keyValuePair in GC.current.dictAreaBlueprint)
 		{
@@ -81,9 +81,9 @@ public partial class GC : MonoBehaviour
 				case CALMENO.RoomKey.ePrisonBattle2:
 					// Scales with prisoners held. Example: fValue2 = 0.02 and 10 prisoners gives
 					// HP, attack and defence rate x1.2 each.
-					data.fMonsterHPBonusRate = (float)data.fMonsterHPBonusRate * (1f + (float)keyValuePair2.Value.fValue2 * num);
-					data.fMonsterAtkBonusRate = (float)data.fMonsterAtkBonusRate * (1f + (float)keyValuePair2.Value.fValue2 * num);
-					data.fMonsterDefBonusRate = (float)data.fMonsterDefBonusRate * (1f + (float)keyValuePair2.Value.fValue2 * num);
+					data.fMonsterHPBonusRate = (float)data.fMonsterHPBonusRate * (1f + (float)keyValuePair2.Value.fValue2 * fPrisonerCount);
+					data.fMonsterAtkBonusRate = (float)data.fMonsterAtkBonusRate * (1f + (float)keyValuePair2.Value.fValue2 * fPrisonerCount);
+					data.fMonsterDefBonusRate = (float)data.fMonsterDefBonusRate * (1f + (float)keyValuePair2.Value.fValue2 * fPrisonerCount);
 					break;
 				case CALMENO.RoomKey.eBattle:
 					data.fMonsterHPBonus = (float)data.fMonsterHPBonus + (float)keyValuePair2.Value.fValue1;
@@ -134,9 +134,9 @@ public partial class GC : MonoBehaviour
 					// ePrisonBattle2 boosts both itself (first switch) and every neighbour;
 					// ePrisonBattle1 only itself.
 					case CALMENO.RoomKey.ePrisonBattle2:
-						data.fMonsterDefBonusRate = (float)data.fMonsterDefBonusRate * (1f + (float)keyValuePair2.Value.fValue2 * num);
-						data.fMonsterAtkBonusRate = (float)data.fMonsterAtkBonusRate * (1f + (float)keyValuePair2.Value.fValue2 * num);
-						data.fMonsterHPBonusRate = (float)data.fMonsterHPBonusRate * (1f + (float)keyValuePair2.Value.fValue2 * num);
+						data.fMonsterDefBonusRate = (float)data.fMonsterDefBonusRate * (1f + (float)keyValuePair2.Value.fValue2 * fPrisonerCount);
+						data.fMonsterAtkBonusRate = (float)data.fMonsterAtkBonusRate * (1f + (float)keyValuePair2.Value.fValue2 * fPrisonerCount);
+						data.fMonsterHPBonusRate = (float)data.fMonsterHPBonusRate * (1f + (float)keyValuePair2.Value.fValue2 * fPrisonerCount);
 						break;
 					case CALMENO.RoomKey.eFoundry:
 						data.fMonsterDefBonusRate = (float)data.fMonsterDefBonusRate * (1f + (float)keyValuePair2.Value.fValue1);
@@ -455,12 +455,12 @@ public partial class GC : MonoBehaviour
 			{
 				text = text.Replace("[V1UNIT_NAME]", BData.GetUnit((short)data.fValue).strName);
 			}
-			List<CALMENO.BuffData> list2 = new List<CALMENO.BuffData>(BData.dictBuff.Values);
-			for (int j = 0; j < list2.Count; j++)
+			List<CALMENO.BuffData> listBuff = new List<CALMENO.BuffData>(BData.dictBuff.Values);
+			for (int j = 0; j < listBuff.Count; j++)
 			{
-				if (text.Contains(list2[j].strReplace))
+				if (text.Contains(listBuff[j].strReplace))
 				{
-					text = text.Replace(list2[j].strReplace, "<color=orange>" + list2[j].strName + "</color>");
+					text = text.Replace(listBuff[j].strReplace, "<color=orange>" + listBuff[j].strName + "</color>");
 				}
 			}
 			// [BV] is replaced by the first value present, since Replace swaps every occurrence on
@@ -482,18 +482,18 @@ public partial class GC : MonoBehaviour
 		get
 		{
 			List<CALMENO.BookKey> list = new List<CALMENO.BookKey>();
-			List<CALMENO.BookData> list2 = new List<CALMENO.BookData>();
-			list2.AddRange(BData.listAbleBook);
-			if (list2.Count > 0)
+			List<CALMENO.BookData> listBook = new List<CALMENO.BookData>();
+			listBook.AddRange(BData.listAbleBook);
+			if (listBook.Count > 0)
 			{
 				for (int i = 0; i < 5; i++)
 				{
 					// This assumes the int GetRandom overload excludes its maximum, so the index
 					// stays in range.
-					CALMENO.BookData bookData = list2[GC.GetRandom(0, list2.Count)];
+					CALMENO.BookData bookData = listBook[GC.GetRandom(0, listBook.Count)];
 					list.Add(bookData.eKey);
-					list2.Remove(bookData);
-					if (list2.Count == 0)
+					listBook.Remove(bookData);
+					if (listBook.Count == 0)
 					{
 						break;
 					}
@@ -541,12 +541,12 @@ public partial class GC : MonoBehaviour
 	public static List<CALMENO.PlayerMonsterData> GetPlayerMonsterList(bool exceTorture = true)
 	{
 		List<CALMENO.PlayerMonsterData> list = new List<CALMENO.PlayerMonsterData>();
-		List<CALMENO.PlayerMonsterData> list2 = new List<CALMENO.PlayerMonsterData>(GC.current.dictMonster.Values);
-		for (int i = 0; i < list2.Count; i++)
+		List<CALMENO.PlayerMonsterData> listAll = new List<CALMENO.PlayerMonsterData>(GC.current.dictMonster.Values);
+		for (int i = 0; i < listAll.Count; i++)
 		{
-			if (!exceTorture || !list2[i].isTorture)
+			if (!exceTorture || !listAll[i].isTorture)
 			{
-				list.Add(list2[i]);
+				list.Add(listAll[i]);
 			}
 		}
 		return list;
@@ -555,12 +555,12 @@ public partial class GC : MonoBehaviour
 	public static List<CALMENO.PlayerPrisonerData> GetPlayerPrisonerList(bool exceTorture = true)
 	{
 		List<CALMENO.PlayerPrisonerData> list = new List<CALMENO.PlayerPrisonerData>();
-		List<CALMENO.PlayerPrisonerData> list2 = new List<CALMENO.PlayerPrisonerData>(GC.current.dictPrisoner.Values);
-		for (int i = 0; i < list2.Count; i++)
+		List<CALMENO.PlayerPrisonerData> listAll = new List<CALMENO.PlayerPrisonerData>(GC.current.dictPrisoner.Values);
+		for (int i = 0; i < listAll.Count; i++)
 		{
-			if (!exceTorture || !list2[i].isTorture)
+			if (!exceTorture || !listAll[i].isTorture)
 			{
-				list.Add(list2[i]);
+				list.Add(listAll[i]);
 			}
 		}
 		return list;
@@ -631,32 +631,32 @@ public partial class GC : MonoBehaviour
 
 	public static int GetTortureDmgValue(CALMENO.TortureToolKey eKey, int nEffect)
 	{
-		float num = BData.GetTortureToolData(eKey).fValue;
+		float fToolValue = BData.GetTortureToolData(eKey).fValue;
 		// Effect tier scales the tool's base value: 1 gives 0, 2 gives 33%, 3 gives 66%, 4 gives
 		// 100%, 5 gives 150% and 6 gives 200%; any other value gives 0.
 		if (nEffect == 1)
 		{
-			return Mathf.RoundToInt(num * 0f);
+			return Mathf.RoundToInt(fToolValue * 0f);
 		}
 		if (nEffect == 2)
 		{
-			return Mathf.RoundToInt(num * 0.33f);
+			return Mathf.RoundToInt(fToolValue * 0.33f);
 		}
 		if (nEffect == 3)
 		{
-			return Mathf.RoundToInt(num * 0.66f);
+			return Mathf.RoundToInt(fToolValue * 0.66f);
 		}
 		if (nEffect == 4)
 		{
-			return Mathf.RoundToInt(num);
+			return Mathf.RoundToInt(fToolValue);
 		}
 		if (nEffect == 5)
 		{
-			return Mathf.RoundToInt(num * 1.5f);
+			return Mathf.RoundToInt(fToolValue * 1.5f);
 		}
 		if (nEffect == 6)
 		{
-			return Mathf.RoundToInt(num * 2f);
+			return Mathf.RoundToInt(fToolValue * 2f);
 		}
 		return 0;
 	}
@@ -690,14 +690,14 @@ public partial class GC : MonoBehaviour
 			b = BData.GetUnit(sID).byGrade;
 		}
 		// Example: grade 2 with no fallen heroes and a total grade of 4 gives 300 + 0 + 20 = 320.
-		int num = Mathf.RoundToInt((float)((b + 1) * 100) + (float)(int)GC.nHaveFallenHeroGrades * GC.fDecadencePriceIncPerFallenHero + (float)(GC.nTotalFalledHeroGrade * 5));
+		int nPrice = Mathf.RoundToInt((float)((b + 1) * 100) + (float)(int)GC.nHaveFallenHeroGrades * GC.fDecadencePriceIncPerFallenHero + (float)(GC.nTotalFalledHeroGrade * 5));
 		// A sale value of 0 or less means no sale; a positive value is a multiplier, not a
 		// discount fraction.
 		if (GC.fDecadencePriceSale > 0f)
 		{
-			num = Mathf.RoundToInt((float)num * GC.fDecadencePriceSale);
+			nPrice = Mathf.RoundToInt((float)nPrice * GC.fDecadencePriceSale);
 		}
-		return num;
+		return nPrice;
 	}
 
 	public static int GetConsciousnessPrice(short sID)
@@ -709,13 +709,13 @@ public partial class GC : MonoBehaviour
 		}
 		// Example: grade 2 and a total monster grade of 3 gives 150 + 30 = 180, before the
 		// discounts.
-		int num = (int)((b + 1) * 50 + GC.nTotalConsMonsterGrade * 10);
-		num = Mathf.RoundToInt((float)num * (1f - GC.GetRelicValue01(CALMENO.RelicKey.eFallenSoulMarble)));
+		int nPrice = (int)((b + 1) * 50 + GC.nTotalConsMonsterGrade * 10);
+		nPrice = Mathf.RoundToInt((float)nPrice * (1f - GC.GetRelicValue01(CALMENO.RelicKey.eFallenSoulMarble)));
 		if (GC.CheckPlayerWorld(CALMENO.WorldKey.eBlackmarketSale))
 		{
-			num = Mathf.RoundToInt((float)num * (1f - GC.GetWorldValue(CALMENO.WorldKey.eBlackmarketSale)));
+			nPrice = Mathf.RoundToInt((float)nPrice * (1f - GC.GetWorldValue(CALMENO.WorldKey.eBlackmarketSale)));
 		}
-		return num;
+		return nPrice;
 	}
 
 	public static int GetSacrificePrice(short sID)

@@ -28,7 +28,7 @@ public partial class GC : MonoBehaviour
     {
         get
         {
-            int num = 0;
+            int nMaxX = 0;
             List<PlayerAreaData> list = new List<PlayerAreaData>(current.dictAreaBlueprint.Values);
 
             for (int i = 0; i < list.Count; i++)
@@ -38,17 +38,17 @@ public partial class GC : MonoBehaviour
 
                 // Starts from 0, so the result is never negative even if all cells sit at negative
                 // x.
-                if (num < list[i].nGridX)
-                    num = list[i].nGridX;
+                if (nMaxX < list[i].nGridX)
+                    nMaxX = list[i].nGridX;
             }
-            return num;
+            return nMaxX;
         }
     }
     public static int nNowMaxDungeonY
     {
         get
         {
-            int num = 0;
+            int nMaxY = 0;
             List<PlayerAreaData> list = new List<PlayerAreaData>(current.dictAreaBlueprint.Values);
 
             for (int i = 0; i < list.Count; i++)
@@ -56,17 +56,17 @@ public partial class GC : MonoBehaviour
                 if (list[i].eRoomID.Equals(RoomKey.eDarkRoad))
                     continue;
 
-                if (num < list[i].nGridY)
-                    num = list[i].nGridY;
+                if (nMaxY < list[i].nGridY)
+                    nMaxY = list[i].nGridY;
             }
-            return num;
+            return nMaxY;
         }
     }
     public static int nNowMinDungeonY
     {
         get
         {
-            int num = 0;
+            int nMinY = 0;
             List<PlayerAreaData> list = new List<PlayerAreaData>(current.dictAreaBlueprint.Values);
 
             for (int i = 0; i < list.Count; i++)
@@ -76,10 +76,10 @@ public partial class GC : MonoBehaviour
 
                 // Starts from 0, so the result is never above 0; with no cell below row 0 it
                 // returns 0.
-                if (num > list[i].nGridY)
-                    num = list[i].nGridY;
+                if (nMinY > list[i].nGridY)
+                    nMinY = list[i].nGridY;
             }
-            return num;
+            return nMinY;
         }
     }
 

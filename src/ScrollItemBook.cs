@@ -51,11 +51,11 @@ public class ScrollItemBook : FontMgr
 		this.imgBookIcon.sprite = book.icon;
 		// Fully read books show 100%; otherwise for example 3 of 12 reads gives 0.25, shown as
 		// "25%".
-		float num = (!this.data.isAllRead) ? ((float)this.data.nTotalReadCnt / (float)BData.GetMaxBookReadCnt(this.data.eKey, this.data.nReadClearCnt, false)) : 1f;
-		this.textReadPer.text = num.ToString("P0");
+		float fReadPer = (!this.data.isAllRead) ? ((float)this.data.nTotalReadCnt / (float)BData.GetMaxBookReadCnt(this.data.eKey, this.data.nReadClearCnt, false)) : 1f;
+		this.textReadPer.text = fReadPer.ToString("P0");
 		// The fill width follows the ratio through anchorMax, and offsets are zeroed so the fill
 		// matches its anchors.
-		this.rtReadPerFill.anchorMax = new Vector2(num, 1f);
+		this.rtReadPerFill.anchorMax = new Vector2(fReadPer, 1f);
 		this.rtReadPerFill.offsetMax = Vector2.zero;
 		this.rtReadPerFill.offsetMin = Vector2.zero;
 		// A book with a prerequisite can be opened only once that prerequisite is fully read.

@@ -95,19 +95,19 @@ public class ScrollItemHeroUpgrade : FontMgr
 		textBonus.text = "[" + BData.GetStrings("UI0307") + " +<color=orange>" + data.nBonus.ToString("N0") + "</color>]";
 		if (!data.bActive)
 		{
-			string text2 = string.Empty;
+			string strTitle = string.Empty;
 			if (data.eUserType == UnitType.eHero)
 			{
-				text2 += BData.GetStrings("UI0103");
+				strTitle += BData.GetStrings("UI0103");
 			}
 			else if (data.eUserType == UnitType.eMonster)
 			{
-				text2 += BData.GetStrings("UI0012");
+				strTitle += BData.GetStrings("UI0012");
 			}
 			// This runs whether or not eBuffIcon is eNone, so inactive entries need a buff that
 			// BData.GetBuff can resolve.
-			text2 = text2 + "+" + BData.GetBuff(data.eBuffIcon).strName;
-			textName.text = text2;
+			strTitle = strTitle + "+" + BData.GetBuff(data.eBuffIcon).strName;
+			textName.text = strTitle;
 			imgNewThumb.gameObject.SetActive(value: false);
 			imgBuff.gameObject.SetActive(value: true);
 			imgUnitSet.gameObject.SetActive(value: true);

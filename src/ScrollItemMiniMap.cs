@@ -63,8 +63,8 @@ public class ScrollItemMiniMap : MonoBehaviour
 
 	public void OnClick()
 	{
-		List<string> list = new List<string>();
-		List<string> list2 = new List<string>();
+		List<string> listTitle = new List<string>();
+		List<string> listDesc = new List<string>();
 		// Keys missing from dictAction, such as empty slots, show no tooltip.
 		if (!BData.dictAction.ContainsKey(eKey))
 		{
@@ -72,43 +72,43 @@ public class ScrollItemMiniMap : MonoBehaviour
 		}
 		if (!bBlind)
 		{
-			list.Add(BData.GetAction(eKey).strName);
-			list2.Add(BData.GetAction(eKey).strDesc);
+			listTitle.Add(BData.GetAction(eKey).strName);
+			listDesc.Add(BData.GetAction(eKey).strDesc);
 			switch (eKey)
 			{
 			// Dungeon and dark dealer tooltips also list their sub-actions with a " ~ " prefix.
 			// Room exchange is listed only once bought in the rebirth store.
 			case TaskKey.eDungeon:
-				list.Add(" ~ " + BData.GetAction(TaskKey.eRest).strName);
-				list2.Add(BData.GetAction(TaskKey.eRest).strDesc);
-				list.Add(" ~ " + BData.GetAction(TaskKey.eRoomUpgrade).strName);
-				list2.Add(BData.GetAction(TaskKey.eRoomUpgrade).strDesc);
-				list.Add(" ~ " + BData.GetAction(TaskKey.eMonUpgrade).strName);
-				list2.Add(BData.GetAction(TaskKey.eMonUpgrade).strDesc);
-				list.Add(" ~ " + BData.GetAction(TaskKey.eReadBook).strName);
-				list2.Add(BData.GetAction(TaskKey.eReadBook).strDesc);
-				list.Add(" ~ " + BData.GetAction(TaskKey.eTorture).strName);
-				list2.Add(BData.GetAction(TaskKey.eTorture).strDesc);
+				listTitle.Add(" ~ " + BData.GetAction(TaskKey.eRest).strName);
+				listDesc.Add(BData.GetAction(TaskKey.eRest).strDesc);
+				listTitle.Add(" ~ " + BData.GetAction(TaskKey.eRoomUpgrade).strName);
+				listDesc.Add(BData.GetAction(TaskKey.eRoomUpgrade).strDesc);
+				listTitle.Add(" ~ " + BData.GetAction(TaskKey.eMonUpgrade).strName);
+				listDesc.Add(BData.GetAction(TaskKey.eMonUpgrade).strDesc);
+				listTitle.Add(" ~ " + BData.GetAction(TaskKey.eReadBook).strName);
+				listDesc.Add(BData.GetAction(TaskKey.eReadBook).strDesc);
+				listTitle.Add(" ~ " + BData.GetAction(TaskKey.eTorture).strName);
+				listDesc.Add(BData.GetAction(TaskKey.eTorture).strDesc);
 				if (GC.CheckBuyRebirthStoreItem(ValueKey.eRoomExchange))
 				{
-					list.Add(" ~ " + BData.GetAction(TaskKey.eRoomExchange).strName);
-					list2.Add(BData.GetAction(TaskKey.eRoomExchange).strDesc);
+					listTitle.Add(" ~ " + BData.GetAction(TaskKey.eRoomExchange).strName);
+					listDesc.Add(BData.GetAction(TaskKey.eRoomExchange).strDesc);
 				}
 				break;
 			case TaskKey.eDarkDealer:
-				list.Add(" ~ " + BData.GetAction(TaskKey.eConsciousness).strName);
-				list2.Add(BData.GetAction(TaskKey.eConsciousness).strDesc);
-				list.Add(" ~ " + BData.GetAction(TaskKey.eDecadence).strName);
-				list2.Add(BData.GetAction(TaskKey.eDecadence).strDesc);
-				list.Add(" ~ " + BData.GetAction(TaskKey.eSacrifice).strName);
-				list2.Add(BData.GetAction(TaskKey.eSacrifice).strDesc);
+				listTitle.Add(" ~ " + BData.GetAction(TaskKey.eConsciousness).strName);
+				listDesc.Add(BData.GetAction(TaskKey.eConsciousness).strDesc);
+				listTitle.Add(" ~ " + BData.GetAction(TaskKey.eDecadence).strName);
+				listDesc.Add(BData.GetAction(TaskKey.eDecadence).strDesc);
+				listTitle.Add(" ~ " + BData.GetAction(TaskKey.eSacrifice).strName);
+				listDesc.Add(BData.GetAction(TaskKey.eSacrifice).strDesc);
 				break;
 			}
 		}
 		else
 		{
-			list.Add("???");
-			list2.Add(string.Empty);
+			listTitle.Add("???");
+			listDesc.Add(string.Empty);
 		}
 		// Any open scroll tooltip is hidden first so it does not show together with the simple
 		// tooltip.
@@ -116,6 +116,6 @@ public class ScrollItemMiniMap : MonoBehaviour
 		{
 			GC.tooltipScroll.gameObject.SetActive(value: false);
 		}
-		GC.SetSimpleTooltip(list, list2, rt, pageDefence.obj.rtTopBoard, false, null, 350f);
+		GC.SetSimpleTooltip(listTitle, listDesc, rt, pageDefence.obj.rtTopBoard, false, null, 350f);
 	}
 }

@@ -507,17 +507,17 @@ public class Unit : MonoBehaviour
 		{
 			if (this.isHero && GC.bMaxDebuffCount)
 			{
-				int num = 0;
+				int nDebuffCount = 0;
 				for (int i = 0; i < this.listUnitBuff.Count; i++)
 				{
 					if (BData.IsDebuff(this.listUnitBuff[i]))
 					{
-						num++;
+						nDebuffCount++;
 					}
 				}
-				if (GC.GetLog(LogKey.eMaxHeroDebuff) < num)
+				if (GC.GetLog(LogKey.eMaxHeroDebuff) < nDebuffCount)
 				{
-					GC.SetLog(LogKey.eMaxHeroDebuff, num);
+					GC.SetLog(LogKey.eMaxHeroDebuff, nDebuffCount);
 				}
 			}
 			if (!this.isHero && GC.GetLog(LogKey.eMonsterRage) < this.GetBuffStack(BuffKey.eRage))
@@ -542,9 +542,9 @@ public class Unit : MonoBehaviour
 			// The green bar is 30 units wide at full HP. The bars are hidden at full HP and on
 			// death.
 			this.fCurrentHpRate = Mathf.Clamp(this.fUnitHP / this.fUnitMaxHP, 0f, 1f);
-			bool flag = this.fCurrentHpRate < 1f && !this.isDead;
-			this.HpBarGreen.gameObject.SetActive(flag);
-			this.HpBarRed.gameObject.SetActive(flag);
+			bool bShowHpBar = this.fCurrentHpRate < 1f && !this.isDead;
+			this.HpBarGreen.gameObject.SetActive(bShowHpBar);
+			this.HpBarRed.gameObject.SetActive(bShowHpBar);
 			this.v2HP.x = 30f * this.fCurrentHpRate;
 			this.v2HP.y = this.HpBarGreen.localScale.y;
 			this.HpBarGreen.localScale = this.v2HP;
@@ -641,7 +641,7 @@ public class Unit : MonoBehaviour
 			this.bDiminish = true;
 			UIMgr.PlaySoundOneShot("heroBoss");
 		}
-		bool flag = this.bBoss || GC.bAllBig || (this.isHero && GC.bHeroBig);
+		bool bBig = this.bBoss || GC.bAllBig || (this.isHero && GC.bHeroBig);
 		this.bGiant = (GC.bAllBig || (this.isHero && GC.bHeroBig));
 		UnitData unit = BData.GetUnit(this.sID);
 		if (!this.isMW || eUnitSkin == UnitSkinKey.eNone || !GC.IsSkinMatch(eUnitSkin, this.sID))
@@ -653,7 +653,7 @@ public class Unit : MonoBehaviour
 			this.animator.runtimeAnimatorController = ResourceMgr.GetUnitController(BData.GetUnitSkinData(eUnitSkin).strController);
 		}
 		this.srChildSprite.color = Color.white;
-		float fMoveSpeed = (flag? 0.8f : (this.bSelectHero? 1f : 1.2f));
+		float fMoveSpeed = (bBig? 0.8f : (this.bSelectHero? 1f : 1.2f));
 		this.animator.SetFloat("MoveSpeed", fMoveSpeed);
 		PlayerMonsterData playerMonsterData = this.isMW ? GC.current.dataMW : GC.GetPlayerMonster(_uID);
 		this.listUnitSkill.Clear();
@@ -792,8 +792,8 @@ public class Unit : MonoBehaviour
 				// stat calculation already includes them.
 				if (!skill.arrStartBuffKey[n].Equals(BuffKey.eAttack) && !skill.arrStartBuffKey[n].Equals(BuffKey.eDefence) && !skill.arrStartBuffKey[n].Equals(BuffKey.eHP))
 				{
-					int num = Mathf.CeilToInt(skill.arrStartBuffAtkFac[n] * this.fFixAtk);
-					this.AddBuff(skill.arrStartBuffKey[n], (long)(skill.arrStartBuffValue[n] + num), false);
+					int nAtkBonus = Mathf.CeilToInt(skill.arrStartBuffAtkFac[n] * this.fFixAtk);
+					this.AddBuff(skill.arrStartBuffKey[n], (long)(skill.arrStartBuffValue[n] + nAtkBonus), false);
 				}
 			}
 		}
@@ -1133,7 +1133,7 @@ public class Unit : MonoBehaviour
 			this.fCurrentHP = Mathf.Clamp(GC.current.fMWHP, 0f, this.fFixMaxHP);
 		}
 		// The scale factors multiply: a selected hero that is also giant ends up at 1.4 × 1.3.
-		base.transform.localScale = (Vector2.one * ((!this.isMW && (flag || this.bGiant))? 1.4f : 1f) * (this.isMW? 2f : 1f) * (this.bSelectHero? 1.3f : 1f));
+		base.transform.localScale = (Vector2.one * ((!this.isMW && (bBig || this.bGiant))? 1.4f : 1f) * (this.isMW? 2f : 1f) * (this.bSelectHero? 1.3f : 1f));
 		this.bNoMiss = (this.CheckSkill(SkillKey.eMindEye) || this.CheckSkill(SkillKey.eEliteHeavyGunner) || this.CheckSkill(SkillKey.eFallenJudicator) || this.CheckSkill(SkillKey.eFallenEliteJudicator));
 		this.bTrueDmg = this.CheckSkill(SkillKey.eDimensionGirl);
 		this.bImmortal = this.CheckSkill(SkillKey.eImmortalOne);
@@ -1169,227 +1169,227 @@ public class Unit : MonoBehaviour
 	/// </summary>
 	public float CalcGiveDamage(SkillKey eSkill = SkillKey.eNone, Unit target = null)
 	{
-		float num = BData.GetSkill(eSkill).fDamage + this.fFixAtk;
+		float fDmg = BData.GetSkill(eSkill).fDamage + this.fFixAtk;
 		if (target.isHero && this.isHero)
 		{
-			num *= GC.fHeroToHeroDmg;
+			fDmg *= GC.fHeroToHeroDmg;
 		}
 		// Rage adds flat damage only against the opposing side, not when confused allies hit each
 		// other.
 		if (this.isHero != target.isHero)
 		{
-			num += this.GetBuffStack(BuffKey.eRage) * this.fRageBonus;
+			fDmg += this.GetBuffStack(BuffKey.eRage) * this.fRageBonus;
 		}
 		if (this.CheckBuff(BuffKey.eBloodlust))
 		{
-			num += this.GetBuffStack(BuffKey.eVamp);
+			fDmg += this.GetBuffStack(BuffKey.eVamp);
 		}
 		if (eSkill.Equals(SkillKey.eShieldBash))
 		{
-			num += this.GetBuffStack(BuffKey.eArmor) * this.GetSkillValue01(SkillKey.eShieldBash);
+			fDmg += this.GetBuffStack(BuffKey.eArmor) * this.GetSkillValue01(SkillKey.eShieldBash);
 		}
 		if (eSkill == SkillKey.eEngineer && target.CheckBuff(BuffKey.eArmor))
 		{
-			num += target.GetBuffStack(BuffKey.eArmor);
+			fDmg += target.GetBuffStack(BuffKey.eArmor);
 		}
 		if (this.fArmorToDmg > 0f && this.CheckBuff(BuffKey.eArmor))
 		{
-			num += this.GetBuffStack(BuffKey.eArmor) * this.fArmorToDmg;
+			fDmg += this.GetBuffStack(BuffKey.eArmor) * this.fArmorToDmg;
 		}
 		if (this.fCurrentLifeToDmg > 0f)
 		{
-			num += this.fCurrentHP * this.fCurrentLifeToDmg;
+			fDmg += this.fCurrentHP * this.fCurrentLifeToDmg;
 		}
 		if (this.fDebuffBonusDmg > 0f)
 		{
-			int num2 = 0;
+			int nTargetDebuffCount = 0;
 			for (int i = 0; i < target.listUnitBuff.Count; i++)
 			{
 				if (BData.IsDebuff(target.listUnitBuff[i]))
 				{
-					num2++;
+					nTargetDebuffCount++;
 				}
 			}
-			num *= 1f + this.fDebuffBonusDmg * (float)num2;
+			fDmg *= 1f + this.fDebuffBonusDmg * (float)nTargetDebuffCount;
 		}
 		if (this.fUndeadBonusDmg > 0f && this.CheckBuff(BuffKey.eUndead))
 		{
-			num *= 1f + this.fUndeadBonusDmg;
+			fDmg *= 1f + this.fUndeadBonusDmg;
 			// The flag only marks that an undead stack should be spent; OnAttack does the
 			// reduction.
 			this.bConsumeUndead = true;
 		}
 		if (this.fReboundBonusDmgPerStack > 0f && this.CheckBuff(BuffKey.eRebound))
 		{
-			num *= 1f + this.GetBuffStack(BuffKey.eRebound) * this.fReboundBonusDmgPerStack;
+			fDmg *= 1f + this.GetBuffStack(BuffKey.eRebound) * this.fReboundBonusDmgPerStack;
 		}
 		if (this.CheckBuff(BuffKey.eImmortalRage))
 		{
-			num *= 1f + this.GetBuffStack(BuffKey.eUndead) * 0.01f;
+			fDmg *= 1f + this.GetBuffStack(BuffKey.eUndead) * 0.01f;
 		}
 		if (this.fTargetBlindBonusDmg > 0f && target.CheckBuff(BuffKey.eBlind))
 		{
-			num *= 1f + this.fTargetBlindBonusDmg;
+			fDmg *= 1f + this.fTargetBlindBonusDmg;
 		}
 		if (!this.isHero)
 		{
 			if (GC.fMonsterFullLifeBonusDmg > 0f && this.fCurrentHP >= this.fFixMaxHP)
 			{
-				num *= 1f + GC.fMonsterFullLifeBonusDmg;
+				fDmg *= 1f + GC.fMonsterFullLifeBonusDmg;
 			}
 			if (GC.fMonsterDeadlyBonusDmg > 0f && this.fCurrentHP <= 10f)
 			{
-				num *= 1f + GC.fMonsterDeadlyBonusDmg;
+				fDmg *= 1f + GC.fMonsterDeadlyBonusDmg;
 			}
 		}
 		if (this.CheckBuff(BuffKey.eFocus))
 		{
 			// Heroes with focus deal 75% damage, while monsters use a global multiplier.
-			num *= ((!this.isHero)? GC.fMonsterFocusBonusDmg : 0.75f);
+			fDmg *= ((!this.isHero)? GC.fMonsterFocusBonusDmg : 0.75f);
 		}
 		if (this.CheckBuff(BuffKey.eBerserk))
 		{
-			num *= 2f;
+			fDmg *= 2f;
 		}
 		if (this.CheckBuff(BuffKey.eObey))
 		{
-			num *= ((this.isHero == target.isHero)? 1.5f : 0.7f);
+			fDmg *= ((this.isHero == target.isHero)? 1.5f : 0.7f);
 		}
 		if (this.CheckBuff(BuffKey.eBetray) && this.isHero == target.isHero)
 		{
-			num *= 1f + this.GetBuffStack(BuffKey.eBetray) * 0.15f;
+			fDmg *= 1f + this.GetBuffStack(BuffKey.eBetray) * 0.15f;
 		}
 		if (this.CheckBuff(BuffKey.eHate))
 		{
-			num *= 1f + this.GetBuffStack(BuffKey.eHate) * 0.01f;
+			fDmg *= 1f + this.GetBuffStack(BuffKey.eHate) * 0.01f;
 		}
 		if (eSkill.Equals(SkillKey.eDeathknight) && this.CheckBuff(BuffKey.eUndead))
 		{
-			num *= 1f + this.GetSkillValue01(SkillKey.eDeathknight) * this.GetBuffStack(BuffKey.eUndead);
+			fDmg *= 1f + this.GetSkillValue01(SkillKey.eDeathknight) * this.GetBuffStack(BuffKey.eUndead);
 		}
 		if (this.fTargetDazeBonusDmg > 1f && target.CheckBuff(BuffKey.eDaze))
 		{
-			num *= this.fTargetDazeBonusDmg;
+			fDmg *= this.fTargetDazeBonusDmg;
 		}
 		if (this.fTargetFearBonusDmg > 1f && target.CheckBuff(BuffKey.eFear))
 		{
-			num *= this.fTargetFearBonusDmg;
+			fDmg *= this.fTargetFearBonusDmg;
 		}
 		if (this.fTargetSlowBonusDmg > 1f && target.CheckBuff(BuffKey.eSlow))
 		{
-			num *= this.fTargetSlowBonusDmg;
+			fDmg *= this.fTargetSlowBonusDmg;
 		}
 		if (this.fTargetCharmBonusDmg > 1f && target.CheckBuff(BuffKey.eCharm))
 		{
-			num *= this.fTargetCharmBonusDmg;
+			fDmg *= this.fTargetCharmBonusDmg;
 		}
 		if (this.fTargetUndeadBonusDmg > 1f && target.CheckBuff(BuffKey.eUndead))
 		{
-			num *= this.fTargetUndeadBonusDmg;
+			fDmg *= this.fTargetUndeadBonusDmg;
 		}
 		if (this.fTargetConfuseBonusDmg > 1f && target.CheckBuff(BuffKey.eConfuse))
 		{
-			num *= this.fTargetConfuseBonusDmg;
+			fDmg *= this.fTargetConfuseBonusDmg;
 		}
 		if (this.fTargetCorruptBonusDmg > 1f && target.CheckBuff(BuffKey.eCorrupt))
 		{
-			num *= this.fTargetCorruptBonusDmg;
+			fDmg *= this.fTargetCorruptBonusDmg;
 		}
 		if (this.fTargetCorruptBonusDmgPerStack > 0f && target.CheckBuff(BuffKey.eCorrupt))
 		{
-			num *= 1f + target.GetBuffStack(BuffKey.eCorrupt) * this.fTargetCorruptBonusDmgPerStack;
+			fDmg *= 1f + target.GetBuffStack(BuffKey.eCorrupt) * this.fTargetCorruptBonusDmgPerStack;
 		}
 		if (this.fTargetImmuneBonusDmgPerStack > 0f && target.CheckBuff(BuffKey.eImmune))
 		{
-			num *= 1f + target.GetBuffStack(BuffKey.eImmune) * this.fTargetImmuneBonusDmgPerStack;
+			fDmg *= 1f + target.GetBuffStack(BuffKey.eImmune) * this.fTargetImmuneBonusDmgPerStack;
 		}
 		if (this.fTargetSlowBonusDmgPerStack > 0f && target.CheckBuff(BuffKey.eSlow))
 		{
-			num *= 1f + target.GetBuffStack(BuffKey.eSlow) * this.fTargetSlowBonusDmgPerStack;
+			fDmg *= 1f + target.GetBuffStack(BuffKey.eSlow) * this.fTargetSlowBonusDmgPerStack;
 		}
 		if (this.fTargetVulnerableDmgPerStack > 0f && target.CheckBuff(BuffKey.eVulnerable))
 		{
-			num *= 1f + target.GetBuffStack(BuffKey.eVulnerable) * this.fTargetVulnerableDmgPerStack;
+			fDmg *= 1f + target.GetBuffStack(BuffKey.eVulnerable) * this.fTargetVulnerableDmgPerStack;
 		}
 		if (this.fTargetCurseBonusDmgPerStack > 0f && target.CheckBuff(BuffKey.eCurse))
 		{
-			num *= 1f + target.GetBuffStack(BuffKey.eCurse) * this.fTargetCurseBonusDmgPerStack;
+			fDmg *= 1f + target.GetBuffStack(BuffKey.eCurse) * this.fTargetCurseBonusDmgPerStack;
 		}
 		if (target.fDmgRdcFromFear < 1f && this.CheckBuff(BuffKey.eFear))
 		{
-			num *= target.fDmgRdcFromFear;
+			fDmg *= target.fDmgRdcFromFear;
 		}
 		if (target.fDmgRdcFromSlowOrDaze < 1f && (this.CheckBuff(BuffKey.eSlow) || this.CheckBuff(BuffKey.eDaze)))
 		{
-			num *= target.fDmgRdcFromSlowOrDaze;
+			fDmg *= target.fDmgRdcFromSlowOrDaze;
 		}
 		if (target.fDmgRdcFromBurn < 1f && this.CheckBuff(BuffKey.eBurn))
 		{
-			num *= target.fDmgRdcFromBurn;
+			fDmg *= target.fDmgRdcFromBurn;
 		}
 		if (target.fDmgRdcFromSlow < 1f && this.CheckBuff(BuffKey.eSlow))
 		{
-			num *= target.fDmgRdcFromSlow;
+			fDmg *= target.fDmgRdcFromSlow;
 		}
 		if (target.fDmgRdcFromCorrupt < 1f && this.CheckBuff(BuffKey.eCorrupt))
 		{
-			num *= target.fDmgRdcFromCorrupt;
+			fDmg *= target.fDmgRdcFromCorrupt;
 		}
 		if (this.isMW && target.fDmgRdcFromMawang < 1f)
 		{
-			num *= target.fDmgRdcFromMawang;
+			fDmg *= target.fDmgRdcFromMawang;
 		}
 		if (this.bDoubleDmgConfuseOrStun && (target.CheckBuff(BuffKey.eConfuse) || target.CheckBuff(BuffKey.eStun)))
 		{
-			num *= 2f;
+			fDmg *= 2f;
 		}
 		if (this.bDoubleDmgConfuse && target.CheckBuff(BuffKey.eConfuse))
 		{
-			num *= 2f;
+			fDmg *= 2f;
 		}
 		if (this.bDoubleDmgHalfLife && this.fCurrentHP < this.fFixMaxHP * 0.5f)
 		{
-			num *= 2f;
+			fDmg *= 2f;
 		}
 		if (GC.fObeyToObeyDmg > 1f && this.CheckBuff(BuffKey.eObey) && target.CheckBuff(BuffKey.eObey))
 		{
-			num *= GC.fObeyToObeyDmg;
+			fDmg *= GC.fObeyToObeyDmg;
 		}
 		if (this.fFallenSamuraiCritChance > 0f && UnityEngine.Random.Range(0f, 1f) < this.fFallenSamuraiCritChance)
 		{
-			num *= 1f + this.fFallenSamuraiBonusDmg + this.GetBuffStack(BuffKey.eUndead) * this.fFallenSamuraiUndeadDmgPerStack;
+			fDmg *= 1f + this.fFallenSamuraiBonusDmg + this.GetBuffStack(BuffKey.eUndead) * this.fFallenSamuraiUndeadDmgPerStack;
 		}
 		// The proc chance in percent equals the hate stack count, so 100 or more stacks always
 		// double.
 		if (this.bDoubleDmgHateStack && this.CheckBuff(BuffKey.eHate) && UnityEngine.Random.Range(0, 100) < this.GetBuffStack(BuffKey.eHate))
 		{
-			num *= 2f;
+			fDmg *= 2f;
 		}
 		// Every first-met check must run before AddMetUnit at the end. Otherwise the first-hit
 		// bonuses could never apply.
 		if (this.fFirstMetBonusDmg > 1f && !this.IsMetUnit(target))
 		{
-			num *= this.fFirstMetBonusDmg;
+			fDmg *= this.fFirstMetBonusDmg;
 		}
 		if (this.fFirstMetBonusDmgHasteStack > 0f && !this.IsMetUnit(target))
 		{
-			num *= 1f + this.GetBuffStack(BuffKey.eHaste) * this.fFirstMetBonusDmgHasteStack;
+			fDmg *= 1f + this.GetBuffStack(BuffKey.eHaste) * this.fFirstMetBonusDmgHasteStack;
 		}
 		if (GC.CheckGoddess(GoddessType.eGoddessHeroObeyAddDmg) && this.isHero && this.CheckBuff(BuffKey.eObey) && target != null && target.isMonster)
 		{
-			num *= 1f + BData.GetGoddessData(GoddessType.eGoddessHeroObeyAddDmg).fValue01;
+			fDmg *= 1f + BData.GetGoddessData(GoddessType.eGoddessHeroObeyAddDmg).fValue01;
 		}
 		if (this.fTargetCurrentLifeToDmgFirstMet > 0f && !this.IsMetUnit(target))
 		{
-			num += target.fCurrentHP * this.fTargetCurrentLifeToDmgFirstMet;
+			fDmg += target.fCurrentHP * this.fTargetCurrentLifeToDmgFirstMet;
 		}
 		if (this.fTargetCurrentLifeToDmg > 0f)
 		{
-			num += target.fCurrentHP * this.fTargetCurrentLifeToDmg;
+			fDmg += target.fCurrentHP * this.fTargetCurrentLifeToDmg;
 		}
 		if (this.fSamuraiCritChance > 0f && UnityEngine.Random.Range(0f, 1f) < this.fSamuraiCritChance)
 		{
-			num += target.fCurrentHP * this.fSamuraiLifeDmgRate;
+			fDmg += target.fCurrentHP * this.fSamuraiLifeDmgRate;
 		}
 		// Recording the target here means the first-hit bonuses apply only to the first damage
 		// calculation against each unit.
@@ -1397,7 +1397,7 @@ public class Unit : MonoBehaviour
 		{
 			this.AddMetUnit(target);
 		}
-		return num;
+		return fDmg;
 	}
 
 	public float CalcGiveHeal(float fHeal, SkillKey eSkill = SkillKey.eNone)
@@ -1434,9 +1434,9 @@ public class Unit : MonoBehaviour
 	/// </summary>
 	public float CalcTakeDamage(float fDmg, SkillKey eSkill = SkillKey.eNone)
 	{
-		float num = fDmg* this.fDmgPen;
+		float fPenDmg = fDmg* this.fDmgPen;
 		fDmg = Mathf.Max(1f, fDmg - this.fFixDef);
-		fDmg += num;
+		fDmg += fPenDmg;
 		fDmg += this.GetBuffStack(BuffKey.eShock) * GC.fShockBonusDmg;
 		switch (eSkill)
 		{
@@ -1607,16 +1607,16 @@ public class Unit : MonoBehaviour
             {
                 // Only a fraction of the damage can be blocked by rage. In the partial branch the
                 // blocked amount is subtracted, but damage is not set to zero.
-                float num = _damage * GC.fMWRageBeArmor;
+                float fRageBlock = _damage * GC.fMWRageBeArmor;
                 this.nBlock = this.GetBuffStack(BuffKey.eRage);
-                if ((long)num > this.nBlock)
+                if ((long)fRageBlock > this.nBlock)
                 {
                     _damage -= this.nBlock;
                     this.RemoveBuffByType(BuffKey.eRage);
                 }
                 else
                 {
-                    this.nBlock = (long)num;
+                    this.nBlock = (long)fRageBlock;
                     this.ReduceBuff(BuffKey.eRage, this.nBlock);
                     _damage -= this.nBlock;
                 }
@@ -2656,42 +2656,42 @@ public class Unit : MonoBehaviour
         {
             return;
         }
-        float num = 0f;
+        float fReduceRate = 0f;
         switch (eID)
         {
             case BuffKey.eRegen:
-                num = ((!this.isHero && GC.CheckRelic(RelicKey.eRegenDecRdc)) ?
+                fReduceRate = ((!this.isHero && GC.CheckRelic(RelicKey.eRegenDecRdc)) ?
                         GC.GetRelicValue01(RelicKey.eRegenDecRdc) : 0.5f);
                 break;
             case BuffKey.eRage:
-                num = ((!this.isHero && GC.CheckRelic(RelicKey.eBubblingBlood)) ?
+                fReduceRate = ((!this.isHero && GC.CheckRelic(RelicKey.eBubblingBlood)) ?
                         GC.GetRelicValue01(RelicKey.eBubblingBlood) : 0.5f);
                 break;
             case BuffKey.ePoison:
-                num = ((this.isHero && GC.CheckRelic(RelicKey.eMonkShood)) ?
+                fReduceRate = ((this.isHero && GC.CheckRelic(RelicKey.eMonkShood)) ?
                         GC.GetRelicValue01(RelicKey.eMonkShood) : 0.5f);
                 break;
             case BuffKey.eCorpsebomb:
-                num = 1f;
+                fReduceRate = 1f;
                 break;
             case BuffKey.eShock:
             case BuffKey.eVamp:
             case BuffKey.eThorns:
-                num = 0.5f;
+                fReduceRate = 0.5f;
                 break;
         }
-        if (num > 0f)
+        if (fReduceRate > 0f)
         {
             if (this.fDebuffReduceMore > 0f && BData.IsDebuff(eID))
             {
-                num += this.fDebuffReduceMore;
+                fReduceRate += this.fDebuffReduceMore;
             }
             else if (this.fBuffReduceMore > 0f && BData.IsBuff(eID))
             {
-                num += this.fBuffReduceMore;
+                fReduceRate += this.fBuffReduceMore;
             }
             // The fraction is truncated, so small stacks still lose 1 through the minimum below.
-            nValue = Math.Min(this.GetBuffStack(eID), (long)((float)this.GetBuffStack(eID) * num));
+            nValue = Math.Min(this.GetBuffStack(eID), (long)((float)this.GetBuffStack(eID) * fReduceRate));
             if (nValue <= 0L)
             {
                 nValue = 1L;
@@ -2878,7 +2878,7 @@ public class Unit : MonoBehaviour
 	{
 		// The ratio is read before max HP changes, so HP scales with max HP instead of staying
 		// absolute.
-		float num = this.fHpRate;
+		float fHpRateBefore = this.fHpRate;
 		this.fUnitMaxHP = this.stat.fCalcHP;
 		this.fBaseAtk = this.stat.fCalcAtk;
 		this.fBaseDef = this.stat.fCalcDef;
@@ -2933,13 +2933,13 @@ public class Unit : MonoBehaviour
 		}
 		if (this.CheckBuff(BuffKey.eHaste))
 		{
-			float num2 = 0.75f;
+			float fHasteAsp = 0.75f;
 			if (!this.isHero)
 			{
-				num2 = GC.fFixMonsterHasteValue;
+				fHasteAsp = GC.fFixMonsterHasteValue;
 				if (GC.fMonsterHasteIncAspUpper > 0f && this.GetBuffStack(BuffKey.eHaste) >= 10L)
 				{
-					num2 += GC.fMonsterHasteIncAspUpper;
+					fHasteAsp += GC.fMonsterHasteIncAspUpper;
 				}
 				if (GC.fMonsterHasteIncAspPerStack > 0f)
 				{
@@ -2948,15 +2948,15 @@ public class Unit : MonoBehaviour
 			}
 			else
 			{
-				num2 = GC.fFixHeroHasteValue;
+				fHasteAsp = GC.fFixHeroHasteValue;
 			}
-			this.fAspBonus *= 1f + num2;
+			this.fAspBonus *= 1f + fHasteAsp;
 		}
 		this.fAspBonus *= 1f + this.GetBuffStack(BuffKey.eSwift) * 0.01f;
 		this.fAspBonus /= 1f + this.GetBuffStack(BuffKey.eOverweight) * 0.01f;
 		// This is written through the setter, so it clamps to the new max and marks the HP bar as
 		// dirty.
-		this.fCurrentHP = num * this.fUnitMaxHP;
+		this.fCurrentHP = fHpRateBefore * this.fUnitMaxHP;
 		if (this.bAspFixToOne)
 		{
 			this.fAspBonus = 1f;
@@ -3263,17 +3263,17 @@ public class Unit : MonoBehaviour
 	/// </summary>
 	public void AddDiminish(BuffKey eKey, long nVal)
 	{
-		float num = BData.GetBuff(eKey).fDiminish * this.fDiminsh;
-		if (num == 0f)
+		float fDiminish = BData.GetBuff(eKey).fDiminish * this.fDiminsh;
+		if (fDiminish == 0f)
 		{
 			return;
 		}
 		if (this.dictDiminish.ContainsKey(eKey))
 		{
-			this.dictDiminish[eKey] += num * (float)nVal;
+			this.dictDiminish[eKey] += fDiminish * (float)nVal;
 			return;
 		}
-		this.dictDiminish.Add(eKey, num * (float)nVal);
+		this.dictDiminish.Add(eKey, fDiminish * (float)nVal);
 	}
 
 	public float GetDiminish(BuffKey eKey)
