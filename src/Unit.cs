@@ -731,9 +731,7 @@ public class Unit : MonoBehaviour
 		if(this.isHero)
 		{
 			this.eMoving = Unit.MovingState.eNone;
-			Unit u = this;
-			Vector3 v = base.transform.position = this.vStartWayPos;
-			u.vMyObjDefalutPos = v;
+			this.vMyObjDefalutPos = base.transform.position = this.vStartWayPos;
 			this.vNextWayPos = Vector2.zero;
 			if (this.nowArea == null)
 			{
