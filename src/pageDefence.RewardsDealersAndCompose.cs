@@ -79,7 +79,8 @@ public partial class pageDefence : UIMgr
 
     public void SetRandomRoomCard()
     {
-        // This is a direct reference to GC's pool, so the rooms dealt here are consumed from it.
+        // GC.listRandomRoom builds a new offer of up to five rooms on each read; the rooms dealt
+        // here are taken from this one.
         List<RoomKey> listRandomRoom = GC.listRandomRoom;
 
         for (int i = 0; i < nCardSelectCnt; i++)
@@ -161,9 +162,8 @@ public partial class pageDefence : UIMgr
                     listRandomPrice.Remove(CardCmd.ePrisoner);
                     break;
                 case CardCmd.eRoom:
-                    // listRandomRoom is GC.listRandomRoom itself rather than a copy, so each room
-                    // dealt is also consumed from the shared pool. Four eRoom entries allow up to
-                    // four room cards, and eRoom is withdrawn once the pool runs dry.
+                    // Each room dealt is taken from this deal's offer. Four eRoom entries allow up
+                    // to four room cards, and eRoom is withdrawn once the offer runs dry.
                     GetCardSelectItem().InitRoomCard(card, GC.GetNewPlayerRoom(listRandomRoom[0]));
                     listRandomRoom.RemoveAt(0);
                     if(listRandomRoom.Count == 0)
