@@ -513,6 +513,17 @@ public partial class GC : MonoBehaviour
 				ret.fCalcAtk *= GC.fMWBonusAtk;
 				ret.fCalcDef *= GC.fMWBonusDef;
 
+				if (CheckRelic(CALMENO.RelicKey.eMawangAtkByShrineCnt))
+				{
+					// Each shrine adds the relic value to the multiplier. With 4 shrines and 0.5,
+					// attack is multiplied by 3.
+					ret.fCalcAtk *= (1 + arrRoomCount[(int)CALMENO.RoomType.eShrine] * GC.GetRelicValue01(CALMENO.RelicKey.eMawangAtkByShrineCnt));
+				}
+				if (CheckRelic(CALMENO.RelicKey.eMawangDefByShrineCnt))
+				{
+					ret.fCalcDef *= (1 + arrRoomCount[(int)CALMENO.RoomType.eShrine] * GC.GetRelicValue01(CALMENO.RelicKey.eMawangDefByShrineCnt));
+				}
+
 			}
 			else
 			{
@@ -573,17 +584,6 @@ public partial class GC : MonoBehaviour
 				ret.fCalcDef += GC.fUnitBonusDef;
 				ret.fCalcDef *= GC.fUnitBonusDefRate;
 
-				if (CheckRelic(CALMENO.RelicKey.eMawangAtkByShrineCnt))
-				{
-					// Each shrine adds the relic value to the multiplier. With 4 shrines and 0.5,
-					// attack is multiplied by 3. Despite the relic's name, this sits in the
-					// non-dark-lord branch, so it applies to other monsters.
-					ret.fCalcAtk *= (1 + arrRoomCount[(int)CALMENO.RoomType.eShrine] * GC.GetRelicValue01(CALMENO.RelicKey.eMawangAtkByShrineCnt));
-				}
-				if (CheckRelic(CALMENO.RelicKey.eMawangDefByShrineCnt))
-				{
-					ret.fCalcDef *= (1 + arrRoomCount[(int)CALMENO.RoomType.eShrine] * GC.GetRelicValue01(CALMENO.RelicKey.eMawangDefByShrineCnt));
-				}
 			}
 			//웨이브에의한 곱연산.
 			if (batch != null)
