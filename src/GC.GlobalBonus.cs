@@ -266,18 +266,6 @@ public partial class GC
             fMWBonusAtk *= 1 + GetMWRebirthValue(CALMENO.MWRebirthKey.eIreaAttackAddShock);
         }
 
-        if(CheckRelic(CALMENO.RelicKey.eBrokenPromise)) {
-            fMWBonusAtk *= 1 + (arrRoomCount[1] + arrRoomCount[2]) * GetRelicValue01(CALMENO.RelicKey.eBrokenPromise);
-        }
-        if(CheckRelic(CALMENO.RelicKey.eBluePrint)) {
-            fMWBonusDef *= 1 + arrRoomCount[2] * GetRelicValue01(CALMENO.RelicKey.eBluePrint);
-        }
-        if(CheckRelic(CALMENO.RelicKey.eMawangAtkByTrapCnt)) {
-            fMWBonusAtk *= 1 + arrRoomCount[2] * GetRelicValue01(CALMENO.RelicKey.eMawangAtkByTrapCnt);
-        }
-        if(CheckRelic(CALMENO.RelicKey.eMawangAtkByBattleCnt)) {
-            fMWBonusAtk *= 1 + arrRoomCount[0] * GetRelicValue01(CALMENO.RelicKey.eMawangAtkByBattleCnt);
-        }
         fMawangRdcDmg = 1;
         fMawangRdcDmg *= (1 - GetRelicValue01(CALMENO.RelicKey.eRdcDmgToMW)) * (1 - GetRelicValue01(CALMENO.RelicKey.eAsceticToken4));
         fMonsterRdcDmg *= (1 - GetRelicValue01(CALMENO.RelicKey.eRdcDmgAllMonster)) * (1 - GetRelicValue02(CALMENO.RelicKey.eFullMoonNecklace));
@@ -458,6 +446,19 @@ public partial class GC
                         bHavePrison = true;
                 }
             }
+        }
+
+        if(CheckRelic(CALMENO.RelicKey.eBrokenPromise)) {
+            fMWBonusAtk *= 1 + (arrRoomCount[1] + arrRoomCount[2]) * GetRelicValue01(CALMENO.RelicKey.eBrokenPromise);
+        }
+        if(CheckRelic(CALMENO.RelicKey.eBluePrint)) {
+            fMWBonusDef *= 1 + arrRoomCount[2] * GetRelicValue01(CALMENO.RelicKey.eBluePrint);
+        }
+        if(CheckRelic(CALMENO.RelicKey.eMawangAtkByTrapCnt)) {
+            fMWBonusAtk *= 1 + arrRoomCount[2] * GetRelicValue01(CALMENO.RelicKey.eMawangAtkByTrapCnt);
+        }
+        if(CheckRelic(CALMENO.RelicKey.eMawangAtkByBattleCnt)) {
+            fMWBonusAtk *= 1 + arrRoomCount[0] * GetRelicValue01(CALMENO.RelicKey.eMawangAtkByBattleCnt);
         }
 
         if (CheckRelic(CALMENO.RelicKey.eSoulPot))
