@@ -166,9 +166,8 @@ public class ScrollPickMgr : MonoBehaviour {
         }
 
 
-        // Left hides at 1 and right at 0, the reverse of ScrollRect's horizontal sense where 0 is
-        // the left edge.
-        if (rect.horizontalNormalizedPosition >= 1f)
+        // Normalized 0 is the left edge and 1 the right.
+        if (rect.horizontalNormalizedPosition <= 0f)
         {
             rtLeftPick.gameObject.SetActive(false);
         }
@@ -177,7 +176,7 @@ public class ScrollPickMgr : MonoBehaviour {
             rtLeftPick.gameObject.SetActive(true);
         }
 
-        if (rect.horizontalNormalizedPosition <= 0f)
+        if (rect.horizontalNormalizedPosition >= 1f)
         {
             rtRightPick.gameObject.SetActive(false);
         }
