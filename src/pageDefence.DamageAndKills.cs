@@ -13,8 +13,8 @@ public partial class pageDefence : UIMgr
 		// 誰是誰打到都可能會出現null!!!
 		if (atk == null || hit == null) return;
 
-		// These two rates start from the attacker's own stats; the skill switch below may add to
-		// them, and both turn fDmg into stacks only when fDmg is above zero.
+		// Poison starts from the attacker's own stat and corpsebomb from 0; the skill switch below
+		// may add to them, and both turn fDmg into stacks only when fDmg is above zero.
 		float fGiveToCorpsebomb = 0f;
 		float fGiveToPoison = atk.fGiveDmgToPoison;
 		if (hit.isMW) uHitMW++;
